@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CFX_Demo_RandomDir : MonoBehaviour
+{
+    public Vector3 min = new Vector3(0, 0, 0), max = new Vector3(0, 360, 0);
+
+    void Awake()
+    {
+        // Each axis gets a random angle between min and max, once on Awake. The defaults vary only
+        // the yaw.
+        transform.eulerAngles = new Vector3(Random.Range(min.x, max.x), Random.Range(min.y, max.y), Random.Range(min.z, max.z));
+    }
+}
