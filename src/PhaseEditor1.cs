@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using System.Text;
-using KentBoogaart.QuickUtil;
-using Secure1;
-using _Json1;
+using static Secure1;
 
 /// <summary>
 /// Developer tool that spreads level phases over 13 weekly columns of 7 slots each, retrying random

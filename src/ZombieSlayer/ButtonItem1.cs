@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Secure1;
+using static Secure1;
 
 namespace ZombieSlayer{
 	/// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Secure1;
+using static Secure1;
 
 namespace ZombieSlayer
 {

@@ -58,7 +58,7 @@ namespace ZombieSlayer
             // Remaining enemies are set from the phase total. EnemyDeath ends the phase when this
             // count reaches 0.
             instance.pPoints1.m_remainEnemy = m_phaseInfo.enemyCount; //剩的敌人
-            if (Phases.m_selectedPhase.m_playType == PlayType.NormalMode)
+            if (Phases.m_selectedPhase.m_playType == PhaseInfo.playTypeEnum.elimination)
             {
                 ShowMobileUI.ResetRemainEnemy(Phases.m_selectedPhase.enemyCount);
             }

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using UnityEngine.Advertisements;
 using UnityEngine.Events;
-using UnityEngine.Analytics;
 
 namespace ZombieSlayer
 {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using UnityEngine.Advertisements;
 using UnityEngine.Events;
-using UnityEngine.Analytics;
 
-using Tapjoy;
 
 namespace ZombieSlayer
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using UnityEngine.Advertisements;
 using UnityEngine.Events;
-using UnityEngine.Analytics;
 
 namespace ZombieSlayer
 {

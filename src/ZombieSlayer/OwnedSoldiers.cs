@@ -1,5 +1,5 @@
 using UnityEngine;
-using Secure1;
+using static Secure1;
 using System.Collections.Generic;
 
 namespace ZombieSlayer

@@ -1079,6 +1079,12 @@ namespace ZombieSlayer
 
 			public SceneInfo.EnemyPointGroup m_ePointGroup;
 
+			public static class WorkingState
+			{
+				public const int NONE = 0;
+				public const int WAIT = 1;
+			}
+
 			private Secure1.int1 _workingState;
 
 			public int m_workingState

@@ -1,4 +1,3 @@
-using Mopsicus.Plugins;
 using UnityEngine;
 using UnityEngine.UI;
 

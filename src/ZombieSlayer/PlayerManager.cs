@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Mopsicus.Plugins;
 
 namespace ZombieSlayer {
 	public class PlayerManager : MonoBehaviour {

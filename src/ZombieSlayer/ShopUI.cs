@@ -181,7 +181,7 @@ namespace ZombieSlayer
         {
             var imgClick = transform.Find("imgRemainPlay").GetComponent<ImageClick>();
             imgClick.Click += _item_Click;
-            imgClick.SetData("RemainPlay", PersistentData.remainPlayCount.ToString());
+            imgClick.SetData("RemainPlay", PersistentData.remainPlayCount.ToString(), imgClick.GetComponent<Image>().sprite);
         }
 
         private void _item_Click(ImageClick item, object value)

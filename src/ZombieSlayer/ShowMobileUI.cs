@@ -333,7 +333,7 @@ public class ShowMobileUI : MonoBehaviour
         {
             SetArmor(playerHealth.m_currentArmor);
         }
-        if (GamePlayManager.m_playType == PhaseInfo.playTypeEnum.destroyEnemy)
+        if (GamePlayManager.m_playType == PhaseInfo.playTypeEnum.elimination)
         {
             if (m_remainEnemy1 != instance.pPoints1.m_remainEnemy)
             {

@@ -1,0 +1,115 @@
+// Builds, in code, the menu scene _Main_NonPlay the engine would load from its asset file:
+// UIManager with its bar (BarUI1), the main screen (MainUI1), NonPlayManager and the services
+// the menu calls. The other menu screens stand as empty objects for UIManager to switch.
+using UnityEngine;
+using UnityEngine.UI;
+using static ZombieSlayer.SceneKit;
+
+namespace ZombieSlayer
+{
+	static class MenuScene
+	{
+		public static void Build()
+		{
+			Canvas canvas = Cnv("Canvas");
+			GameObject services = Go("Services");
+			services.AddComponent<GPGSManager>();
+			services.AddComponent<UnityPurchaser>();
+			services.AddComponent<PurchaseManager1>();
+			services.AddComponent<ToastMessage>();
+			StartScenes.AudioObj();
+			StartScenes.Messages(canvas.transform);
+			Events();
+
+			GameObject ui = Ui("UIManager", canvas.transform);
+			Bar(ui.transform);
+			UIManager um = ui.AddComponent<UIManager>();
+			um.mainUI = Main(ui.transform);
+			um.battleSelectUI1 = Ui("BattleSelectUI1", ui.transform);
+			um.battleSelectUI2 = Ui("BattleSelectUI2", ui.transform);
+			um.shopUI = Ui("ShopUI", ui.transform);
+			um.deploymentUI = Ui("DeploymentUI", ui.transform);
+			um.equipmentUI = Ui("EquipmentUI", ui.transform);
+			um.addRemainPlayUI = Ui("AddRemainPlayUI", ui.transform);
+			um.optionUI = Ui("OptionUI", ui.transform);
+			um.endlessUI = Ui("EndlessUI", ui.transform);
+			um.backBlack = Img("BackBlack", ui.transform).gameObject;
+			GameObject lv = Ui("LevelUpUI", ui.transform);
+			LevelUpUI lu = lv.AddComponent<LevelUpUI>();
+			lu.txtLevel = Txt("TxtLevel", lv.transform);
+			lu.txtEarnedHeath = Txt("TxtEarnedHeath", lv.transform);
+			lu.txtEarnedGold = Txt("TxtEarnedGold", lv.transform);
+			lu.txtEarnedCash = Txt("TxtEarnedCash", lv.transform);
+			lu.BtnContinue = Btn("BtnContinue", lv.transform, "button_continue");
+			um.levelUpUI = lu;
+			GameObject nr = Ui("NoticeRate", ui.transform);
+			NoticeRate n = nr.AddComponent<NoticeRate>();
+			Txt("TxtTitle", nr.transform, "", "label_rate1_title");
+			Txt("TxtMessage", nr.transform, "", "label_rate1_message");
+			n.btnRate = Btn("BtnRate", nr.transform, "button_rate");
+			n.btnCancel = Btn("BtnCancel", nr.transform, "button_cancel");
+			um.noticeRate = n;
+
+			Go("NonPlayManager").AddComponent<NonPlayManager>();
+		}
+
+		/// <summary> The bar: level and XP, money, gold and plays, each with its add button; back and options. </summary>
+		static void Bar(Transform parent)
+		{
+			GameObject bar = Ui("BarUI", parent);
+			Transform lv = R("ImgBG", R("HUDLevel", bar.transform));
+			Txt("Text", lv);
+			Txt("TxtProgress", R("Fill Area", Sld("SldLifebar", lv).transform));
+			foreach (string hud in new string[] { "HUDMoney", "HUDGold", "HUDRemainPlay" })
+			{
+				Transform bg = R("ImgBG", R(hud, bar.transform));
+				Txt("Text", R("Fill Area", Sld("SldLifebar", bg).transform));
+				Btn("BtnGetMore", bg);
+			}
+			Btn("BtnHUDBack", bar.transform);
+			Btn("BtnHUDOptions", bar.transform);
+			bar.AddComponent<BarUI1>();
+		}
+
+		/// <summary> The main screen, MainUI1: its buttons, tutorial hints and the daily reward. </summary>
+		static GameObject Main(Transform parent)
+		{
+			GameObject go = Ui("MainUI1", parent);
+			Transform t = go.transform;
+			Btn("BtnSelect", t, "button_play");
+			Btn("BtnEndless", t, "button_endless_mode");
+			Btn("BtnShop", t, "button_shop");
+			Btn("BtnEquipment", t, "button_equipment");
+			Btn("BtnRate", t, "button_rate");
+			Button share = Btn("BtnShare", t, "button_share");
+			Img("Image", share.transform);
+			Txt("txtAddGold", share.transform, "+1");
+			Btn("BtnRanking", t, "button_ranking1");
+			MainUI main = go.AddComponent<MainUI>();
+			TutorialUI[] hints = Tutorials(t, "TutorialUI", new string[] { "fight_zombies_for_survival", "enter_shop" });
+			main.m_tutorialUI1 = hints[0];
+			main.m_tutorialUI2 = hints[1];
+
+			GameObject daily = Ui("DailyReward", t);
+			Txt("TxtTitle", daily.transform, "", "label_daily_bouse");
+			DailyReward1 dr = daily.AddComponent<DailyReward1>();
+			dr.btnConfirm = Btn("BtnConfirm", daily.transform, "button_confirm");
+			DailyReward1.RewardItems items = new DailyReward1.RewardItems();
+			items.version = 1;
+			items.itemsForm = R("Items", daily.transform);
+			// A week of rewards: kind (0 cash, 1 gold, 3 grenade) and amount a day.
+			int[,] week = { { 0, 500 }, { 3, 1 }, { 0, 1000 }, { 1, 1 }, { 0, 2000 }, { 3, 2 }, { 1, 3 } };
+			for (int i = 0; i < 7; i++)
+			{
+				DailyRewardItem1 item = Ui("Day" + (i + 1), items.itemsForm).AddComponent<DailyRewardItem1>();
+				item.m_index = i;
+				item.m_kind = (DailyRewardItem1.kindEnum)week[i, 0];
+				item.m_val = week[i, 1];
+				item.m_imgSelected = Img("ImgSelected", item.transform);
+				item.m_label = Txt("TxtLabel", item.transform);
+			}
+			dr.m_rewardItemsList = new DailyReward1.RewardItems[] { items };
+			return go;
+		}
+	}
+}

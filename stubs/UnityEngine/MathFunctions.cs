@@ -1,0 +1,47 @@
+// Stand-in for the Unity engine: float maths helpers (Mathf) and the random number source (Random).
+using System;
+
+namespace UnityEngine
+{
+    public static class Mathf
+    {
+        public const float PI = (float)Math.PI;
+        public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
+
+        public static float Tan(float f) { return (float)Math.Tan(f); }
+        public static float Acos(float f) { return (float)Math.Acos(f); }
+        public static float Atan(float f) { return (float)Math.Atan(f); }
+        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+        public static float Abs(float f) { return Math.Abs(f); }
+        public static int Abs(int i) { return Math.Abs(i); }
+        public static float Min(float a, float b) { return a < b ? a : b; }
+        public static int Min(int a, int b) { return a < b ? a : b; }
+        public static float Max(float a, float b) { return a > b ? a : b; }
+        public static int Max(int a, int b) { return a > b ? a : b; }
+        public static float Floor(float f) { return (float)Math.Floor(f); }
+        // Halves round to the even neighbour, as the engine does.
+        public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
+        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
+        public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
+        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+    }
+
+    public static class Random
+    {
+        static System.Random s_rng = new System.Random();
+
+        // 0..1 inclusive.
+        public static float value { get { return (float)(s_rng.Next(0, 16777217) / 16777216.0); } }
+
+        // Integers: max is exclusive (min returned when max <= min).
+        public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
+
+        // Floats: both ends inclusive.
+        public static float Range(float min, float max) { return min + (max - min) * value; }
+    }
+}

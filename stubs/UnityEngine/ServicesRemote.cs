@@ -1,0 +1,43 @@
+// Stand-in for the Unity engine's network services: RemoteSettings and WWW. This device has no
+// network: RemoteSettings holds no fetched values, so each Get answers the default its caller
+// passes, and a fetch (ForceUpdate) completes without an update; a WWW request completes at once
+// with the error "no network" and empty content.
+using System;
+
+namespace UnityEngine
+{
+    public static class RemoteSettings
+    {
+        public delegate void UpdatedEventHandler();
+
+        /// <summary>Raised when fetched values change the settings; nothing is ever fetched here.</summary>
+        public static event UpdatedEventHandler Updated;
+        /// <summary>Raised when a fetch ends: (wasUpdatedFromServer, settingsChanged, serverResponse).</summary>
+        public static event Action<bool, bool, int> Completed;
+
+        public static int GetInt(string key, int defaultValue) { return defaultValue; }
+
+        public static string GetString(string key, string defaultValue) { return defaultValue; }
+
+        public static void ForceUpdate()
+        {
+            // No server answers: the fetch ends at once, not updated, with no HTTP response code.
+            if (Completed != null)
+                Completed(false, false, 0);
+        }
+    }
+
+    public class WWW
+    {
+
+        public WWW(string url)
+        {
+            // No network: the request ends at once, failed.
+        }
+
+        public bool isDone { get { return true; } }
+        public string error { get { return "no network"; } }
+        public string text { get { return string.Empty; } }
+        public byte[] bytes { get { return new byte[0]; } }
+    }
+}
