@@ -86,7 +86,7 @@ namespace ZombieSlayer
 			Txt("txtAddGold", share.transform, "+1");
 			Btn("BtnRanking", t, "button_ranking1");
 			MainUI main = go.AddComponent<MainUI>();
-			TutorialUI[] hints = Tutorials(t, "TutorialUI", new string[] { "fight_zombies_for_survival", "enter_shop" });
+			TutorialUI[] hints = Tutorials(t, "TutorialUI", new string[] { "enter_shop", "fight_zombies_for_survival" });
 			main.m_tutorialUI1 = hints[0];
 			main.m_tutorialUI2 = hints[1];
 
@@ -109,6 +109,7 @@ namespace ZombieSlayer
 				item.m_label = Txt("TxtLabel", item.transform);
 			}
 			dr.m_rewardItemsList = new DailyReward1.RewardItems[] { items };
+			main.dailyReward = dr;
 			return go;
 		}
 	}

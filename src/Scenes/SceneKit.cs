@@ -33,9 +33,16 @@ namespace ZombieSlayer
 			return (RectTransform)Ui(name, parent, x, y).transform;
 		}
 
+		/// <summary> A canvas; a root one covers the screen, its centre at the screen's centre. </summary>
 		public static Canvas Cnv(string name, Transform parent = null)
 		{
-			return Ui(name, parent).AddComponent<Canvas>();
+			RectTransform rt = R(name, parent);
+			if (parent == null)
+			{
+				rt.localPosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+				rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+			}
+			return rt.gameObject.AddComponent<Canvas>();
 		}
 
 		public static Image Img(string name, Transform parent, float x = 0, float y = 0)

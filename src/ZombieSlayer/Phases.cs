@@ -248,7 +248,7 @@ namespace ZombieSlayer
 			// Enemy mix. Size type -2 gives small ones only, -1 few big ones; from 1 on giants come
 			// where the map lets them. Fast and dog shares set by SetInfoSub1 (0 or more) are kept.
 			int sizeType = (pInfo.m_sizeType1 == -99) ? (level - 1) / 3 : pInfo.m_sizeType1;
-			float ratioBig = (sizeType < -1) ? 0f : Mathf.Clamp(0.06f + 0.04f * sizeType, 0f, 0.3f);
+			float ratioBig = (sizeType < -1) ? 0f : Mathf.Clamp(0.1f + 0.04f * sizeType, 0f, 0.3f);
 			float ratioGiant = (isGiant && sizeType >= 1) ? Mathf.Min(0.04f + 0.02f * (sizeType - 1), 0.12f) : 0f;
 			float ratioFast = pInfo.enemyTypes1.m_fast.m_targetRatio;
 			if (ratioFast < 0f)
@@ -327,35 +327,63 @@ namespace ZombieSlayer
 				eWave.enemyTypes1.SetRatio(ratioSmall, ratioBigWave, ratioGiantWave, ratioFast, ratioDog, 0f);
 				eWave.enemyTypes1.SetEnemysByRatio(power);
 
-				// The wave's power is shared out over its points, and each point makes its own mix
-				// from its share, leaving out what its waypoints do not take.
+				// The wave's power is shared out over its points, then its enemies are dealt to the
+				// points, the heaviest kinds first, each to the point with the most power left that
+				// takes that kind (its waypoints); a kind no point takes comes as small ones of the
+				// same power.
 				eWave.SetSpawnPointInitPower();
-				int giants = 0;
-				EnemyWave.SpawnPointInfo giantPoint = null;
-				foreach (EnemyWave.SpawnPointInfo pointInfo in eWave.m_pointInfos)
+				int pointLength = eWave.m_pointInfos.Count;
+				float[] remains = new float[pointLength];
+				EnemyTypes1[] dealts = new EnemyTypes1[pointLength];
+				for (int k = 0; k < pointLength; k++)
 				{
-					pointInfo.enemyTypes1.SetRatio(ratioSmall, ratioBigWave, ratioGiantWave, ratioFast, ratioDog, 0f);
-					pointInfo.enemyTypes1.SetEnemysByRatio(pointInfo.enemyTypes1.m_initPower);
-					giants += pointInfo.enemyTypes1.m_giant.m_count;
-					if (!pointInfo.m_ePointGroup.isExcludeGiant)
+					remains[k] = eWave.m_pointInfos[k].enemyTypes1.m_initPower;
+					dealts[k] = new EnemyTypes1();
+				}
+				foreach (EnemyTypes1.Item item in eWave.enemyTypes1.items1)
+				{
+					for (int c = 0; c < item.m_count; c++)
 					{
-						if (giantPoint == null || pointInfo.enemyTypes1.m_initPower > giantPoint.enemyTypes1.m_initPower)
+						int best = -1;
+						int bestAny = 0;
+						for (int k = 0; k < pointLength; k++)
 						{
-							giantPoint = pointInfo;
+							if (remains[k] > remains[bestAny])
+							{
+								bestAny = k;
+							}
+							if (eWave.m_pointInfos[k].enemyTypes1.GetItem(item.m_name).m_isExclude)
+								continue;
+							if (best < 0 || remains[k] > remains[best])
+							{
+								best = k;
+							}
+						}
+						if (best < 0)
+						{
+							dealts[bestAny].m_small.m_count += (int)item.m_unitPower;
+							remains[bestAny] -= (int)item.m_unitPower;
+						}
+						else
+						{
+							dealts[best].GetItem(item.m_name).m_count++;
+							remains[best] -= item.m_unitPower;
 						}
 					}
 				}
-				// A point's share is often too small for a giant: the wave's giants that no point
-				// took go to the strongest point that takes giants.
-				int missingGiants = eWave.enemyTypes1.m_giant.m_count - giants;
-				if (missingGiants > 0 && giantPoint != null)
+
+				bool isHeavy = false;
+				for (int k = 0; k < pointLength; k++)
 				{
-					giantPoint.enemyTypes1.AddEnemyType("giant", missingGiants);
-					giants += missingGiants;
+					EnemyTypes1 dealt = dealts[k];
+					eWave.m_pointInfos[k].enemyTypes1.SetCounts(dealt.m_small.m_count, dealt.m_big.m_count, dealt.m_giant.m_count,
+						dealt.m_fast.m_count, dealt.m_dog.m_count, dealt.m_crawl.m_count);
+					isHeavy = isHeavy || dealt.m_giant.m_count > 0 || dealt.m_big.m_count > 0;
 				}
 				eWave.SetEnemyGroups();
 
-				eWave.m_isWarning = giants > 0 || (w == waveCount - 1 && waveCount > 1 && pInfo.m_playType == PhaseInfo.playTypeEnum.elimination);
+				// Big and giant enemies are announced.
+				eWave.m_isWarning = isHeavy;
 			}
 
 			// The stage's mix is what its waves hold.
