@@ -47,13 +47,13 @@ namespace ZombieSlayer
         /// <param name="score"></param>
         public static void ShowSuccesSore(int score, int gold = 0)
 		{
-			instance.StartCoroutine(instance.ProcSuccesSore(score, gold));
+			instance.StartCoroutine(instance.ProcSuccesSore(score, gold, GamePlayManager.m_endlessWave > PersistentData.endlessBestWave1));
             // Resets the combo points at the end of each wave, so difficulty does not drop between
             // waves.
             EnemyManager.ResetComboPoint();     // ウェーブ間で難易度が下がらないように
         }
 
-		private IEnumerator ProcSuccesSore(int score, int gold)
+		private IEnumerator ProcSuccesSore(int score, int gold, bool isNewBest)
 		{
 			yield return wait01;
 
@@ -78,9 +78,8 @@ namespace ZombieSlayer
 			rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, y);
 			rect.gameObject.SetActive(true);
 
-            // This compares against the stored best, so it has to run before the best wave is
-            // updated.
-            if (GamePlayManager.m_endlessWave > PersistentData.endlessBestWave1)
+            // isNewBest was taken against the stored best before GamePlayManager updated it.
+            if (isNewBest)
             {
                 m_waveSaved.gameObject.SetActive(true);
             }

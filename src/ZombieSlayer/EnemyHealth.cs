@@ -281,7 +281,7 @@ namespace ZombieSlayer
             }
             else if (rotEulerY - 360 > -lowAngle)
             {
-                rotEulerY = -rotEulerY;
+                rotEulerY = rotEulerY - 360;
             }
             else if (rotEulerY > 180)
             {

@@ -516,6 +516,9 @@ namespace ZombieSlayer
                 case -1:
                     m_completedLevel = 0;
                     break;
+                case 0:
+                    m_completedLevel = -1;
+                    break;
                 case 1:
                     m_completedLevel = 1;
                     break;

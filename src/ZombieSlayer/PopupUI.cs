@@ -90,6 +90,7 @@ namespace ZombieSlayer
         {
             if (buttonConfirm)
             {
+                buttonConfirm.onClick.RemoveAllListeners();
                 buttonConfirm.onClick.AddListener(delegate ()
                 {
                     if (_onConfirm != null)
@@ -102,6 +103,7 @@ namespace ZombieSlayer
             }
             if (buttonCancel)
             {
+                buttonCancel.onClick.RemoveAllListeners();
                 buttonCancel.onClick.AddListener(delegate ()
                 {
                     if (_onCancel != null)

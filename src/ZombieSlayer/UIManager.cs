@@ -80,8 +80,6 @@ namespace ZombieSlayer
 			if (MainManager1.m_loadFailure) {
 				return;
 			}
-			levelUpUI.Init ();
-			noticeRate.Init ();
 			m_CurrUI = mainUI;
 			m_CurrUI.SetActive (true);
 			ShowBarData ();
