@@ -213,12 +213,14 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
-            CollectInChildren(transform, includeInactive, list);
+            CollectInChildren(transform, includeInactive, list, true);
             return list.ToArray();
         }
-        static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> list)
+        // The search starts at this object whatever its parents' state; below it, objects switched
+        // off themselves are skipped unless includeInactive.
+        static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> list, bool isStart = false)
         {
-            if (!includeInactive && !t.m_gameObject.activeInHierarchy) return;
+            if (!includeInactive && !isStart && !t.m_gameObject.activeSelf) return;
             foreach (var c in t.m_gameObject.m_components) if (c is T x && !c.m_destroyed) list.Add(x);
             foreach (var child in t.m_children) CollectInChildren(child, includeInactive, list);
         }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -21,32 +23,49 @@ namespace ZombieSlayer.Tests
 			return dir;
 		}
 
-		/// <summary>A new process on the folder: fresh statics, the loading scene, then frames.</summary>
-		public static string Start(string data = null, int frames = 150)
+		/// <summary>
+		/// Runs body as a new process of the game would: the game and the stand-ins are loaded afresh
+		/// (their statics new), with this test assembly, and body gets the data folder. body is a
+		/// lambda that captures nothing.
+		/// </summary>
+		public static string InNewProcess(Action<string> body, string data = null)
 		{
 			data = data ?? NewDataFolder();
-			ResetStatics();
+			var context = new FreshContext();
+			Assembly tests = context.LoadFromAssemblyPath(typeof(Game).Assembly.Location);
+			Type type = tests.GetType(body.Method.DeclaringType.FullName);
+			MethodInfo method = type.GetMethod(body.Method.Name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			object target = method.IsStatic ? null : Activator.CreateInstance(type, true);
+			try
+			{
+				method.Invoke(target, new object[] { data });
+			}
+			catch (TargetInvocationException e)
+			{
+				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+			}
+			return data;
+		}
+
+		class FreshContext : AssemblyLoadContext
+		{
+			public FreshContext() : base(true) { }
+
+			protected override Assembly Load(AssemblyName name)
+			{
+				string file = Path.Combine(Path.GetDirectoryName(typeof(Game).Assembly.Location), name.Name + ".dll");
+				bool isOurs = name.Name == "ZombieSlayer" || name.Name == "Stubs" || name.Name == "ZombieSlayer.Tests";
+				return isOurs ? LoadFromAssemblyPath(file) : null;
+			}
+		}
+
+		/// <summary>The start as the host does it: the loading scene on the folder, then frames.</summary>
+		public static void Start(string data, int frames = 150)
+		{
 			EngineHost.Reset(data);
 			GameScenes.Register();
 			SceneManager.LoadScene("_LoadingScene");
 			EngineHost.Run(frames);
-			return data;
-		}
-
-		static void ResetStatics()
-		{
-			foreach (Type type in typeof(PersistentData).Assembly.GetTypes())
-			{
-				if (type.ContainsGenericParameters)
-					continue;
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (!field.IsLiteral && !field.IsInitOnly)
-						field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-				}
-				if (type.TypeInitializer != null)
-					type.TypeInitializer.Invoke(null, null);
-			}
 		}
 
 		public static GameObject Find(string path)

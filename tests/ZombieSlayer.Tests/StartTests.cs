@@ -1,0 +1,85 @@
+using System.IO;
+using Xunit;
+using ZombieSlayer;
+
+namespace ZombieSlayer.Tests
+{
+	/// <summary>Job 1: the start, the first save and its read-back.</summary>
+	public class StartTests
+	{
+		[Fact]
+		public void FirstStartWritesTheSaveAndGoesIntoTheTutorial()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				Assert.Equal("Warehouse1_a_day", Game.ActiveScene());
+				Assert.True(TutorialManager.isTutorial);
+				Assert.Equal(15000, PersistentData.money);
+				Assert.Equal(5, PersistentData.gold);
+				Assert.Equal(5, PersistentData.ownedBombCount);
+				Assert.Equal(9, PersistentData.remainPlayCount);	// 10, less the tutorial's play
+				Assert.True(ItemManager.ownedWeapons.ContainWeapon("arms@smg"));
+				string save = Path.Combine(data, PersistentData.serialData.saveFileTable.basicData);
+				// the save is there, encrypted
+				Assert.DoesNotContain("15000", File.ReadAllText(save));
+			});
+		}
+
+		[Fact]
+		public void RestartReadsTheSaveBack()
+		{
+			string data = Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.money = 1234;
+				PersistentData.gold = 77;
+				PersistentData.tutorialStep = 100;
+				PersistentData.SaveBasicData();
+			});
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				Assert.Equal("_Main_NonPlay", Game.ActiveScene());
+				Assert.False(TutorialManager.isTutorial);
+				Assert.Equal(1234, PersistentData.money);
+				Assert.Equal(77, PersistentData.gold);
+				Assert.Equal(9, PersistentData.remainPlayCount);
+				Assert.True(ItemManager.ownedWeapons.ContainWeapon("arms@smg"));
+			}, data);
+		}
+
+		[Fact]
+		public void ACorruptSaveReadsAsAFirstStart()
+		{
+			string data = Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.money = 1;
+				PersistentData.SaveBasicData();
+				File.WriteAllText(Path.Combine(data, PersistentData.serialData.saveFileTable.basicData), "not a save");
+			});
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				Assert.Equal(15000, PersistentData.money);
+			}, data);
+		}
+
+		[Fact]
+		public void LevelFollowsTheXpTable()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.xpScore = 999;
+				Assert.Equal(0, PersistentData.level);
+				PersistentData.xpScore = 1000;
+				Assert.Equal(1, PersistentData.level);
+				Assert.Equal(3600, PersistentData.maxNextLevelXPScore);
+				PersistentData.xpScore = 4600;
+				Assert.Equal(2, PersistentData.level);
+			});
+		}
+	}
+}
