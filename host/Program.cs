@@ -86,7 +86,7 @@ namespace ZombieSlayer.Host
                     var input = go.GetComponent<InputField>();
                     if (slider != null) slider.value = Number(value);
                     else if (dropdown != null) dropdown.value = int.Parse(value);
-                    else if (input != null) input.text = value;
+                    else if (input != null) input.text = value.Replace("\\n", "\n").Replace("\\t", "\t");
                     else return "error: no Slider, Dropdown or InputField at " + arg;
                     break;
                 case "show":

@@ -39,7 +39,7 @@ public class PhaseEditor1 : MonoBehaviour
 		// the blank-line skip below drops them.
 		string[] arrPharse1 = txt.Split(Environment.NewLine.ToCharArray());
 
-		List<PahsePlacemenSorceItem> sorceCal1 = new List<PahsePlacemenSorceItem> ();
+		List<PahsePlacemenSorceItem> sorceCal0 = new List<PahsePlacemenSorceItem> ();
 
 		foreach(string item1 in arrPharse1)
 		{
@@ -55,16 +55,17 @@ public class PhaseEditor1 : MonoBehaviour
 
 
 			PahsePlacemenSorceItem item2 = new PahsePlacemenSorceItem (scene, count, first);
-			sorceCal1.Add (item2);
+			sorceCal0.Add (item2);
 
 		}
 
 		int repeatCount = 0;
 		for(int i=0; i<10; i++)
 		{
-			// Each attempt starts from an empty table, so a failed random layout leaves nothing
-			// behind.
+			// Each attempt starts from an empty table and the full counts, so a failed random
+			// layout leaves nothing behind.
 			table = new PahsePlacemenTable ();
+			var sorceCal1 = sorceCal0.ConvertAll(s0 => new PahsePlacemenSorceItem(s0.scene, s0.count, s0.first));
 			
 			for(int j=0; j<sorceCal1.Count; j++)
 			{
@@ -81,7 +82,7 @@ public class PhaseEditor1 : MonoBehaviour
 
 				// Remaining copies are scattered randomly over later weeks; one item that cannot
 				// finish aborts the whole attempt.
-				if(!table.Add(ref sorceItem1))
+				if(sorceItem1.count > 0 && !table.Add(ref sorceItem1))
 				{
 					repeatCount++;
 					failed = true;

@@ -21,6 +21,7 @@ namespace ZombieSlayer
 				EngineHost.RegisterScene(m, () => MapScene.Build(m));
 			}
 			Prefabs.Register();
+			DevScenes.Register();
 		}
 	}
 }

@@ -11,17 +11,16 @@ namespace ZombieSlayer
 	{
 		public static void Build()
 		{
-			Canvas canvas = Cnv("Canvas");
+			GameObject ui = Cnv("UIManager").gameObject;
 			GameObject services = Go("Services");
 			services.AddComponent<GPGSManager>();
 			services.AddComponent<UnityPurchaser>();
 			services.AddComponent<PurchaseManager1>();
 			services.AddComponent<ToastMessage>();
 			StartScenes.AudioObj();
-			StartScenes.Messages(canvas.transform);
+			StartScenes.Messages(ui.transform);
 			Events();
 
-			GameObject ui = Ui("UIManager", canvas.transform);
 			Bar(ui.transform);
 			UIManager um = ui.AddComponent<UIManager>();
 			um.mainUI = Main(ui.transform);

@@ -121,7 +121,7 @@ namespace ZombieSlayer
 					wp.m_spawnPoint = Point("Spawn", path, rot * new Vector3(0, 0, dist), face, 4f);
 					wp.m_firstPoint = Way("First", path, rot * new Vector3(0, 0, dist * 0.7f), face);
 					wp.m_wayPoints = new WayPoint[] { Way("Middle", path, rot * new Vector3(0, 0, dist * 0.4f), face) };
-					wp.m_endPoint = Way("End", path, rot * new Vector3(0, 0, 3f), face);
+					wp.m_endPoint = Way("End", path, rot * new Vector3(0, 0, 3f), face, 0.5f);
 					wp.m_isDog = routes > 1 && r == 0;
 					wp.m_isGiant = dist > 30f;
 					groups[g].wayPoints[r] = wp;
@@ -139,10 +139,11 @@ namespace ZombieSlayer
 			return t;
 		}
 
-		static WayPoint Way(string name, Transform parent, Vector3 pos, Quaternion rot)
+		/// <summary> A point of a route: the zombie heads for a random spot in its size. </summary>
+		static WayPoint Way(string name, Transform parent, Vector3 pos, Quaternion rot, float size = 2f)
 		{
 			WayPoint w = new WayPoint();
-			w.point = Point(name, parent, pos, rot, 2f);
+			w.point = Point(name, parent, pos, rot, size);
 			w.speed = 1f;
 			return w;
 		}
