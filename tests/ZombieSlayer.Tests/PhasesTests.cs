@@ -1,0 +1,60 @@
+using System.Linq;
+using Xunit;
+using ZombieSlayer;
+
+namespace ZombieSlayer.Tests
+{
+	/// <summary>The stage table: unlocking, best results kept and read back, the endless stage.</summary>
+	public class PhasesTests
+	{
+		[Fact]
+		public void ACompletedStageUnlocksTheNextAndItsBestIsKept()
+		{
+			string data = Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PhaseInfo[] week1 = Phases.cates1.Values.First().m_phases.Values.ToArray();
+				Assert.Equal("false", week1[0].m_locked);
+				Assert.Equal("true", week1[1].m_locked);
+
+				DonePhaseInfo win = new DonePhaseInfo();
+				win.phaseKey = week1[0].m_key;
+				win.completedLevel = 1;
+				win.earnedScore = 500;
+				Phases.SaveBestDone(week1[0], win);
+				DonePhaseInfo worse = new DonePhaseInfo();
+				worse.phaseKey = week1[0].m_key;
+				worse.completedLevel = 0;
+				worse.earnedScore = 900;
+				Phases.SaveBestDone(week1[0], worse);
+				Phases.SetLocks();
+
+				Assert.Equal("false", week1[1].m_locked);
+				Assert.True(week1[1].m_isNextPlay);
+				Assert.Equal(500, week1[0].m_bestDoneInfo.earnedScore);
+			});
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PhaseInfo[] week1 = Phases.cates1.Values.First().m_phases.Values.ToArray();
+				Assert.Equal(500, week1[0].m_bestDoneInfo.earnedScore);
+				Assert.Equal(1, week1[0].m_bestDoneInfo.completedLevel);
+				Assert.Equal("false", week1[1].m_locked);
+				Assert.Equal("true", week1[2].m_locked);
+			}, data);
+		}
+
+		[Fact]
+		public void TheEndlessStageGrowsWithTheWave()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PhaseInfo wave1 = Phases.GetPhaseseEndless(1);
+				PhaseInfo wave10 = Phases.GetPhaseseEndless(10);
+				Assert.True(wave10.enemyCount > wave1.enemyCount);
+				Assert.True(wave10.m_enemyWaves.Count > wave1.m_enemyWaves.Count);
+			});
+		}
+	}
+}
