@@ -14,6 +14,7 @@ public class PurchaseManager1 : MonoBehaviour
     void Awake()
     {
         PurchaseItems.Init();
+        PurchaseItems.SetData();
     }
 
     void Start()

@@ -1,3 +1,5 @@
+// Hands the engine every scene and prefab built in code in src/Scenes (the engine would load
+// them from asset files).
 using UnityEngine;
 
 namespace ZombieSlayer

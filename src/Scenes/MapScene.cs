@@ -60,17 +60,17 @@ namespace ZombieSlayer
 			GameObject tutorial = Ui("Tutorial", play.transform);
 			tutorial.AddComponent<PlayTutorial>().m_tutorialUIs = Tutorials(tutorial.transform, "TutorialUI", prompts);
 			GameObject bonus = Ui("TutorialBonus", play.transform);
-			bonus.AddComponent<PlayTutorialBonus1>().m_tutorialUIs = Tutorials(bonus.transform, "BonusUI", new string[] { "switch_guns", "touch_to_switch_guns" });
+			bonus.AddComponent<PlayTutorialBonus1>().m_tutorialUIs = Tutorials(bonus.transform, "BonusUI", new string[] { "switch_guns" });
 
 			Canvas popups = Cnv("CanvasPopup");
 			ShowEndPlayUI end = EndPlay(popups.transform);
-			AddAmmoUI ammo = Popup<AddAmmoUI>("AddAmmoUI", popups.transform);
+			AddAmmoUI ammo = Popup<AddAmmoUI>("AddAmmoUI", popups.transform, "label_ammo");
 			ammo.btnAmmo = Btn2("BtnAmmo", ammo.transform, "button_ammo").GetComponent<Button>();
 			ammo.txtAmmo = Txt("TxtAmmo", ammo.transform);
-			AddBombUI bomb = Popup<AddBombUI>("AddBombUI", popups.transform);
+			AddBombUI bomb = Popup<AddBombUI>("AddBombUI", popups.transform, "label_grenade");
 			bomb.btnBuy = Btn2("BtnBuy", bomb.transform, "button_grenade").GetComponent<Button>();
 			bomb.txtCount = Txt("TxtCount", bomb.transform);
-			MorePlay more = Popup<MorePlay>("MorePlay", popups.transform);
+			MorePlay more = Popup<MorePlay>("MorePlay", popups.transform, "btn_more_play");
 			more.btnBuy = Btn2("BtnBuy", more.transform, "btn_more_play").GetComponent<Button>();
 			PopupUI pause = Popup<PopupUI>("PauseUI", popups.transform);
 			pause.ConfirmPopupPrefab = Load("Prefabs/UI/PopupUI");

@@ -24,14 +24,14 @@ namespace ZombieSlayer
 			Bar(ui.transform);
 			UIManager um = ui.AddComponent<UIManager>();
 			um.mainUI = Main(ui.transform);
-			um.battleSelectUI1 = Ui("BattleSelectUI1", ui.transform);
-			um.battleSelectUI2 = Ui("BattleSelectUI2", ui.transform);
-			um.shopUI = Ui("ShopUI", ui.transform);
-			um.deploymentUI = Ui("DeploymentUI", ui.transform);
-			um.equipmentUI = Ui("EquipmentUI", ui.transform);
-			um.addRemainPlayUI = Ui("AddRemainPlayUI", ui.transform);
-			um.optionUI = Ui("OptionUI", ui.transform);
-			um.endlessUI = Ui("EndlessUI", ui.transform);
+			um.battleSelectUI1 = MenuScreens.BattleSelect1(ui.transform);
+			um.battleSelectUI2 = MenuScreens.BattleSelect2(ui.transform);
+			um.shopUI = MenuShop.Shop(ui.transform);
+			um.deploymentUI = MenuScreens.Deployment(ui.transform);
+			um.equipmentUI = MenuShop.Equipment(ui.transform);
+			um.addRemainPlayUI = MenuScreens.AddRemainPlay(ui.transform);
+			um.optionUI = MenuScreens.Option(ui.transform);
+			um.endlessUI = MenuScreens.Endless(ui.transform);
 			um.backBlack = Img("BackBlack", ui.transform).gameObject;
 			GameObject lv = Ui("LevelUpUI", ui.transform);
 			LevelUpUI lu = lv.AddComponent<LevelUpUI>();
@@ -89,26 +89,7 @@ namespace ZombieSlayer
 			main.m_tutorialUI1 = hints[0];
 			main.m_tutorialUI2 = hints[1];
 
-			GameObject daily = Ui("DailyReward", t);
-			Txt("TxtTitle", daily.transform, "", "label_daily_bouse");
-			DailyReward1 dr = daily.AddComponent<DailyReward1>();
-			dr.btnConfirm = Btn("BtnConfirm", daily.transform, "button_confirm");
-			DailyReward1.RewardItems items = new DailyReward1.RewardItems();
-			items.version = 1;
-			items.itemsForm = R("Items", daily.transform);
-			// A week of rewards: kind (0 cash, 1 gold, 3 grenade) and amount a day.
-			int[,] week = { { 0, 500 }, { 3, 1 }, { 0, 1000 }, { 1, 1 }, { 0, 2000 }, { 3, 2 }, { 1, 3 } };
-			for (int i = 0; i < 7; i++)
-			{
-				DailyRewardItem1 item = Ui("Day" + (i + 1), items.itemsForm).AddComponent<DailyRewardItem1>();
-				item.m_index = i;
-				item.m_kind = (DailyRewardItem1.kindEnum)week[i, 0];
-				item.m_val = week[i, 1];
-				item.m_imgSelected = Img("ImgSelected", item.transform);
-				item.m_label = Txt("TxtLabel", item.transform);
-			}
-			dr.m_rewardItemsList = new DailyReward1.RewardItems[] { items };
-			main.dailyReward = dr;
+			main.dailyReward = MenuScreens.DailyReward(t);
 			return go;
 		}
 	}

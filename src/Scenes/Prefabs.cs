@@ -209,6 +209,7 @@ namespace ZombieSlayer
 			SoldierInfo s = go.AddComponent<SoldierInfo>();
 			s.m_money = I(f[1]); s.m_gold = I(f[2]); s.m_mentality = I(f[3]); s.m_skill = I(f[4]);
 			s.m_basicWeaponName = f[5]; s.m_sellableLevel = I(f[6]);
+			s.m_label = f[0];
 			s.m_soldierImage = Spr(f[0]);
 			s.m_soldierImage1 = Spr(f[0] + "_1");
 			s.m_spine = Go("Spine", model.transform, new Vector3(0, 1.2f, 0)).transform;

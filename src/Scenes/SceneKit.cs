@@ -101,7 +101,7 @@ namespace ZombieSlayer
 		/// A popup of type T: PopupBounds, a Header with its Text, the message Text and the Confirm
 		/// and Cancel buttons, each label with a SetLanguage1.
 		/// </summary>
-		public static T Popup<T>(string name, Transform parent, bool withCancel = true) where T : PopupUI
+		public static T Popup<T>(string name, Transform parent, string message = "") where T : PopupUI
 		{
 			GameObject go = Ui(name, parent);
 			Img("PopupBounds", go.transform).rectTransform.sizeDelta = new Vector2(600, 400);
@@ -110,9 +110,9 @@ namespace ZombieSlayer
 			T p = go.AddComponent<T>();
 			p.Header = header;
 			p.Textheader = Txt("Text", header);
-			p.TextMessage = Txt("TextMessage", go.transform, "", "");
+			p.TextMessage = Txt("TextMessage", go.transform, "", message);
 			p.buttonConfirm = Btn("BtnConfirm", go.transform, "button_confirm", "TxtLabel", 120, -140);
-			if (withCancel) p.buttonCancel = Btn("BtnCancel", go.transform, "button_cancel", "TxtLabel", -120, -140);
+			p.buttonCancel = Btn("BtnCancel", go.transform, "button_cancel", "TxtLabel", -120, -140);
 			return p;
 		}
 

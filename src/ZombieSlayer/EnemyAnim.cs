@@ -32,6 +32,7 @@ namespace ZombieSlayer
 		EnemyHealth m_enemyHealth;
 		WaitForSeconds m_waitAttack;
 		WaitForSeconds m_waitAttackHit;
+		bool m_isStopped;
 
 		void Awake()
 		{
@@ -54,16 +55,23 @@ namespace ZombieSlayer
 
 		public void StartWalkingAnim()
 		{
+			m_isStopped = false;
 			StopAllCoroutines();
 			SetTrigger("Walk" + m_walkKind);
 		}
 
 		/// <summary>
 		/// The zombie stops only at the end of its route, in front of the player, where it starts
-		/// attacking.
+		/// attacking. EnemyMovement stops it again every tick there; the attack already under way
+		/// goes on.
 		/// </summary>
 		public void StopWalkingAnim()
 		{
+			if (m_isStopped)
+			{
+				return;
+			}
+			m_isStopped = true;
 			m_animator.speed = 1f;
 			SetTrigger("Idle");
 			StopAllCoroutines();

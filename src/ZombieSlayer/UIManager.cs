@@ -110,7 +110,7 @@ namespace ZombieSlayer
 		void Update ()
 		{
 			// android back key
-			if (MainManager1.isMobile && Input.GetKeyDown (KeyCode.Escape) && !TutorialManager.isTutorial) {
+			if ((MainManager1.isMobile || MainManager1.isMobileTestPC) && Input.GetKeyDown (KeyCode.Escape) && !TutorialManager.isTutorial) {
 				NavBack ();
 			}
 		}
@@ -141,9 +141,7 @@ namespace ZombieSlayer
 
 			ActiveUI (navUI);
 
-			// The Contains test checks the list against itself, so it is always false and the
-			// parent is always pushed. Duplicates are dropped later by the back loop.
-			if (parentUI && navUI != parentUI && !m_parentUIs.Contains (m_parentUIs)) {
+			if (parentUI && navUI != parentUI && !m_parentUIs.Contains (parentUI)) {
 				m_parentUIs.Add (parentUI);
 			}
 		}

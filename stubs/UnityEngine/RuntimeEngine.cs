@@ -17,17 +17,27 @@ namespace UnityEngine
         public static void Step() { Engine.Step(); }
         public static void Run(int frames) { for (int i = 0; i < frames && !Engine.s_quit; i++) Engine.Step(); }
         public static void Reset(string dataPath) { Engine.Reset(dataPath); }
-        /// <summary>"Root/Child/Grandchild" in any loaded scene, active or not.</summary>
+        /// <summary>
+        /// "Root/Child/Grandchild" in any loaded scene, active or not; "Name[N]" is the Nth (from 0)
+        /// child of that name, as the clones a list makes share one name.
+        /// </summary>
         public static GameObject Find(string path)
         {
-            var parts = path.Trim('/').Split(new[] { '/' }, 2);
+            var parts = path.Trim('/').Split('/');
             foreach (var go in Engine.LiveObjects())
             {
                 if (go.transform.m_parent != null || go.name != parts[0]) continue;
-                if (parts.Length == 1) return go;
-                var t = go.transform.Find(parts[1]);
+                var t = go.transform;
+                for (int i = 1; i < parts.Length && t != null; i++) t = Child(t, parts[i]);
                 if (t != null) return t.gameObject;
             }
+            return null;
+        }
+        static Transform Child(Transform t, string name)
+        {
+            int n = 0, b = name.LastIndexOf('[');
+            if (b > 0 && name.EndsWith("]") && int.TryParse(name.Substring(b + 1, name.Length - b - 2), out n)) name = name.Substring(0, b);
+            foreach (var c in t.m_children) if (!c.m_destroyed && c.name == name && n-- == 0) return c;
             return null;
         }
         public static void SetKey(KeyCode k, bool down) { Input.SetKey(k, down); }
