@@ -15,6 +15,7 @@ namespace ZombieSlayer
 			EngineHost.RegisterScene("_LoadingScene", StartScenes.Loading);
 			EngineHost.RegisterScene("_MainStartData", StartScenes.StartData);
 			EngineHost.RegisterScene("_Main_NonPlay", MenuScene.Build);
+			EngineHost.RegisterScene("_CompleteGame1", () => SceneKit.Go("CompleteGame1"));
 			// Each map's layout (the asset MapInfos holds) and its scene.
 			foreach (string map in StartScenes.Maps)
 			{

@@ -139,21 +139,19 @@ namespace ZombieSlayer
 		{
 			OptionUI1 o = Popup<OptionUI1>("OptionUI", parent);
 			Transform t = o.transform;
-			string[] keys = { "label_music_volume", "label_fx_volume", "label_sensitivity1" };
+			string[] names = { "Music|label_music_volume", "FX|label_fx_volume", "Sensitivity|label_sensitivity1" };
 			Slider[] sliders = new Slider[3];
 			for (int i = 0; i < 3; i++)
 			{
-				Txt("Txt" + i, t, "", keys[i]);
-				sliders[i] = Sld("Slider" + i, t);
+				string[] n = names[i].Split('|');
+				Txt("Txt" + n[0], t, "", n[1]);
+				sliders[i] = Sld("Slider" + n[0], t);
 				sliders[i].maxValue = 100;
 				sliders[i].wholeNumbers = true;
 			}
 			o.m_sliderMusic = sliders[0];
 			o.m_sliderFX = sliders[1];
 			o.m_sliderSensitivity1 = sliders[2];
-			sliders[0].name = "SliderMusic";
-			sliders[1].name = "SliderFX";
-			sliders[2].name = "SliderSensitivity";
 			Txt("TxtLanguage", t, "", "label_language");
 			Dropdown d = Ui("DropLanguage", t).AddComponent<Dropdown>();
 			d.options.Add(new Dropdown.OptionData("English"));

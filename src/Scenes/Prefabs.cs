@@ -144,6 +144,7 @@ namespace ZombieSlayer
 				p.projectile = Projectile(go.transform, true);
 				p.muzzlesmoke = Go("MuzzleSmoke", gs.m_muzzle).AddComponent<ParticleSystem>().transform;
 				p.m_speed = 40f;
+				w.m_explosionRadius = 8f;
 				break;
 			case "L":
 				SluggerEffect l = go.AddComponent<SluggerEffect>();
@@ -151,6 +152,7 @@ namespace ZombieSlayer
 				l.projectilePos = gs.m_muzzle;
 				l.muzzleFlame = gs.muzzleFlame;
 				l.m_speed = 25f;
+				w.m_explosionRadius = 5f;
 				break;
 			case "M":
 				MinigunEffect m = go.AddComponent<MinigunEffect>();
@@ -168,7 +170,7 @@ namespace ZombieSlayer
 		{
 			GameObject go = Go(rocket ? "RocketProjectile" : "SlugProjectile", gun);
 			go.AddComponent<Rigidbody>();
-			go.AddComponent<Explosion>().m_explosionRadius = rocket ? 8f : 5f;
+			go.AddComponent<Explosion>().m_explosionEffect = Blast();
 			if (rocket)
 			{
 				go.AddComponent<Rocket1>();
@@ -192,6 +194,18 @@ namespace ZombieSlayer
 			e.m_explosionRadius = 8f;
 			e.m_explodeOnContact = false;
 			e.m_fuseTime = 2f;
+			e.m_explosionEffect = Blast();
+			return go;
+		}
+
+		/// <summary> The blast shown where a projectile explodes: its particles, played once, and its sound. </summary>
+		static GameObject Blast()
+		{
+			GameObject go = Go("Blast");
+			ParticleSystem.MainModule main = go.AddComponent<ParticleSystem>().main;
+			main.loop = false;
+			main.duration = 1f;
+			go.AddComponent<AudioSource>().clip = Clip("explosion1", 2f);
 			return go;
 		}
 
