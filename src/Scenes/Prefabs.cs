@@ -93,7 +93,7 @@ namespace ZombieSlayer
 		/// </summary>
 		static GameObject Gun(string[] f)
 		{
-			GameObject go = Go(f[0], null, new Vector3(0.25f, -0.25f, 0.5f));
+			GameObject go = Go(f[0], null, new Vector3(0.1f, -0.2f, 0.4f));
 			WeaponInfo w = go.AddComponent<WeaponInfo>();
 			w.m_lable = f[1];
 			w.m_money = I(f[2]); w.m_gold = I(f[3]); w.m_AmmoMoney = I(f[4]); w.m_basicAmmo = I(f[5]);

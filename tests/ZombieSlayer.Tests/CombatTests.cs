@@ -1,0 +1,207 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using ZombieSlayer;
+
+namespace ZombieSlayer.Tests
+{
+	/// <summary>Job 8, the fight: the guns, grenades, damage rules, buying in play, the squad.</summary>
+	public class CombatTests
+	{
+		const string HUD = "CanvasPlay/HUD/";
+
+		/// <summary>A returning player (the tutorial done), with 20 gold.</summary>
+		static string Player()
+		{
+			return Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.tutorialStep = 100;
+				PersistentData.gold = 20;
+				PersistentData.SaveBasicData();
+			});
+		}
+
+		/// <summary>Starts the first stage with the guns owned (100 rounds each) and equipped in hand order.</summary>
+		static WeaponShooting Play(params string[] guns)
+		{
+			PersistentData.itemManager.equipedWeapons.DeleteAll();
+			for (int i = 0; i < guns.Length; i++)
+				PersistentData.itemManager.equipedWeapons.Modify(i, ItemManager.ownedWeapons.Add(ItemManager.sellWeapons[guns[i]], 100));
+			MainManager1.StartPlay(Phases.cates1.Values.First().m_phases.Values.First());
+			EngineHost.Run(60);
+			return GamePlayManager.instance.m_playerWeaponShooting;
+		}
+
+		/// <summary>A zombie made from its prefab, held still at pos facing the player.</summary>
+		static EnemyHealth Zombie(Vector3 pos, string name = "Normal_ZombieAA_v01_Parts")
+		{
+			GameObject go = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Enemys/" + name), pos, Quaternion.Euler(0, 180, 0));
+			go.GetComponent<EnemyMovement>().enabled = false;
+			EnemyHealth eh = go.GetComponent<EnemyHealth>();
+			eh.m_nav.enabled = false;
+			EnemyManager.m_enemys.Add(eh);
+			EngineHost.Step();
+			return eh;
+		}
+
+		/// <summary>The point at distance d on the aim's ray, lowered by height (where the part aimed at is).</summary>
+		static Vector3 OnAim(float d, float height)
+		{
+			Ray ray = Camera.main.ScreenPointToRay(AimMove.position);
+			return ray.origin + ray.direction * d - Vector3.up * height;
+		}
+
+		static float Health(EnemyHealth eh)
+		{
+			return ((Slider)typeof(EnemyHealth).GetField("m_zombieHealthSlider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(eh)).value;
+		}
+
+		/// <summary>Holds the HUD's fire button for frames.</summary>
+		static void Fire(int frames)
+		{
+			EventTrigger fire = Game.Find(HUD + "BtnFire").GetComponent<EventTrigger>();
+			fire.OnPointerDown(null);
+			EngineHost.Run(frames);
+			fire.OnPointerUp(null);
+			EngineHost.Run(30);
+		}
+
+		[Fact]
+		public void EveryKindOfGunHurtsAZombieThroughItsEffect()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				// hitscan, shotgun, slugger, RPG, revolver, minigun
+				foreach (string gun in new[] { "arms@smg", "arms@shotgun2", "arms@slugger", "arms@rpg", "arms@revolver", "arms@minigun" })
+				{
+					WeaponShooting ws = Play(gun);
+					EnemyHealth eh = Zombie(OnAim(6, 0.9f));
+					int clip = ws.m_equipedWeapon.play.ammoRemain;
+					Fire(3);
+					Assert.True(Health(eh) < 100 || eh.m_isDead, gun);
+					Assert.True(ws.m_equipedWeapon.play.ammoRemain < clip, gun);
+				}
+			}, Player());
+		}
+
+		[Fact]
+		public void AGrenadeKillsInItsRadiusOnly()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				Play("arms@smg");
+				Game.Tap(HUD + "BtnBomb", 20);
+				Explosion bomb = Object.FindObjectsOfType<Explosion>().Single(e => e.name.StartsWith("Bomb"));
+				EnemyHealth near = Zombie(bomb.transform.position + new Vector3(1, 0, 0));
+				EnemyHealth far = Zombie(bomb.transform.position + new Vector3(12, 0, 0));
+				EngineHost.Run(60);
+				Assert.True(near.m_isDead);
+				Assert.False(far.m_isDead);
+				Assert.Equal(100, Health(far));
+				Assert.Equal(4, PersistentData.ownedBombCount);
+				Assert.Equal("4", Game.Text(HUD + "BtnBomb/Text"));
+			}, Player());
+		}
+
+		[Fact]
+		public void HeadshotsPayAndChainACombo()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				Play("arms@pistol3");
+				EnemyHealth eh = Zombie(OnAim(5, 1.65f * 1.6f), "Giant_ZombieABv1_Parts");
+				PlayPoints1 points = GamePlayManager.phasePoints;
+				float h0 = Health(eh);
+				Fire(2);
+				float h1 = Health(eh);
+				EngineHost.Run(30);
+				Fire(2);
+				float h2 = Health(eh);
+				// 40 a shot, x3.5 on the head; a critical triples it up to 400
+				Assert.Contains(h0 - h1, new float[] { 140, 400 });
+				Assert.Contains(h1 - h2, new float[] { 140, 400 });
+				int p1 = (int)((h0 - h1) * 0.05f), p2 = (int)((h1 - h2) * 0.05f);
+				Assert.Equal(2, points.m_headshotCount);
+				Assert.Equal(p1 + p2, points.m_headshotPoint);
+				Assert.Equal(1, points.m_comboCount1);
+				Assert.Equal(p2 * 3 + (int)(p2 * 3 * 0.05f), points.m_comboCash);
+			}, Player());
+		}
+
+		[Fact]
+		public void TheSquadStandsAtItsPointsAndKillsAZombie()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				ItemManager.ownedSoldiers.Add("Rebel1", "Rebel1").selected1 = true;
+				WeaponShooting ws = Play("arms@smg");
+				SoldierManager soldier = Object.FindObjectsOfType<SoldierManager>().Single();
+				Assert.Equal("Point2", soldier.transform.parent.name);
+				EnemyHealth eh = Zombie(soldier.transform.position + new Vector3(0, 0, 4));
+				for (int i = 0; i < 900 && !eh.m_isDead; i++) EngineHost.Step();
+				Assert.True(eh.m_isDead);
+				Assert.True(GamePlayManager.phasePoints.m_KillsCount > 0);
+				Assert.Equal(30, ws.m_equipedWeapon.play.ammoRemain);	// the player did not fire
+			}, Player());
+		}
+
+		[Fact]
+		public void AmmoAndGrenadesAreBoughtInPlay()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.ownedBombCount = 0;	// the buy button shows when none are left
+				WeaponShooting ws = Play("arms@smg");
+				int money = PersistentData.money, ammo = ws.m_equipedWeapon.oWeapon.ammo;
+				Game.Tap(HUD + "BtnAddAmmo");
+				Game.Tap("CanvasPopup/AddAmmoUI/BtnAmmo");
+				Assert.Equal(money - 30, PersistentData.money);	// 1 a round, a clip of 30
+				Assert.Equal(ammo + 90, ws.m_equipedWeapon.oWeapon.ammo);	// three clips
+				Assert.Equal((ammo + 90).ToString(), Game.Text("CanvasPopup/AddAmmoUI/TxtAmmo"));
+				Game.Tap("CanvasPopup/AddAmmoUI/BtnCancel");
+				Assert.Equal("30 / " + (ammo + 90), Game.Text(HUD + "HUDBullet/TxtBullet"));
+				Game.Tap(HUD + "BtnBomb/ImageAdd");
+				Game.Tap("CanvasPopup/AddBombUI/BtnBuy");
+				Game.Tap("CanvasPopup/AddBombUI/BtnBuy");
+				Assert.Equal(10, PersistentData.gold);	// 5 gold a grenade
+				Assert.Equal(2, PersistentData.ownedBombCount);
+				Assert.Equal(2, ws.m_bombRemain);
+				Assert.Equal("2", Game.Text(HUD + "BtnBomb/Text"));
+				PersistentData.gold = 4;
+				Game.Tap("CanvasPopup/AddBombUI/BtnBuy");	// short of gold: nothing changes
+				Assert.Equal(2, PersistentData.ownedBombCount);
+			}, Player());
+		}
+
+		[Fact]
+		public void ReloadAndSwitchGuns()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				WeaponShooting ws = Play("arms@pistol2", "arms@Vector");
+				Fire(2);
+				Assert.Equal("11 / 88", Game.Text(HUD + "HUDBullet/TxtBullet"));
+				Game.Tap(HUD + "BtnReload", 30);
+				Assert.True(ws.isReloading);
+				EngineHost.Run(45);
+				Assert.Equal("12 / 87", Game.Text(HUD + "HUDBullet/TxtBullet"));
+				Game.Tap(HUD + "BtnSwitchWeapon", 30);
+				Assert.Equal("arms@Vector", ws.m_equipedWeapon.oWeapon.modelKey);
+				Assert.Equal("33 / 67", Game.Text(HUD + "HUDBullet/TxtBullet"));
+				Game.Tap(HUD + "BtnSwitchWeapon", 30);
+				Assert.Equal("arms@pistol2", ws.m_equipedWeapon.oWeapon.modelKey);
+				Assert.Equal("12 / 87", Game.Text(HUD + "HUDBullet/TxtBullet"));
+			}, Player());
+		}
+	}
+}
