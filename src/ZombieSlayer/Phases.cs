@@ -83,7 +83,8 @@ namespace ZombieSlayer
 			cate1 = AddCate1("Week 2");
 			AddPhase(ref cate1, "Hospital1_a_day");
 			AddPhase(ref cate1, "Complex1_a_day");
-			AddPhase(ref cate1, "Hospital1_a_day", "Bonus Mission");
+			// The bonus mission's loaned guns come with the switch-gun prompt (PlayTutorialBonus1).
+			AddPhase(ref cate1, "Hospital1_a_day", "Bonus Mission").m_isTutorial = true;
 			AddPhase(ref cate1, "Subway1_a_day", "Hold Out", 90);
 			AddPhase(ref cate1, "ApocalypticCity1_a_day");
 
