@@ -16,7 +16,6 @@ namespace ZombieSlayer
 			services.AddComponent<GPGSManager>();
 			services.AddComponent<UnityPurchaser>();
 			services.AddComponent<PurchaseManager1>();
-			services.AddComponent<ToastMessage>();
 			StartScenes.AudioObj();
 			StartScenes.Messages(ui.transform);
 			Events();
@@ -49,7 +48,9 @@ namespace ZombieSlayer
 			n.btnCancel = Btn("BtnCancel", nr.transform, "button_cancel");
 			um.noticeRate = n;
 
-			Go("NonPlayManager").AddComponent<NonPlayManager>();
+			GameObject npm = Go("NonPlayManager");
+			npm.AddComponent<ToastMessage>();
+			npm.AddComponent<NonPlayManager>();
 		}
 
 		/// <summary> The bar: level and XP, money, gold and plays, each with its add button; back and options. </summary>
@@ -82,7 +83,7 @@ namespace ZombieSlayer
 			Btn("BtnRate", t, "button_rate");
 			Button share = Btn("BtnShare", t, "button_share");
 			Img("Image", share.transform);
-			Txt("txtAddGold", share.transform, "+1");
+			Txt("txtAddGold", share.transform, "+30");
 			Btn("BtnRanking", t, "button_ranking1");
 			MainUI main = go.AddComponent<MainUI>();
 			TutorialUI[] hints = Tutorials(t, "TutorialUI", new string[] { "enter_shop", "fight_zombies_for_survival" });

@@ -1,7 +1,8 @@
 // Stand-in for the app store's billing (the UnityPurchaser component, its enums and delegates).
-// It answers unpaid: every purchase fails with PurchasingUnavailable and no price is known
-// (GetPriceString gives null). Only a test's own call, setting TestApprovesNextPurchase, lets the
-// next purchase of a known product succeed; nothing in the game, the host or the settings sets it.
+// It answers unpaid: every purchase fails with PurchasingUnavailable, printed as the store's notice
+// ("billing ID: REASON"), and no price is known (GetPriceString gives null). Only a test's own call,
+// setting TestApprovesNextPurchase, lets the next purchase of a known product succeed; nothing in
+// the game, the host or the settings sets it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -76,6 +77,7 @@ public class UnityPurchaser : MonoBehaviour
 
     void Failed(string productId, PurchaseFailureReasonEnum reason)
     {
+        System.Console.WriteLine("billing " + productId + ": " + reason);
         if (m_onFailed != null)
             m_onFailed(PurchaseMediumEnum.Unity, productId, reason);
     }

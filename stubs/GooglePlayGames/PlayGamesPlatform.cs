@@ -1,8 +1,9 @@
 // Stand-in for the Google Play Games plugin: one local player signs in at once, and each
 // leaderboard keeps the scores reported to it (readable by tests through StandInScores).
-// ShowLeaderboardUI prints the board on standard output.
+// ShowLeaderboardUI prints each board with the player's best on standard output.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames.BasicApi;
@@ -65,13 +66,12 @@ namespace GooglePlayGames
                 ShowLeaderboardUI(board);
         }
 
-        /// <summary>Prints the board, best score first.</summary>
+        /// <summary>Prints the board: the one player's best score on it.</summary>
         public void ShowLeaderboardUI(string board)
         {
             List<long> scores;
-            List<long> sorted = StandInScores.TryGetValue(board, out scores) ? new List<long>(scores) : new List<long>();
-            sorted.Sort((a, b) => b.CompareTo(a));
-            Console.WriteLine("leaderboard " + board + ": " + string.Join(", ", sorted));
+            bool any = StandInScores.TryGetValue(board, out scores) && scores.Count > 0;
+            Console.WriteLine("leaderboard " + board + ": " + (any ? "LocalPlayer " + scores.Max() : "no scores"));
         }
     }
 }

@@ -2,6 +2,7 @@
 // IronSourcePlacement, IronSourceError, IronSourceAdUnits). A rewarded video is available once
 // its unit is initialised; showing one plays and ends at once, its events arriving on the next
 // frame (opened, started, ended, rewarded, closed). The offerwall opens and closes the same way.
+// Each shown ad or wall is printed on standard output ("ad IronSource ...", "offerwall IronSource ...").
 // Offerwall credits come from a balance kept here (StandInOfferwallCredits, set by a test), paid
 // out through onOfferwallAdCreditedEvent when the game asks with getOfferwallCredits.
 using System;
@@ -148,6 +149,7 @@ public class IronSource
             ServicesLater.Post(() => IronSourceEvents.RewardedVideoShowFailed(new IronSourceError(509, "No ads to show")));
             return;
         }
+        Console.WriteLine("ad IronSource rewarded video");
         IronSourcePlacement placement = new IronSourcePlacement("Virtual Item", 1);
         ServicesLater.Post(() =>
         {
@@ -168,6 +170,7 @@ public class IronSource
             ServicesLater.Post(() => IronSourceEvents.OfferwallShowFailed(new IronSourceError(1007, "Offerwall is not available")));
             return;
         }
+        Console.WriteLine("offerwall IronSource " + placementName);
         ServicesLater.Post(() =>
         {
             IronSourceEvents.OfferwallOpened();

@@ -1,7 +1,7 @@
 // Stand-in for the Tapjoy SDK (namespace TapjoyUnity: the Tapjoy class and TJPlacement).
 // Connecting succeeds at once. A placement's content is requested and shown on following frames
-// (content ready, then content shown and dismissed). The virtual currency
-// balance is kept here (StandInCurrencyBalance, set by a test) and answered at once.
+// (content ready, then content shown, printed as "offerwall Tapjoy NAME", and dismissed). The
+// virtual currency balance is kept here (StandInCurrencyBalance, set by a test) and answered at once.
 using System;
 using UnityEngine;
 
@@ -100,6 +100,7 @@ namespace TapjoyUnity
             if (!m_contentReady)
                 return;
             m_contentReady = false;
+            Console.WriteLine("offerwall Tapjoy " + m_name);
             ServicesLater.Post(() =>
             {
                 if (OnContentShow != null)

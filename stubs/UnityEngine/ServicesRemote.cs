@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's network services: RemoteSettings and WWW. This device has no
 // network: RemoteSettings holds no fetched values, so each Get answers the default its caller
-// passes, and a fetch (ForceUpdate) completes without an update; a WWW request completes at once
-// with the error "no network" and empty content.
+// passes, and a fetch (ForceUpdate) completes without an update; WWW is only the answer's type.
 using System;
 
 namespace UnityEngine
@@ -27,17 +26,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A finished request's answer; nothing sends one on this device, which has no network.</summary>
     public class WWW
     {
-
-        public WWW(string url)
-        {
-            // No network: the request ends at once, failed.
-        }
-
-        public bool isDone { get { return true; } }
-        public string error { get { return "no network"; } }
         public string text { get { return string.Empty; } }
-        public byte[] bytes { get { return new byte[0]; } }
     }
 }
