@@ -72,6 +72,8 @@ namespace ZombieSlayer
 			bomb.txtCount = Txt("TxtCount", bomb.transform);
 			MorePlay more = Popup<MorePlay>("MorePlay", popups.transform, "btn_more_play");
 			more.btnBuy = Btn2("BtnBuy", more.transform, "btn_more_play").GetComponent<Button>();
+			// The buy popups pay with their buy button or close with Cancel: no Confirm.
+			foreach (PopupUI p in new PopupUI[] { ammo, bomb, more }) p.buttonConfirm.gameObject.SetActive(false);
 			PopupUI pause = Popup<PopupUI>("PauseUI", popups.transform);
 			pause.ConfirmPopupPrefab = Load("Prefabs/UI/PopupUI");
 			PopupUI popup = Popup<PopupUI>("Popup", popups.transform);

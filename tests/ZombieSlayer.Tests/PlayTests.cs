@@ -1,0 +1,322 @@
+using System.Collections.Generic;
+using System.Linq;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+using ZombieSlayer;
+
+namespace ZombieSlayer.Tests
+{
+	/// <summary>Jobs 8-10: a stage played to its end, the result screen and its pay, the endless waves.</summary>
+	public class PlayTests
+	{
+		const string End = "CanvasPopup/EndPlayUI/ResultPanel/";
+
+		/// <summary>A returning player (tutorial done, the SMG in hand): the data folder.</summary>
+		static string Player()
+		{
+			return Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.tutorialStep = 100;
+				PersistentData.itemManager.equipedWeapons.Modify(0, ItemManager.ownedWeapons.GetItemByModelKey("arms@smg"));
+				PersistentData.SaveBasicData();
+			});
+		}
+
+		static PhaseInfo Stage(int week, int stage)
+		{
+			return Phases.cates1.Values.ElementAt(week - 1).m_phases.Values.ElementAt(stage - 1);
+		}
+
+		/// <summary>Starts the stage as DeploymentUI1 does and lets its scene load.</summary>
+		static PhaseInfo Play(int week, int stage)
+		{
+			PhaseInfo p = Stage(week, stage);
+			MainManager1.StartPlay(p);
+			EngineHost.Run(60);
+			return p;
+		}
+
+		/// <summary>Kills the zombies as they come (count of them, all if 0) until play ends; their names.</summary>
+		static List<string> Kill(int count = 0)
+		{
+			List<string> kinds = new List<string>();
+			for (int i = 0; i < 600 && !GamePlayManager.isGamePlayEnd && (count == 0 || kinds.Count < count); i++)
+			{
+				EngineHost.Run(15);
+				foreach (EnemyHealth e in EnemyManager.m_enemys.ToArray())
+				{
+					if (count > 0 && kinds.Count >= count) break;
+					kinds.Add(e.name);
+					e.TakeDamage(100000);
+				}
+			}
+			return kinds;
+		}
+
+		/// <summary>Runs until the player is dead (the zombies at the defence point attack).</summary>
+		static void Die()
+		{
+			for (int i = 0; i < 200 && !PlayerHealth.m_isDead; i++) EngineHost.Run(30);
+			Assert.True(PlayerHealth.m_isDead);
+		}
+
+		static bool Active(string path) { return Game.Find(path).activeInHierarchy; }
+
+		[Fact]
+		public void AKillAllStageIsWonWhenTheLastZombieDies()
+		{
+			string data = Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				Game.Tap("UIManager/MainUI1/BtnSelect");
+				Game.Tap("UIManager/BattleSelectUI1/BtnSelect");
+				Game.Tap("UIManager/BattleSelectUI2/BtnSelect");
+				Game.Tap("UIManager/DeploymentUI/BtnPlay", 60);
+				Assert.Equal("Warehouse1_a_day", Game.ActiveScene());
+				Assert.Equal("13 / 13", Game.Text("CanvasPlay/HUD/TxtEnemy"));
+
+				Kill(12);
+				EngineHost.Run(30);
+				Assert.False(GamePlayManager.isGamePlayEnd);
+				Kill();
+				EngineHost.Run(150);
+				Assert.Equal("Mission Complete", Game.Text(End + "TxtHead"));
+				Assert.Equal("13", Game.Text(End + "Kills/txtKillsVal"));
+
+				Game.Tap(End + "BtnContinue", 100);
+				Assert.Equal("_Main_NonPlay", Game.ActiveScene());
+				Assert.Equal("false", Stage(1, 2).m_locked);
+				// 1300 XP: level 1, whose reward the menu shows
+				Assert.Equal("Level 1", Game.Text("UIManager/LevelUpUI/TxtLevel"));
+			}, Player());
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				Assert.Equal(1300, PersistentData.xpScore);
+				Assert.Equal(1, Stage(1, 1).m_bestDoneInfo.completedLevel);
+				Assert.Equal("false", Stage(1, 2).m_locked);
+			}, data);
+		}
+
+		[Fact]
+		public void AHoldOutStageEndsWhenTheTimeRunsOutAndTheAirStrikeKillsTheRest()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.armorCapacity = 100000;
+				PhaseInfo p = Play(1, 3);
+				Assert.Equal(PhaseInfo.playTypeEnum.timeKeep, p.m_playType);
+				float start = Time.time;
+				for (int i = 0; i < 3000 && !GamePlayManager.isGamePlayEnd; i++) EngineHost.Step();
+				Assert.InRange(Time.time - start, 55f, 62f);
+				Assert.NotEmpty(EnemyManager.m_enemys);
+				EngineHost.Run(30);
+				Assert.Empty(EnemyManager.m_enemys);
+				Assert.True(GamePlayManager.phasePoints.m_KillsCount > 20);
+				EngineHost.Run(150);
+				Assert.Equal("Mission Complete", Game.Text(End + "TxtHead"));
+			}, Player());
+		}
+
+		[Fact]
+		public void DeathOffersAContinueForTenGoldThenTheStageFails()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.gold = 10;
+				PhaseInfo p = Play(1, 1);
+				Die();
+				Assert.True(Active("CanvasPopup/MorePlay"));
+				Assert.False(Active("CanvasPopup/MorePlay/BtnConfirm"));	// buy or cancel only
+				Assert.Equal(0f, Time.timeScale);
+
+				Game.Tap("CanvasPopup/MorePlay/BtnBuy", 0);
+				Assert.Equal(0, PersistentData.gold);
+				Assert.False(PlayerHealth.m_isDead);
+				Assert.Equal(100, PlayerHealth.instance.m_currentHealth);
+				Assert.Equal(1f, Time.timeScale);
+
+				// the zombies standing at the defence point attack on; no gold left: this death fails
+				Die();
+				EngineHost.Run(60);
+				Assert.False(Active("CanvasPopup/MorePlay"));
+				Assert.Equal("Mission Failed", Game.Text(End + "TxtHead"));
+				Game.Tap(End + "BtnContinue", 100);
+				Assert.Equal(0, p.m_bestDoneInfo.completedLevel);
+				Assert.Equal("true", Stage(1, 2).m_locked);
+			}, Player());
+		}
+
+		[Fact]
+		public void PauseResumesAndQuitAbortsTheStage()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PhaseInfo p = Play(1, 1);
+				Game.Tap("CanvasPlay/HUD/HUDPause/BtnHudPause");
+				Assert.Equal(0f, Time.timeScale);
+				Assert.Equal("Pause", Game.Text("CanvasPopup/PauseUI/TextMessage"));
+				Game.Tap("CanvasPopup/PauseUI/BtnCancel");
+				Assert.Equal(1f, Time.timeScale);
+				Assert.False(Active("CanvasPopup/PauseUI"));
+
+				Game.Tap("CanvasPlay/HUD/HUDPause/BtnHudPause");
+				Game.Tap("CanvasPopup/PauseUI/BtnConfirm");
+				Assert.Equal("Exit?", Game.Text("CanvasPopup/PopupUI(Clone)/TextMessage"));
+				Game.Tap("CanvasPopup/PopupUI(Clone)/BtnConfirm", 60);
+				Assert.Equal("Mission Abort", Game.Text(End + "TxtHead"));
+				Game.Tap(End + "BtnContinue", 100);
+				Assert.Equal("_Main_NonPlay", Game.ActiveScene());
+				Assert.Equal(-1, p.m_bestDoneInfo.completedLevel);
+			}, Player());
+		}
+
+		/// <summary>
+		/// First clear: kill cash and score, stage cash, an ad multiplies the cash; a replay pays
+		/// kill cash and 0.3 of the score; a failure pays kill cash and 0.3 of the score.
+		/// </summary>
+		[Fact]
+		public void TheResultPaysByTheRules()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				Play(1, 1);
+				Kill();
+				EngineHost.Run(150);
+				Assert.Equal("3,350", Game.Text(End + "Rewards/txtEarnedMoneyVal"));	// 13 kills x 200 + 750
+				int times = Game.Text(End + "BtnWatchingAD/TxtLabel")[1] - '0';
+				Game.Tap(End + "BtnWatchingAD", 10);
+				Assert.Equal((3350 * times).ToString("#,##0"), Game.Text(End + "Rewards/txtEarnedMoneyVal"));
+				Assert.False(Active(End + "BtnWatchingAD"));
+				int money = PersistentData.money;
+				Game.Tap(End + "BtnContinue", 0);
+				Assert.Equal(money + 3350 * times, PersistentData.money);
+				Assert.Equal(1300, PersistentData.xpScore);
+				EngineHost.Run(100);
+
+				Play(1, 1);
+				Kill();
+				EngineHost.Run(150);
+				Assert.False(Active(End + "BtnWatchingAD"));
+				money = PersistentData.money;
+				Game.Tap(End + "BtnContinue", 0);
+				Assert.Equal(money + 2600, PersistentData.money);
+				Assert.Equal(1300 + 390, PersistentData.xpScore);
+				EngineHost.Run(100);
+
+				PersistentData.gold = 10;
+				Play(1, 2);
+				Kill(3);
+				PlayerHealth.instance.TakeDamage(10000, null, 0, 1f);
+				EngineHost.Run(5);
+				Game.Tap("CanvasPopup/MorePlay/BtnCancel", 60);
+				money = PersistentData.money;
+				Game.Tap(End + "BtnContinue", 0);
+				Assert.Equal(money + 3 * 200, PersistentData.money);
+				Assert.Equal(1690 + 90, PersistentData.xpScore);
+			}, Player());
+		}
+
+		[Fact]
+		public void TheLastStageSpawnsEveryKindAndEndsInTheCompleteScene()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PhaseInfo p = Play(3, 5);
+				Assert.True(p.m_isLast1);
+				string[] kinds = Kill().Select(n => n.Split('_', '(')[0]).Distinct().OrderBy(n => n).ToArray();
+				Assert.Equal(new[] { "DobermanZombie1", "Fast", "Giant", "Normal", "Strong" }, kinds);
+				EngineHost.Run(150);
+				Game.Tap(End + "BtnContinue", 60);
+				Assert.Equal("_CompleteGame1", Game.ActiveScene());
+			}, Player());
+		}
+
+		/// <summary>
+		/// Each cleared wave adds its score and the next starts; the best wave and score are saved
+		/// and reported. The "new best" sign is taken before the best is raised, and a quit wave
+		/// pays no score or XP.
+		/// </summary>
+		[Fact]
+		public void EndlessWavesChainTheirScoreAndAQuitEndsOnTheResult()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.xpScore = 4600;	// level 2 opens it
+				PersistentData.endlessBestWave1 = 1;
+				Game.Tap("UIManager/MainUI1/BtnEndless");
+				Assert.True(Social.localUser.authenticated);
+				Game.Tap("UIManager/EndlessUI/BtnPlayNew", 60);
+				Assert.Equal(1, GamePlayManager.m_endlessWave);
+				Assert.Equal(6, Kill().Count);
+				EngineHost.Run(40);
+				Assert.Equal(2, GamePlayManager.m_endlessWave);
+				Assert.False(Active("CanvasPlay/EndlessPlayUI/TxtWaveSaved"));	// wave 1 was the best already
+				EngineHost.Run(100);
+				Assert.Equal(7, Kill().Count);
+				EngineHost.Run(40);
+				Assert.True(Active("CanvasPlay/EndlessPlayUI/TxtWaveSaved"));
+				Assert.Equal(6 * 200 + 600 + 7 * 200 + 1000, GamePlayManager.totalPoints.m_endlessScore1);
+				Assert.Equal(2, PersistentData.endlessBestWave1);
+				Assert.Equal(4200, PersistentData.endlessBestScore1);
+				Assert.Contains(2L, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighWaveEndless]);
+				Assert.Contains(4200L, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighScoreEndless]);
+
+				EngineHost.Run(160);
+				Kill(2);
+				int xp = PersistentData.xpScore;
+				Game.Tap("CanvasPlay/HUD/HUDPause/BtnHudPause");
+				Game.Tap("CanvasPopup/PauseUI/BtnConfirm");
+				Game.Tap("CanvasPopup/PopupUI(Clone)/BtnConfirm", 60);
+				Assert.Equal("Wave 3", Game.Text(End + "TxtHead"));
+				Assert.Equal("4,600", Game.Text(End + "Score/txtVal"));
+				Game.Tap(End + "BtnContinue", 0);
+				Assert.Equal(xp, PersistentData.xpScore);
+				EngineHost.Run(100);
+				Assert.Equal("_Main_NonPlay", Game.ActiveScene());
+				Assert.Equal("4,600", Game.Text("UIManager/EndlessUI/TxtBestScore"));
+			}, Player());
+		}
+
+		/// <summary>A hit zombie stops walking for a moment and turns toward the shot.</summary>
+		[Fact]
+		public void AHitZombiePausesAndTurnsTowardTheShot()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				Play(1, 1);
+				for (int i = 0; i < 100 && EnemyManager.m_enemys.Count == 0; i++) EngineHost.Run(15);
+				EngineHost.Run(30);
+				EnemyHealth zombie = EnemyManager.m_enemys[0];
+				EnemyMovement walk = zombie.GetComponent<EnemyMovement>();
+				Vector3 from = GamePlayManager.m_player.position;
+				Vector3 toShooter = from - zombie.transform.position;
+				toShooter.y = 0;
+				// facing 10 degrees off the shooter
+				zombie.transform.rotation = Quaternion.LookRotation(Quaternion.Euler(0, -10, 0) * toShooter);
+				Ray ray = new Ray(from, zombie.center - from);
+				RaycastHit hit;
+				Assert.True(Physics.Raycast(ray, out hit, 100f));
+				zombie.TakeDamage(10, hit, ray, 1);
+				Assert.True(Vector3.Dot(zombie.transform.forward, toShooter.normalized) > 0.9998f);	// within 1 degree
+				EngineHost.Run(6);
+				Assert.True(walk.m_isStop);
+				Vector3 at = zombie.transform.position;
+				EngineHost.Run(15);
+				Assert.Equal(at, zombie.transform.position);
+				EngineHost.Run(30);
+				Assert.False(walk.m_isStop);
+				Assert.NotEqual(at, zombie.transform.position);
+			}, Player());
+		}
+	}
+}
