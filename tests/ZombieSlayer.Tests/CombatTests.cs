@@ -16,13 +16,7 @@ namespace ZombieSlayer.Tests
 		/// <summary>A returning player (the tutorial done), with 20 gold.</summary>
 		static string Player()
 		{
-			return Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				PersistentData.tutorialStep = 100;
-				PersistentData.gold = 20;
-				PersistentData.SaveBasicData();
-			});
+			return Game.ReturningPlayer(15000, 20, 0, false);
 		}
 
 		/// <summary>Starts the first stage with the guns owned (100 rounds each) and equipped in hand order.</summary>

@@ -47,6 +47,28 @@ namespace ZombieSlayer.Tests
 			return data;
 		}
 
+		/// <summary>
+		/// A first start whose save is then a returning player's: the tutorial done, with the money,
+		/// gold and XP given, and the SMG in hand 1 if asked. Returns the data folder.
+		/// </summary>
+		public static string ReturningPlayer(int money, int gold, int xpScore, bool isSmgInHand)
+		{
+			string data = NewDataFolder();
+			File.WriteAllText(Path.Combine(data, "player.txt"), money + " " + gold + " " + xpScore + " " + isSmgInHand);
+			return InNewProcess(folder =>
+			{
+				string[] v = File.ReadAllText(Path.Combine(folder, "player.txt")).Split(' ');
+				Start(folder);
+				PersistentData.tutorialStep = 100;
+				PersistentData.money = int.Parse(v[0]);
+				PersistentData.gold = int.Parse(v[1]);
+				PersistentData.xpScore = int.Parse(v[2]);
+				if (bool.Parse(v[3]))
+					PersistentData.itemManager.equipedWeapons.Modify(0, ItemManager.ownedWeapons.GetItemByModelKey("arms@smg"));
+				PersistentData.SaveBasicData();
+			}, data);
+		}
+
 		class FreshContext : AssemblyLoadContext
 		{
 			public FreshContext() : base(true) { }

@@ -16,15 +16,7 @@ namespace ZombieSlayer.Tests
 		/// <summary>A returning player (tutorial done, level 2, 20 gold, the SMG in hand): the data folder.</summary>
 		static string Player()
 		{
-			return Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				PersistentData.tutorialStep = 100;
-				PersistentData.xpScore = 4600;
-				PersistentData.gold = 20;
-				PersistentData.itemManager.equipedWeapons.Modify(0, ItemManager.ownedWeapons.GetItemByModelKey("arms@smg"));
-				PersistentData.SaveBasicData();
-			});
+			return Game.ReturningPlayer(15000, 20, 4600, true);
 		}
 
 		static bool Active(string path) { return Game.Find(path).activeInHierarchy; }

@@ -15,13 +15,7 @@ namespace ZombieSlayer.Tests
 		/// <summary>A returning player (tutorial done, the SMG in hand): the data folder.</summary>
 		static string Player()
 		{
-			return Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				PersistentData.tutorialStep = 100;
-				PersistentData.itemManager.equipedWeapons.Modify(0, ItemManager.ownedWeapons.GetItemByModelKey("arms@smg"));
-				PersistentData.SaveBasicData();
-			});
+			return Game.ReturningPlayer(15000, 5, 0, true);
 		}
 
 		static PhaseInfo Stage(int week, int stage)

@@ -20,16 +20,7 @@ namespace ZombieSlayer.Tests
 		/// <summary>A returning player (level 2) with 1000 cash and 20 gold, the SMG in hand.</summary>
 		static string Player()
 		{
-			return Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				PersistentData.tutorialStep = 100;
-				PersistentData.xpScore = 4600;
-				PersistentData.money = 1000;
-				PersistentData.gold = 20;
-				PersistentData.itemManager.equipedWeapons.Modify(0, ItemManager.ownedWeapons.GetItemByModelKey("arms@smg"));
-				PersistentData.SaveBasicData();
-			});
+			return Game.ReturningPlayer(1000, 20, 4600, true);
 		}
 
 		/// <summary>Runs body with standard output caught; returns what was written.</summary>

@@ -16,15 +16,7 @@ namespace ZombieSlayer.Tests
 		/// <summary>A returning player (tutorial done, level 2) with 200000 cash and 500 gold.</summary>
 		static string Player()
 		{
-			return Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				PersistentData.tutorialStep = 100;
-				PersistentData.money = 200000;
-				PersistentData.gold = 500;
-				PersistentData.xpScore = 4600;
-				PersistentData.SaveBasicData();
-			});
+			return Game.ReturningPlayer(200000, 500, 4600, false);
 		}
 
 		/// <summary>The list item at index of the list under screen.</summary>

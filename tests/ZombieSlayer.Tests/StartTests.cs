@@ -29,14 +29,6 @@ namespace ZombieSlayer.Tests
 		[Fact]
 		public void RestartReadsTheSaveBack()
 		{
-			string data = Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				PersistentData.money = 1234;
-				PersistentData.gold = 77;
-				PersistentData.tutorialStep = 100;
-				PersistentData.SaveBasicData();
-			});
 			Game.InNewProcess(data =>
 			{
 				Game.Start(data);
@@ -46,7 +38,7 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(77, PersistentData.gold);
 				Assert.Equal(9, PersistentData.remainPlayCount);
 				Assert.True(ItemManager.ownedWeapons.ContainWeapon("arms@smg"));
-			}, data);
+			}, Game.ReturningPlayer(1234, 77, 0, false));
 		}
 
 		[Fact]

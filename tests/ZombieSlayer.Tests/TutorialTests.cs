@@ -118,23 +118,16 @@ namespace ZombieSlayer.Tests
 		[Fact]
 		public void AStageMarkedTutorialPromptsTheGunSwitch()
 		{
-			string data = Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				PersistentData.tutorialStep = 100;
-				PersistentData.SaveBasicData();
-			});
 			Game.InNewProcess(data =>
 			{
 				Game.Start(data);
 				PhaseInfo bonus = Phases.cates1.Values.SelectMany(c => c.m_phases.Values).First(p => p.m_isTutorial);
-				PersistentData.itemManager.equipedWeapons.Modify(0, ItemManager.ownedWeapons.GetItemByModelKey("arms@smg"));
 				MainManager1.StartPlay(bonus);
 				EngineHost.Run(150 + 46 * 30);
 				Assert.True(Game.Find("CanvasPlay/TutorialBonus/BonusUI0").activeInHierarchy);
 				Game.Tap(HUD + "BtnSwitchWeapon", 30);
 				Assert.False(Game.Find("CanvasPlay/TutorialBonus/BonusUI0").activeInHierarchy);
-			}, data);
+			}, Game.ReturningPlayer(15000, 5, 0, true));
 		}
 	}
 }
