@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;      // vertical, degrees
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);   // part of the screen drawn to, in 0..1
 
         // The first enabled camera tagged "MainCamera", or else the first enabled camera.

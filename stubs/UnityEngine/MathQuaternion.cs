@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: rotations (Quaternion) and 4x4 transform matrices (Matrix4x4).
 // Left-handed, y up, z forward; Euler angles in degrees, applied z, then x, then y.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -191,14 +190,6 @@ namespace UnityEngine
 
         public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
         public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-        public bool Equals(Quaternion o) { return x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w); }
-        public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-        public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
-        }
     }
 
     // Column vectors: a point p maps to M * (p, 1).

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: rectangles (Rect), boxes (Bounds), rays (Ray), layers (LayerMask), Space.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public struct Rect
     {
@@ -16,15 +15,10 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
-        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+        public Vector2 size { get { return new Vector2(width, height); } }
         public float xMin { get { return x; } }
         public float yMin { get { return y; } }
         public float yMax { get { return y + height; } }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-        }
     }
 
     // An axis-aligned box.
@@ -33,9 +27,6 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 extents;
 
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-
-        public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
 
@@ -67,8 +58,6 @@ namespace UnityEngine
             distance = tmin;
             return true;
         }
-
-        public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
     }
 
     public struct Ray
@@ -81,18 +70,17 @@ namespace UnityEngine
         public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
         public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
         public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
-
-        public override string ToString() { return "Origin: " + m_origin + ", Dir: " + m_direction; }
     }
 
     public struct LayerMask
     {
-        // The project's layer table: the engine's built-in layers, then the game's own from 8.
-        static readonly string[] s_names = {
-            "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
-            "Structure", "Floor", "EnemyHead", "EnemyBody", "Soldier",
-        };
+        // The game's own layers, numbered from 8 (objects are on layer 0 unless set).
+        static readonly string[] s_names = { "Structure", "Floor", "EnemyHead", "EnemyBody", "Soldier" };
 
-        public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(s_names, layerName); }
+        public static int NameToLayer(string layerName)
+        {
+            int i = Array.IndexOf(s_names, layerName);
+            return i < 0 ? -1 : 8 + i;
+        }
     }
 }

@@ -12,17 +12,13 @@ namespace UnityEngine
         float m_speed = 1f, m_time, m_stamp;
         bool m_enabled;
 
-        internal AnimationState(Animation owner, string name, AnimationClip clip)
+        internal AnimationState(Animation owner, AnimationClip clip)
         {
             m_owner = owner;
-            this.name = name;
             this.clip = clip;
-            wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode;
         }
 
-        public string name { get; private set; }
         public AnimationClip clip { get; private set; }
-        public WrapMode wrapMode { get; set; }
         public float length { get { return clip.length; } }
 
         public float speed
@@ -37,26 +33,19 @@ namespace UnityEngine
             set { m_time = value; m_stamp = Time.time; }
         }
 
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
         public bool enabled
         {
             get { return m_enabled; }
             set { m_time = time; m_stamp = Time.time; m_enabled = value; }
         }
 
-        /// <summary>Playing while enabled, until the clip's end unless it repeats.</summary>
+        /// <summary>Playing while enabled, until the clip's end unless the animation loops.</summary>
         internal bool Playing
         {
             get
             {
                 if (!m_enabled) return false;
-                WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : m_owner.wrapMode;
-                if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) return true;
+                if (m_owner.wrapMode == WrapMode.Loop) return true;
                 float t = time;
                 return m_speed >= 0f ? t < length : t > 0f;
             }
@@ -67,39 +56,18 @@ namespace UnityEngine
     {
         /// <summary>The default clip, played by Play().</summary>
         public AnimationClip clip;
-        List<AnimationClip> m_clips = new List<AnimationClip>();
-        List<string> m_clipNames = new List<string>();
-        WrapMode m_wrapMode;
+        public WrapMode wrapMode;
         [NonSerialized] Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
 
-        public WrapMode wrapMode
-        {
-            get { return m_wrapMode; }
-            set { m_wrapMode = value; foreach (var s in m_states.Values) s.wrapMode = value; }
-        }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            m_clips.Add(clip);
-            m_clipNames.Add(newName);
-            m_states.Remove(newName);
-        }
-
-        public int GetClipCount() { return m_clips.Count; }
-
-        /// <summary>The state of the clip of that name (an added clip or the default one), null if none.</summary>
+        /// <summary>The state of the clip of that name (the default clip, now or when first asked for), null if none.</summary>
         public AnimationState this[string name]
         {
             get
             {
                 AnimationState s;
                 if (m_states.TryGetValue(name, out s)) return s;
-                AnimationClip found = null;
-                for (int i = 0; i < m_clips.Count; i++)
-                    if (m_clipNames[i] == name && m_clips[i] != null) found = m_clips[i];
-                if (found == null && clip != null && clip.name == name) found = clip;
-                if (found == null) return null;
-                s = new AnimationState(this, name, found);
+                if (clip == null || clip.name != name) return null;
+                s = new AnimationState(this, clip);
                 m_states[name] = s;
                 return s;
             }
@@ -130,12 +98,6 @@ namespace UnityEngine
             foreach (var s in m_states.Values) { s.enabled = false; s.time = 0f; }
         }
 
-        public void Stop(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) { s.enabled = false; s.time = 0f; }
-        }
-
         public bool isPlaying
         {
             get
@@ -145,30 +107,22 @@ namespace UnityEngine
                 return false;
             }
         }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s;
-            return m_states.TryGetValue(name, out s) && s.Playing;
-        }
     }
 
     public struct AnimatorStateInfo
     {
         int m_hash;
-        float m_normalizedTime, m_length;
+        float m_normalizedTime;
 
-        internal AnimatorStateInfo(int hash, float normalizedTime, float length)
+        internal AnimatorStateInfo(int hash, float normalizedTime)
         {
             m_hash = hash;
             m_normalizedTime = normalizedTime;
-            m_length = length;
         }
 
         public bool IsName(string name) { return Animator.StringToHash(name) == m_hash; }
         /// <summary>Time in the state as a fraction of its length; 1.5 is halfway through a second pass.</summary>
         public float normalizedTime { get { return m_normalizedTime; } }
-        public float length { get { return m_length; } }
     }
 
     /// <summary>
@@ -219,7 +173,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             EnterEntryState();
-            return new AnimatorStateInfo(m_stateHash, m_stateLength > 0f ? m_stateTime / m_stateLength : 0f, m_stateLength);
+            return new AnimatorStateInfo(m_stateHash, m_stateLength > 0f ? m_stateTime / m_stateLength : 0f);
         }
 
         void EnterEntryState()

@@ -32,7 +32,7 @@ namespace UnityEngine
             {
                 if (s_white == null)
                 {
-                    s_white = new Texture2D(4, 4) { name = "UnityWhite" };
+                    s_white = new Texture2D(4, 4) { name = "white" };
                     for (int i = 0; i < s_white.m_rgba.Length; i++) s_white.m_rgba[i] = 255;
                 }
                 return s_white;
@@ -102,13 +102,11 @@ namespace UnityEngine
         Sprite() { }
 
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
-        /// <summary>A sprite showing the given area of a texture; the pivot is given as a fraction of that area.</summary>
+        /// <summary>A sprite showing a texture (the area and pivot are not kept: nothing reads them).</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+            return new Sprite { texture = texture };
         }
     }
 
@@ -118,12 +116,11 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+    public enum WrapMode { Default, Loop }
 
     public class AnimationClip : Object
     {
         public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
     }
 
     public class RuntimeAnimatorController : Object

@@ -13,9 +13,6 @@ namespace UnityEngine
         [NonSerialized] bool m_playing, m_paused;
         [NonSerialized] float m_time;
 
-        /// <summary>Seconds into the clip.</summary>
-        public float time { get { return m_time; } set { m_time = value; } }
-
         public void Play()
         {
             m_playing = clip != null;

@@ -12,22 +12,17 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get { return m_collider; } }
-        public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
-        public Rigidbody rigidbody { get { return m_collider != null ? m_collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         // Nearest enabled collider of an active object whose layer is in layerMask and whose box the
         // ray enters within maxDistance. A box holding the ray's origin is not hit, as its surface
         // faces away from the ray.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers)
+            int layerMask = ~0)
         {
             hitInfo = new RaycastHit();
             bool found = false;

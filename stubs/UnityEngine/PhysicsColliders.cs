@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: colliders (Collider, BoxCollider, SphereCollider, CapsuleCollider),
+// Stand-in for the Unity engine: colliders (Collider, BoxCollider, SphereCollider),
 // each giving the world axis-aligned box of its shape for Physics.Raycast.
 using System;
 
@@ -7,9 +7,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
-
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         // The shape in the object's own space: centre and half size along its local axes (unscaled).
         internal virtual void LocalBox(out Vector3 center, out Vector3 half) { center = Vector3.zero; half = Vector3.zero; }
@@ -60,20 +57,5 @@ namespace UnityEngine
         }
 
         static float SafeDiv(float a, float b) { return b == 0f ? 0f : a / Math.Abs(b); }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1; // 0 = x, 1 = y, 2 = z
-
-        internal override void LocalBox(out Vector3 c, out Vector3 half)
-        {
-            c = center;
-            half = new Vector3(radius, radius, radius);
-            half[direction] = Math.Max(height * 0.5f, radius);
-        }
     }
 }

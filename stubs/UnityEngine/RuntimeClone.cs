@@ -14,7 +14,7 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {
-            if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (Object.IsNull(original)) throw new ArgumentException("Instantiate of a null or destroyed object");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)

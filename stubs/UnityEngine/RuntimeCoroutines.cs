@@ -1,83 +1,49 @@
-// Stand-in for the Unity engine: coroutines and what they can wait for (yield instructions,
-// AsyncOperation).
+// Stand-in for the Unity engine: coroutines and what they can wait for (WaitForSeconds,
+// WaitForSecondsRealtime, AsyncOperation, another Coroutine).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float m_seconds;
         public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
+    /// <summary>Waits in real time, whatever timeScale is; the same instance can be yielded again.</summary>
+    public sealed class WaitForSecondsRealtime
     {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_until = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                // the same instance can be yielded again: each wait starts when it is first asked
-                if (m_until < 0f) m_until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < m_until - 1e-5f) return true;
-                m_until = -1f;
-                return false;
-            }
-        }
+        internal float m_seconds;
+        public WaitForSecondsRealtime(float time) { m_seconds = time; }
     }
 
     /// <summary>A scene load in progress (SceneManager.LoadSceneAsync).</summary>
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal Action m_load;
+        internal bool m_done;
         int m_frames;
-        public bool isDone { get; private set; }
-        public float progress { get; private set; }
-        public bool allowSceneActivation { get; set; } = true;
 
-        // one frame to "read" the scene (progress 0.9), the next to activate it
+        // one frame to "read" the scene, the next to load it
         internal void Advance()
         {
-            if (isDone) return;
-            if (++m_frames < 2) { progress = 0.9f; return; }
-            progress = 0.9f;
-            if (!allowSceneActivation) return;
+            if (++m_frames < 2) return;
             Engine.s_asyncOps.Remove(this);
             m_load();
-            progress = 1f;
-            isDone = true;
+            m_done = true;
         }
     }
 
     /// <summary>A running coroutine: a stack of iterators (nested IEnumerators run inside).</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
-        internal enum Phase { Update, Fixed, EndOfFrame }
-
         internal readonly MonoBehaviour m_owner;
         readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
         object m_wait;
         int m_waitFrame;
-        Phase m_waitPhase;
         double m_resumeAt;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -92,21 +58,18 @@ namespace UnityEngine
             m_owner.m_coroutines.Remove(this);
         }
 
-        internal bool Ready(Phase phase)
+        internal bool Ready()
         {
-            bool sameStep = m_waitFrame == Time.frameCount && m_waitPhase == phase;
-            if (m_wait is WaitForEndOfFrame) return phase == Phase.EndOfFrame && !sameStep;
-            if (m_wait is WaitForFixedUpdate) return phase == Phase.Fixed && !sameStep;
-            if (phase != Phase.Update) return false;
-            if (m_wait is WaitForSeconds) return m_waitFrame < Time.frameCount && Time.s_time >= m_resumeAt - 1e-5;
             if (m_wait is Coroutine) return ((Coroutine)m_wait).m_done;
-            if (m_wait is AsyncOperation) return ((AsyncOperation)m_wait).isDone;
-            if (m_wait is CustomYieldInstruction) return m_waitFrame < Time.frameCount && !((CustomYieldInstruction)m_wait).keepWaiting;
-            return m_waitFrame < Time.frameCount;
+            if (m_wait is AsyncOperation) return ((AsyncOperation)m_wait).m_done;
+            if (m_waitFrame >= Time.frameCount) return false;
+            if (m_wait is WaitForSeconds) return Time.s_time >= m_resumeAt - 1e-5;
+            if (m_wait is WaitForSecondsRealtime) return Time.s_unscaledTime >= m_resumeAt - 1e-5;
+            return true;
         }
 
         /// <summary>Runs the coroutine to its next yield.</summary>
-        internal void Advance(Phase phase)
+        internal void Advance()
         {
             while (!m_done)
             {
@@ -122,12 +85,11 @@ namespace UnityEngine
                     continue;
                 }
                 var cur = top.Current;
-                if (cur is IEnumerator && !(cur is CustomYieldInstruction)) { m_stack.Push((IEnumerator)cur); continue; }
-                if (cur is CustomYieldInstruction) { bool starts = ((CustomYieldInstruction)cur).keepWaiting; }
+                if (cur is IEnumerator) { m_stack.Push((IEnumerator)cur); continue; }
                 m_wait = cur;
                 m_waitFrame = Time.frameCount;
-                m_waitPhase = phase;
                 if (cur is WaitForSeconds) m_resumeAt = Time.s_time + ((WaitForSeconds)cur).m_seconds;
+                if (cur is WaitForSecondsRealtime) m_resumeAt = Time.s_unscaledTime + ((WaitForSecondsRealtime)cur).m_seconds;
                 return;
             }
         }

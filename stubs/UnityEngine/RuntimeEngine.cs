@@ -43,8 +43,6 @@ namespace UnityEngine
         public static void SetKey(KeyCode k, bool down) { Input.SetKey(k, down); }
         public static void SetMouseButton(int b, bool down) { Input.SetMouseButton(b, down); }
         public static void SetMousePosition(Vector3 p) { Input.s_mousePosition = p; }
-        /// <summary>Sends OnApplicationPause(paused) to the running scripts.</summary>
-        public static void SetPaused(bool paused) { Engine.SendToAll("OnApplicationPause", paused); }
         /// <summary>True once Application.Quit has been called.</summary>
         public static bool QuitRequested { get { return Engine.s_quit; } }
     }
@@ -52,9 +50,7 @@ namespace UnityEngine
     /// <summary>A loaded scene's bookkeeping; GameObject.m_scene points here.</summary>
     internal sealed class SceneData
     {
-        static int s_nextHandle;
         public string name;
-        public int handle = ++s_nextHandle;
         public bool building, loaded = true;
         public SceneData(string n) { name = n; }
     }
@@ -202,7 +198,7 @@ namespace UnityEngine
             var comp = obj as Component;
             if (comp != null)
             {
-                if (comp is Transform) { Debug.LogError("Can't destroy Transform component of '" + comp.name + "'."); return; }
+                if (comp is Transform) { Debug.LogError("A Transform is destroyed only with its object: " + comp.name); return; }
                 Disable(comp);
                 Kill(comp);
                 comp.m_gameObject.m_components.Remove(comp);
@@ -234,8 +230,8 @@ namespace UnityEngine
 
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
-        /// <summary>A method of the script by name (private ones and base classes' too), or null.</summary>
-        internal static MethodInfo FindMethod(Type type, string name)
+        /// <summary>A method of the script by name without parameters (private ones and base classes' too), or null.</summary>
+        static MethodInfo FindMethod(Type type, string name)
         {
             Dictionary<string, MethodInfo> map;
             if (!s_methods.TryGetValue(type, out map)) s_methods[type] = map = new Dictionary<string, MethodInfo>();
@@ -243,35 +239,21 @@ namespace UnityEngine
             if (map.TryGetValue(name, out m)) return m;
             for (var t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
                 foreach (var cand in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (cand.Name == name && cand.GetParameters().Length <= 1 && !cand.IsGenericMethodDefinition && (m == null || cand.GetParameters().Length == 0)) m = cand;
+                    if (cand.Name == name && cand.GetParameters().Length == 0 && !cand.IsGenericMethodDefinition) m = cand;
             map[name] = m;
             return m;
         }
 
         /// <summary>Calls a message on a script if it has it; an IEnumerator result runs as a coroutine.</summary>
-        internal static void Send(MonoBehaviour mb, string message, object arg = null)
+        static void Send(MonoBehaviour mb, string message)
         {
             var m = FindMethod(mb.GetType(), message);
             if (m == null) return;
-            object result = Call(mb, m, arg);
-            var e = result as IEnumerator;
-            if (e != null) StartCoroutine(mb, e);
-        }
-
-        internal static object Call(MonoBehaviour mb, MethodInfo m, object arg)
-        {
-            try
-            {
-                var ps = m.GetParameters();
-                object[] args = null;
-                if (ps.Length == 1) args = new[] { arg ?? (ps[0].HasDefaultValue ? ps[0].DefaultValue : (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null)) };
-                return m.Invoke(mb, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-                return null;
-            }
+            object result;
+            try { result = m.Invoke(mb, null); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return; }
+            var routine = result as IEnumerator;
+            if (routine != null) StartCoroutine(mb, routine);
         }
 
         /// <summary>Enabled scripts of running objects that have started, as a snapshot.</summary>
@@ -304,11 +286,6 @@ namespace UnityEngine
                 if (StillRuns(mb) && !mb.m_started) { mb.m_started = true; Send(mb, "Start"); }
         }
 
-        internal static void SendToAll(string message, object arg)
-        {
-            foreach (var mb in RunningScripts(true)) if (StillRuns(mb)) Send(mb, message, arg);
-        }
-
         // ---------------- the frame ----------------
 
         internal static void Step()
@@ -325,7 +302,6 @@ namespace UnityEngine
                 Time.s_inFixed = true;
                 Broadcast("FixedUpdate");
                 Time.s_inFixed = false;
-                RunCoroutines(Coroutine.Phase.Fixed);
             }
 
             Broadcast("Update");
@@ -339,7 +315,7 @@ namespace UnityEngine
                         catch (Exception e) { Debug.LogException(e); }
                     }
             }
-            RunCoroutines(Coroutine.Phase.Update);
+            RunCoroutines();
             RunStarts();
             Broadcast("LateUpdate");
             Broadcast("OnGUI");
@@ -349,8 +325,6 @@ namespace UnityEngine
             s_pendingLoads.Clear();
             foreach (var l in loads) l();
             foreach (var op in s_asyncOps.ToArray()) op.Advance();
-
-            RunCoroutines(Coroutine.Phase.EndOfFrame);
 
             var due = s_pendingDestroy.FindAll(p => p.Value <= Time.s_time + 1e-6);
             s_pendingDestroy.RemoveAll(p => p.Value <= Time.s_time + 1e-6);
@@ -365,20 +339,20 @@ namespace UnityEngine
             if (routine == null) return null;
             if (mb.m_destroyed || mb.m_gameObject == null || !mb.m_gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
+                Debug.LogError("No coroutine started on the inactive object " + mb.name);
                 return null;
             }
             var co = new Coroutine(mb, routine);
             mb.m_coroutines.Add(co);
             s_coroutines.Add(co);
-            co.Advance(Coroutine.Phase.Update);
+            co.Advance();
             return co;
         }
 
-        static void RunCoroutines(Coroutine.Phase phase)
+        static void RunCoroutines()
         {
             foreach (var co in s_coroutines.ToArray())
-                if (!co.m_done && co.Ready(phase)) co.Advance(phase);
+                if (!co.m_done && co.Ready()) co.Advance();
             s_coroutines.RemoveAll(c => c.m_done);
         }
 
@@ -398,7 +372,7 @@ namespace UnityEngine
             Action build;
             if (!s_sceneBuilders.TryGetValue(name, out build))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                Debug.LogError("No scene registered as " + name);
                 return;
             }
             if (mode == LoadSceneMode.Single)

@@ -11,10 +11,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { m_data = data; }
 
         public string name { get { return m_data != null ? m_data.name : null; } }
-        public static bool operator ==(Scene a, Scene b) { return a.m_data == b.m_data; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_data != b.m_data; }
-        public override bool Equals(object o) { return o is Scene s && s == this; }
-        public override int GetHashCode() { return m_data != null ? m_data.handle : 0; }
     }
 
     public static class SceneManager
@@ -30,7 +26,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName, mode, true); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (!Engine.HasScene(sceneName)) { Engine.LoadNow(sceneName, mode); return null; }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
-using System.Text.Json.Nodes;
 using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
@@ -42,9 +41,10 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
 
-    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
+    // Numbered as the game's own table (LanguageData1._SystemLanguage1): its save keeps the number.
+    public enum SystemLanguage { English = 10, Korean = 23 }
 
     public static class Application
     {
@@ -75,52 +75,36 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Key/value settings kept in playerprefs.json in the data folder.</summary>
+    /// <summary>Key/value strings kept in playerprefs.json in the data folder.</summary>
     public static class PlayerPrefs
     {
-        static Dictionary<string, JsonNode> s_values = new Dictionary<string, JsonNode>();
+        static Dictionary<string, string> s_values = new Dictionary<string, string>();
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
 
         internal static void Load()
         {
-            s_values = new Dictionary<string, JsonNode>();
-            if (!File.Exists(FilePath)) return;
-            var obj = JsonNode.Parse(File.ReadAllText(FilePath)) as JsonObject;
-            if (obj != null) foreach (var kv in obj) s_values[kv.Key] = kv.Value?.DeepClone();
+            s_values = File.Exists(FilePath)
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) ?? new Dictionary<string, string>()
+                : new Dictionary<string, string>();
         }
 
-        public static void Save()
+        public static void SetString(string key, string value)
         {
-            var obj = new JsonObject();
-            foreach (var kv in s_values) obj[kv.Key] = kv.Value?.DeepClone();
+            s_values[key] = value;
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, obj.ToJsonString());
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(s_values));
         }
-
-        // each value is stored as {"int": n} / {"float": f} / {"string": s}
-        static void Set(string key, string kind, JsonNode v) { s_values[key] = new JsonObject { [kind] = v }; Save(); }
-        static JsonNode Get(string key, string kind)
+        public static string GetString(string key, string defaultValue = "")
         {
-            JsonNode n;
-            return s_values.TryGetValue(key, out n) && n is JsonObject o && o.ContainsKey(kind) ? o[kind] : null;
+            string v;
+            return s_values.TryGetValue(key, out v) ? v : defaultValue;
         }
-
-        public static void SetInt(string key, int value) { Set(key, "int", value); }
-        public static void SetFloat(string key, float value) { Set(key, "float", value); }
-        public static void SetString(string key, string value) { Set(key, "string", value); }
-        public static int GetInt(string key, int defaultValue = 0) { var n = Get(key, "int"); return n != null ? n.GetValue<int>() : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { var n = Get(key, "float"); return n != null ? n.GetValue<float>() : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { var n = Get(key, "string"); return n != null ? n.GetValue<string>() : defaultValue; }
-        public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (s_values.Remove(key)) Save(); }
-        public static void DeleteAll() { s_values.Clear(); Save(); }
     }
 
     /// <summary>Log messages go to standard error.</summary>
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
         // lines are drawn in the editor's scene view only: nothing to do here
@@ -174,12 +158,5 @@ namespace UnityEngine
     {
         /// <summary>The prefab registered under path (built once), or null.</summary>
         public static Object Load(string path) { return Engine.LoadPrefab(path); }
-        public static T Load<T>(string path) where T : Object
-        {
-            var go = Engine.LoadPrefab(path);
-            if (go == null) return null;
-            if (go is T) return (T)(Object)go;
-            return go.GetComponent<T>();
-        }
     }
 }

@@ -12,17 +12,6 @@ namespace UnityEngine.AI
         public bool updateRotation = true;
         Vector3 m_destination;
         bool m_hasPath;
-        [NonSerialized] Vector3 m_velocity;
-
-        public Vector3 destination
-        {
-            get { return m_hasPath ? m_destination : transform.position; }
-            set { SetDestination(value); }
-        }
-
-        public bool hasPath { get { return m_hasPath; } }
-        public Vector3 velocity { get { return m_velocity; } }
-        public float remainingDistance { get { return m_hasPath ? Vector3.Distance(transform.position, m_destination) : 0f; } }
 
         /// <summary>Only an active, enabled agent takes a destination, as on the engine.</summary>
         public bool SetDestination(Vector3 target)
@@ -35,7 +24,6 @@ namespace UnityEngine.AI
 
         internal override void EngineUpdate()
         {
-            m_velocity = Vector3.zero;
             if (!m_hasPath) return;
             Vector3 to = m_destination - transform.position;
             float dist = to.magnitude;
@@ -43,7 +31,6 @@ namespace UnityEngine.AI
             if (step <= 0f || dist <= 0f) return;
             Vector3 dir = to / dist;
             transform.position += dir * step;
-            if (Time.deltaTime > 0f) m_velocity = dir * (step / Time.deltaTime);
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
             if (updateRotation && flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
         }

@@ -31,23 +31,16 @@ namespace UnityEngine.UI
     }
 
     /// <summary>
-    /// A value between minValue and maxValue (rounded when wholeNumbers); onValueChanged fires
+    /// A value between 0 and maxValue (rounded when wholeNumbers); onValueChanged fires
     /// whenever the value changes, also when a new range moves it.
     /// </summary>
     public class Slider : Selectable
     {
-        private float m_minValue;
         private float m_maxValue = 1f;
         private bool m_wholeNumbers;
         private float m_value;
 
         public UnityEvent<float> onValueChanged = new UnityEvent<float>();
-
-        public float minValue
-        {
-            get { return m_minValue; }
-            set { m_minValue = value; Set(m_value); }
-        }
 
         public float maxValue
         {
@@ -69,7 +62,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            float v = Math.Min(Math.Max(input, m_minValue), m_maxValue);
+            float v = Math.Min(Math.Max(input, 0f), m_maxValue);
             if (m_wholeNumbers)
             {
                 v = MathF.Round(v);

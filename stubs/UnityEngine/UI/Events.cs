@@ -12,7 +12,7 @@ namespace UnityEngine.Events
     /// <summary>
     /// A list of listeners added at run time. They are not serialised, so a clone made by
     /// Instantiate starts with none. Invoke calls the listeners present when it starts, so a
-    /// listener may add or remove listeners while it runs.
+    /// listener may add listeners or remove them all while it runs.
     /// </summary>
     [Serializable]
     public class UnityEvent
@@ -28,11 +28,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            Calls.Remove(call);
         }
 
         public void RemoveAllListeners()
@@ -64,16 +59,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            Calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
         }
 
         public void Invoke(T0 arg0)
