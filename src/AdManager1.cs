@@ -42,7 +42,6 @@ public class AdManager1 : MonoBehaviour
 
     static OnShowResult _onShowResult;
     static OnOpenContent _onOpenContent;
-    static OnCloseContent _onCloseContent;
     static OnOfferwallReward _onOfferwallReward;
     static Action<string> _onMessage;
 
@@ -68,13 +67,11 @@ public class AdManager1 : MonoBehaviour
 
         IronSourceAds.onShowResult(HandleShowResult);
         IronSourceAds.onOpenContent(HandleOpenContent);
-        IronSourceAds.onCloseContent(HandleCloseContent);
         IronSourceAds.onOfferwallReward(HandleOfferwallReward);
         IronSourceAds.Init();
 
         TapjoyAds.onShowResult(HandleShowResult);
         TapjoyAds.onOpenContent(HandleOpenContent);
-        TapjoyAds.onCloseContent(HandleCloseContent);
         TapjoyAds.onOfferwallReward(HandleOfferwallReward);
         TapjoyAds.Init();
     }
@@ -145,12 +142,6 @@ public class AdManager1 : MonoBehaviour
         _onOpenContent = callback;
     }
 
-    public static void onCloseContent(OnCloseContent callback)
-    {
-        Init();
-        _onCloseContent = callback;
-    }
-
     public static void onOfferwallReward(OnOfferwallReward callback)
     {
         Init();
@@ -183,12 +174,6 @@ public class AdManager1 : MonoBehaviour
     {
         if (_onOpenContent != null)
             _onOpenContent(provider);
-    }
-
-    static void HandleCloseContent(AdProvider provider)
-    {
-        if (_onCloseContent != null)
-            _onCloseContent(provider);
     }
 
     static void HandleOfferwallReward(AdProvider provider, AdShowResult result, AdCreditKind creditKind, int credits, string description)

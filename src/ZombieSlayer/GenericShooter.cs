@@ -38,17 +38,14 @@ namespace ZombieSlayer
 		public float m_fireVolume = 1f;
 		public float m_etcVolume = 1f;
 		
-		/// <summary> Shell prefab (with a Rigidbody) ejected at m_shellPoint. </summary>
+		/// <summary> Shell prefab (with a Rigidbody) ejected at the muzzle. </summary>
 		public GameObject m_shell;
-		public Transform m_shellPoint;
 		public float m_shellEjectDelay = 0.1f;
 		public float m_shellEjectDelay2 = 0.5f;
 		
 		/// <summary> Size of the impact particles of this gun's hitscan shots. </summary>
 		public float m_particleBaseSize = 1f;
 		
-		private int m_soldierKind;
-		private WeaponInfo m_wInfo;
 		// Clips play only in the player's hands; a soldier's gun has no arms to animate.
 		private bool m_isAni;
 		private Animation myanimation;
@@ -71,9 +68,6 @@ namespace ZombieSlayer
 		/// soldier of the squad.
 		/// </summary>
 		public void Init(int soldierKind, WeaponInfo wInfo) {
-			m_soldierKind = soldierKind;
-			m_wInfo = wInfo;
-			
 			myanimation = GetComponentInChildren<Animation>();
 			m_isAni = soldierKind == 0 && myanimation != null;
 			
@@ -82,7 +76,7 @@ namespace ZombieSlayer
 			fireAudioSource.volume = m_fireVolume;
 			myAudioSource.volume = m_etcVolume;
 			
-			m_sells = new ShellActive(m_shell, m_shellPoint != null ? m_shellPoint : m_muzzle);
+			m_sells = new ShellActive(m_shell, m_muzzle);
 			m_waitShellEject = new WaitForSeconds(m_shellEjectDelay);
 			
 			// One tracer line a projectile, so every pellet of a shotgun draws its own.
@@ -106,7 +100,6 @@ namespace ZombieSlayer
 				m_rpgEffect.fireAnimSpeed = fireAnimSpeed;
 				m_rpgEffect.fireAudioSource = fireAudioSource;
 				m_rpgEffect.fireSound = fireSound;
-				m_rpgEffect.m_fireVolume = m_fireVolume;
 				m_rpgEffect.m_gunFlash2 = muzzleFlame;
 				m_rpgEffect.fireAnim = fireAnim;
 				m_rpgEffect.myanimation = myanimation;
@@ -140,7 +133,6 @@ namespace ZombieSlayer
 				m_sluggerEffect.fireSound = fireSound;
 				m_sluggerEffect.m_fireVolume = m_fireVolume;
 				m_sluggerEffect.m_sells = m_sells;
-				m_sluggerEffect.clipShell = m_shellPoint;
 				m_sluggerEffect.m_waitShellEject = m_waitShellEject;
 				m_sluggerEffect.fireAnim = fireAnim;
 				m_sluggerEffect.fireAnimSpeed = fireAnimSpeed;
@@ -162,17 +154,14 @@ namespace ZombieSlayer
 			
 			m_minigunEffect = GetComponentInChildren<MinigunEffect>();
 			if (m_minigunEffect != null) {
-				m_minigunEffect.m_soldierKind = soldierKind;
 				m_minigunEffect.m_genericShooter = this;
 				m_minigunEffect.m_fireVolume = m_fireVolume;
 				m_minigunEffect.myanimation = myanimation;
 				m_minigunEffect.fireAnim = fireAnim;
 				m_minigunEffect.muzzle = m_muzzle;
-				m_minigunEffect.m_gunLight = m_gunLight;
 				m_minigunEffect.m_gunParticles = m_gunParticles;
 				m_minigunEffect.fireAudioSource = fireAudioSource;
 				m_minigunEffect.fireSound = fireSound;
-				m_minigunEffect.m_waitShellEject = m_waitShellEject;
 			}
 		}
 		

@@ -138,9 +138,9 @@ namespace ZombieSlayer
 			}
 		}
 
-		public static CateItem1 AddCate1(string label, int levelMin = 0, bool hidden = false)
+		static CateItem1 AddCate1(string label)
 		{
-			CateItem1 cate1 = new CateItem1(label, label, levelMin, hidden);
+			CateItem1 cate1 = new CateItem1(label, label, 0, false);
 			cate1.index = cates1.Count;
 			cates1.Add(cate1.key, cate1);
 			return cate1;
@@ -267,7 +267,6 @@ namespace ZombieSlayer
 			}
 
 			pInfo.m_enemyWaves.Clear();
-			List<int> usedIndexs = new List<int>();
 			for (int w = 0; w < waveCount; w++)
 			{
 				float spawnTime = pInfo.m_spawnTimes.Value(w);
@@ -315,13 +314,8 @@ namespace ZombieSlayer
 				{
 					// Points of a wave start one after another.
 					eWave.AddPointInfo(groups[index], j * 1.5f, spawnTime, 1f);
-					if (!usedIndexs.Contains(index))
-					{
-						usedIndexs.Add(index);
-					}
 					j++;
 				}
-				eWave.m_activePointRatio1 = (float)pointCount / groups.Length;
 
 				eWave.enemyTypes1.m_giant.m_isExclude = !isGiant;
 				eWave.enemyTypes1.m_dog.m_isExclude = !isDog;
@@ -394,9 +388,6 @@ namespace ZombieSlayer
 			pInfo.enemyTypes1.m_giant.m_isExclude = !isGiant;
 			pInfo.enemyTypes1.m_dog.m_isExclude = !isDog;
 
-			usedIndexs.Sort();
-			pInfo.selectedSpawnPointGroupIndexs = usedIndexs.ToArray();
-
 			pInfo.m_difficulty = level + (pInfo.m_isBoss ? 1 : 0);
 			pInfo.m_rewardCash = 500 + level * 250 + pInfo.m_bonusCash;
 			pInfo.m_rewardGold = (pInfo.m_isBoss ? 3 : 0) + pInfo.m_bonusGold;
@@ -462,9 +453,6 @@ namespace ZombieSlayer
 			bool isAfterSelected = false;
 			foreach (CateItem1 cate in cates1.Values)
 			{
-				if (cate.hidden)
-					continue;
-
 				if (isAfterSelected && next == null)
 				{
 					next = cate;

@@ -105,9 +105,6 @@ public class IronSource
     /// <summary>Test hook: offerwall credits earned and not yet reported to the game.</summary>
     public static int StandInOfferwallCredits;
 
-    /// <summary>Every credit reported to the game so far.</summary>
-    public static int StandInTotalCredits { get; private set; }
-
     bool m_rewardedVideoInit;
     bool m_offerwallInit;
     bool m_paused;
@@ -193,11 +190,8 @@ public class IronSource
             return;
         int credits = StandInOfferwallCredits;
         StandInOfferwallCredits = 0;
-        StandInTotalCredits += credits;
         Dictionary<string, object> dict = new Dictionary<string, object>();
         dict["credits"] = credits.ToString();
-        dict["totalCredits"] = StandInTotalCredits.ToString();
-        dict["totalCreditsFlag"] = "false";
         IronSourceEvents.OfferwallCredited(dict);
     }
 }
