@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using ZombieSlayer;
@@ -54,16 +53,6 @@ namespace ZombieSlayer.Tests
 			return ((Slider)typeof(EnemyHealth).GetField("m_zombieHealthSlider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(eh)).value;
 		}
 
-		/// <summary>Holds the HUD's fire button for frames.</summary>
-		static void Fire(int frames)
-		{
-			EventTrigger fire = Game.Find(HUD + "BtnFire").GetComponent<EventTrigger>();
-			fire.OnPointerDown(null);
-			EngineHost.Run(frames);
-			fire.OnPointerUp(null);
-			EngineHost.Run(30);
-		}
-
 		[Fact]
 		public void EveryKindOfGunHurtsAZombieThroughItsEffect()
 		{
@@ -76,7 +65,7 @@ namespace ZombieSlayer.Tests
 					WeaponShooting ws = Play(gun);
 					EnemyHealth eh = Zombie(OnAim(6, 0.9f));
 					int clip = ws.m_equipedWeapon.play.ammoRemain;
-					Fire(3);
+					Game.Fire(3, 30);
 					Assert.True(Health(eh) < 100 || eh.m_isDead, gun);
 					Assert.True(ws.m_equipedWeapon.play.ammoRemain < clip, gun);
 				}
@@ -113,10 +102,10 @@ namespace ZombieSlayer.Tests
 				EnemyHealth eh = Zombie(OnAim(5, 1.65f * 1.6f), "Giant_ZombieABv1_Parts");
 				PlayPoints1 points = GamePlayManager.phasePoints;
 				float h0 = Health(eh);
-				Fire(2);
+				Game.Fire(2, 30);
 				float h1 = Health(eh);
 				EngineHost.Run(30);
-				Fire(2);
+				Game.Fire(2, 30);
 				float h2 = Health(eh);
 				// 40 a shot, x3.5 on the head; a critical triples it up to 400
 				Assert.Contains(h0 - h1, new float[] { 140, 400 });
@@ -183,7 +172,7 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				WeaponShooting ws = Play("arms@pistol2", "arms@Vector");
-				Fire(2);
+				Game.Fire(2, 30);
 				Assert.Equal("11 / 88", Game.Text(HUD + "HUDBullet/TxtBullet"));
 				Game.Tap(HUD + "BtnReload", 30);
 				Assert.True(ws.isReloading);

@@ -10,9 +10,9 @@ namespace ZombieSlayer.Tests
 	/// <summary>The developer's test screens, each loaded by name as the host's `load` does.</summary>
 	public class DevScreensTests
 	{
-		static void Load(string scene, int frames = 3, string data = null)
+		static void Load(string data, string scene, int frames = 3)
 		{
-			EngineHost.Reset(data ?? Game.NewDataFolder());
+			EngineHost.Reset(data);
 			GameScenes.Register();
 			DevScenes.Register();
 			SceneManager.LoadScene(scene);
@@ -31,167 +31,191 @@ namespace ZombieSlayer.Tests
 			return c.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName(name);
 		}
 
-		static void Key(KeyCode k, int frames)
-		{
-			EngineHost.SetKey(k, true);
-			EngineHost.Run(frames);
-			EngineHost.SetKey(k, false);
-			EngineHost.Run(1);
-		}
-
 		[Fact]
 		public void PhaseEditorWritesTheWeeklyPlacement()
 		{
-			Load("PhaseEditor1");
-			Game.Find("Canvas/InputField1").GetComponent<InputField>().text = "Warehouse1_a_day\t3\t1\r\nHospital1_a_day\t2\t5";
-			Game.Tap("Canvas/Button1");
-			string list = Game.Text("Canvas/TextResult");
-			string[] weeks = list.Split("[Week ");
-			Assert.Equal(14, weeks.Length);
-			Assert.Contains(": Warehouse1_a_day\n", weeks[1]);
-			Assert.Contains(": Hospital1_a_day\n", weeks[5]);
-			Assert.Equal(3, Count(list, ": Warehouse1_a_day\n"));
-			Assert.Equal(2, Count(list, ": Hospital1_a_day\n"));
-			Assert.EndsWith("Count = 5, repeaCount = 0", list);
-			string code = Game.Find("Canvas/InputField2").GetComponent<InputField>().text;
-			Assert.Equal(3, Count(code, "AddPhase(ref cate1, \"Warehouse1_a_day\");"));
-			Assert.Contains("cate1 = AddCate1(\"Week 13\");", code);
+			Game.InNewProcess(data =>
+			{
+				Load(data, "PhaseEditor1");
+				Game.Find("Canvas/InputField1").GetComponent<InputField>().text = "Warehouse1_a_day\t3\t1\r\nHospital1_a_day\t2\t5";
+				Game.Tap("Canvas/Button1");
+				string list = Game.Text("Canvas/TextResult");
+				string[] weeks = list.Split("[Week ");
+				Assert.Equal(14, weeks.Length);
+				Assert.Contains(": Warehouse1_a_day\n", weeks[1]);
+				Assert.Contains(": Hospital1_a_day\n", weeks[5]);
+				Assert.Equal(3, Count(list, ": Warehouse1_a_day\n"));
+				Assert.Equal(2, Count(list, ": Hospital1_a_day\n"));
+				Assert.EndsWith("Count = 5, repeaCount = 0", list);
+				string code = Game.Find("Canvas/InputField2").GetComponent<InputField>().text;
+				Assert.Equal(3, Count(code, "AddPhase(ref cate1, \"Warehouse1_a_day\");"));
+				Assert.Contains("cate1 = AddCate1(\"Week 13\");", code);
+			});
 		}
 
 		[Fact]
 		public void PhaseEditorRetriesFromFullCountsAndPlacesACountOfOneOnce()
 		{
-			Load("PhaseEditor1");
-			PhaseEditor1 pe = Game.Find("Canvas").GetComponent<PhaseEditor1>();
-			// The R stages leave one free slot in weeks 12 and 13; when P's random copies take one,
-			// Q (week 11 and two more) cannot finish and the attempt is retried.
-			string input = "S\t1\t2\nP\t3\t1\n";
-			for (int r = 1; r <= 6; r++) input += "R" + r + "\t2\t12\n";
-			input += "Q\t3\t11";
-			bool retried = false;
-			for (int i = 0; i < 60; i++)
+			Game.InNewProcess(data =>
 			{
-				pe.m_textResult.text = "";
-				pe.Calc(input);
-				string list = pe.m_textResult.text;
-				retried |= !list.EndsWith("repeaCount = 0");
-				Assert.Equal(1, Count(list, ": S\n"));
-				Assert.Equal(3, Count(list, ": P\n"));
-				Assert.Equal(3, Count(list, ": Q\n"));
-				Assert.Equal(2, Count(list, ": R6\n"));
-				Assert.Contains("Count = 19,", list);
-			}
-			Assert.True(retried);
+				Load(data, "PhaseEditor1");
+				PhaseEditor1 pe = Game.Find("Canvas").GetComponent<PhaseEditor1>();
+				// The R stages leave one free slot in weeks 12 and 13; when P's random copies take one,
+				// Q (week 11 and two more) cannot finish and the attempt is retried.
+				string input = "S\t1\t2\nP\t3\t1\n";
+				for (int r = 1; r <= 6; r++) input += "R" + r + "\t2\t12\n";
+				input += "Q\t3\t11";
+				bool retried = false;
+				for (int i = 0; i < 60; i++)
+				{
+					pe.m_textResult.text = "";
+					pe.Calc(input);
+					string list = pe.m_textResult.text;
+					retried |= !list.EndsWith("repeaCount = 0");
+					Assert.Equal(1, Count(list, ": S\n"));
+					Assert.Equal(3, Count(list, ": P\n"));
+					Assert.Equal(3, Count(list, ": Q\n"));
+					Assert.Equal(2, Count(list, ": R6\n"));
+					Assert.Contains("Count = 19,", list);
+				}
+				Assert.True(retried);
+			});
 		}
 
 		[Fact]
 		public void EnemyTestButtonsSetEveryZombieAndTheMouseFires()
 		{
-			GamePlayManager.isGamePlayEnd = false;
-			PlayerHealth.m_isDead = false;
-			Phases.m_selectedPhase = null;
-			Load("EnemyTest1", 5);
-			EnemyAnim[] zombies = Object.FindObjectsOfType<EnemyAnim>();
-			Assert.Equal(3, zombies.Length);
-			EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(zombies[0].transform.Find("Body").position));
-			EngineHost.SetMouseButton(0, true);
-			EngineHost.Run(2);
-			EngineHost.SetMouseButton(0, false);
-			Assert.True(State(zombies[0], "Hit"));
-			Game.Tap("Canvas/btnWalk3", 2);
-			foreach (EnemyAnim z in zombies)
+			Game.InNewProcess(data =>
 			{
-				Assert.Equal(3, z.m_walkKind);
-				Assert.True(State(z, "Walk3"));
-			}
-			Game.Tap("Canvas/btnAttack2", 2);
-			Assert.All(zombies, z => Assert.True(State(z, "Attack2")));
-			Game.Tap("Canvas/btnDeath1", 2);
-			Assert.All(zombies, z => Assert.True(State(z, "Death1")));
+				Load(data, "EnemyTest1", 5);
+				EnemyAnim[] zombies = Object.FindObjectsOfType<EnemyAnim>();
+				Assert.Equal(3, zombies.Length);
+				EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(zombies[0].transform.Find("Body").position));
+				EngineHost.SetMouseButton(0, true);
+				EngineHost.Run(2);
+				EngineHost.SetMouseButton(0, false);
+				Assert.True(State(zombies[0], "Hit"));
+				Game.Tap("Canvas/btnWalk3", 2);
+				foreach (EnemyAnim z in zombies)
+				{
+					Assert.Equal(3, z.m_walkKind);
+					Assert.True(State(z, "Walk3"));
+				}
+				Game.Tap("Canvas/btnAttack2", 2);
+				Assert.All(zombies, z => Assert.True(State(z, "Attack2")));
+				Game.Tap("Canvas/btnDeath1", 2);
+				Assert.All(zombies, z => Assert.True(State(z, "Death1")));
+			});
 		}
 
 		[Fact]
 		public void CharacterFiresReloadsAndTurnsByKeys()
 		{
-			Load("Character1");
-			Character1 ch = Game.Find("Character1").GetComponent<Character1>();
-			Key(KeyCode.Space, 1);
-			Assert.True(State(ch, "Fire"));
-			Key(KeyCode.R, 1);
-			Assert.True(State(ch, "Reload"));
-			Key(KeyCode.A, 30);
-			Key(KeyCode.D, 10);
-			Assert.InRange(ch.transform.localEulerAngles.y, 19.9f, 20.1f);
-			Key(KeyCode.W, 5);
-			Key(KeyCode.S, 2);
-			Assert.InRange(ch.m_chest.eulerAngles.x, 2.9f, 3.1f);
+			Game.InNewProcess(data =>
+			{
+				Load(data, "Character1");
+				Character1 ch = Game.Find("Character1").GetComponent<Character1>();
+				Game.Key(KeyCode.Space, 1);
+				Assert.True(State(ch, "Fire"));
+				Game.Key(KeyCode.R, 1);
+				Assert.True(State(ch, "Reload"));
+				Game.Key(KeyCode.A, 30);
+				Game.Key(KeyCode.D, 10);
+				Assert.InRange(ch.transform.localEulerAngles.y, 19.9f, 20.1f);
+				Game.Key(KeyCode.W, 5);
+				Game.Key(KeyCode.S, 2);
+				Assert.InRange(ch.m_chest.eulerAngles.x, 2.9f, 3.1f);
+			});
 		}
 
 		[Fact]
 		public void GpgsTestButtonsLogTheServicesOutcomes()
 		{
-			UnityPurchaser.TestApprovesNextPurchase = false;
-			Load("GPGSTest");
-			const string p = "Canvas/GPGSTest/";
-			Game.Tap(p + "btnLoginGPGS");
-			Game.Tap(p + "btnSetScore");
-			Game.Tap(p + "btnAd1", 30);
-			Game.Tap(p + "btnConsumable");
-			Game.Tap(p + "btnShare1");
-			string log = Game.Text(p + "TxtLog");
-			Assert.Contains("> [LoginCallBackGPGS] Result: login", log);
-			Assert.Contains("> ReportScore (" + MainManager1.boardID_HighScoreEndless + "): 1000 , True", log);
-			Assert.Contains("> The ad was successfully shown.", log);
-			Assert.Contains("> onFailedResult - medium:Unity, productId + gold00099", log);
-			Assert.EndsWith("> Share1", log);
-			Assert.True(File.Exists(Path.Combine(Application.temporaryCachePath, "shared img.png")));
+			Game.InNewProcess(data =>
+			{
+				Load(data, "GPGSTest");
+				const string p = "Canvas/GPGSTest/";
+				Game.Tap(p + "btnLoginGPGS");
+				Game.Tap(p + "btnSetScore");
+				Game.Tap(p + "btnAd1", 30);
+				Game.Tap(p + "btnConsumable");
+				Game.Tap(p + "btnShare1");
+				string log = Game.Text(p + "TxtLog");
+				Assert.Contains("> [LoginCallBackGPGS] Result: login", log);
+				Assert.Contains("> ReportScore (" + MainManager1.boardID_HighScoreEndless + "): 1000 , True", log);
+				Assert.Contains("> The ad was successfully shown.", log);
+				Assert.Contains("> onFailedResult - medium:Unity, productId + gold00099", log);
+				Assert.EndsWith("> Share1", log);
+				Assert.True(File.Exists(Path.Combine(Application.temporaryCachePath, "shared img.png")));
+			});
 		}
 
 		[Fact]
 		public void CsTestReadsTheHighScores()
 		{
-			string data = Game.NewDataFolder();
-			EngineHost.Reset(data);
-			PlayerPrefs.SetString("HighScore", "{\"entries\":[{\"name\":\"Ann\",\"score\":900},{\"name\":\"Bo\",\"score\":700}]}");
-			Load("csTest", 3, data);
-			csTest t = Game.Find("csTest").GetComponent<csTest>();
-			Assert.Equal(2, t.highScore.Count);
-			Assert.Equal("Bo", t.highScore[1].name);
-			Assert.Equal(700, t.highScore[1].score);
+			Game.InNewProcess(data =>
+			{
+				EngineHost.Reset(data);
+				PlayerPrefs.SetString("HighScore", "{\"entries\":[{\"name\":\"Ann\",\"score\":900},{\"name\":\"Bo\",\"score\":700}]}");
+				Load(data, "csTest");
+				csTest t = Game.Find("csTest").GetComponent<csTest>();
+				Assert.Equal(2, t.highScore.Count);
+				Assert.Equal("Bo", t.highScore[1].name);
+				Assert.Equal(700, t.highScore[1].score);
+			});
 		}
 
 		[Fact]
 		public void CfxEffectFliesStopsAndTheCameraCircles()
 		{
-			CFX_Demo_RotateCamera.rotating = true;
-			Load("CFX_Demo", 1);
-			GameObject fx = Game.Find("RotationCenter/CFX_Effect");
-			Vector3 cam = Camera.main.transform.position;
-			EngineHost.Run(30);
-			Assert.True(fx.GetComponent<ParticleSystem>().isPlaying);
-			EngineHost.Run(60);
-			Assert.False(fx.GetComponent<ParticleSystem>().isPlaying);
-			Assert.False(fx.GetComponent<CFX_Demo_Translate>().enabled);
-			float z = fx.transform.position.z;
-			Assert.InRange(z, 70f, 80f);
-			EngineHost.Run(10);
-			Assert.Equal(z, fx.transform.position.z);
-			Vector3 now = Camera.main.transform.position;
-			Assert.InRange(new Vector2(now.x, now.z).magnitude, 9.9f, 10.1f);
-			Assert.True(Vector3.Distance(cam, now) > 10f);
+			Game.InNewProcess(data =>
+			{
+				Load(data, "CFX_Demo", 1);
+				GameObject fx = Game.Find("RotationCenter/CFX_Effect");
+				Vector3 cam = Camera.main.transform.position;
+				EngineHost.Run(30);
+				Assert.True(fx.GetComponent<ParticleSystem>().isPlaying);
+				EngineHost.Run(60);
+				Assert.False(fx.GetComponent<ParticleSystem>().isPlaying);
+				Assert.False(fx.GetComponent<CFX_Demo_Translate>().enabled);
+				float z = fx.transform.position.z;
+				Assert.InRange(z, 70f, 80f);
+				EngineHost.Run(10);
+				Assert.Equal(z, fx.transform.position.z);
+				Vector3 now = Camera.main.transform.position;
+				Assert.InRange(new Vector2(now.x, now.z).magnitude, 9.9f, 10.1f);
+				Assert.True(Vector3.Distance(cam, now) > 10f);
+			});
+		}
+
+		[Fact]
+		public void TheLoadingSpinnerTurnsWithItsTwoArcsMakingItsLength()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data, 3);
+				ProgressCircular1 pc = Object.FindObjectOfType<ProgressCircular1>();
+				float turned = pc.m_imageProgress1.fillAmount;
+				EngineHost.Step();
+				Assert.InRange(pc.m_imageProgress1.fillAmount - turned, 0.023f, 0.024f);	// 0.7 a second
+				Assert.Equal(0.75f, pc.m_imageProgress1.fillAmount + pc.m_imageProgress2.fillAmount, 4);
+			});
 		}
 
 		[Fact]
 		public void Object3DViewFollowsItsPanel()
 		{
-			Load("Object3DUI1", 2);
-			Camera view = Game.Find("Canvas/Panel/Object3DView").GetComponent<Camera>();
-			Assert.InRange(view.rect.x, 0.499f, 0.501f);
-			Assert.InRange(view.rect.y, 0.749f, 0.751f);
-			Assert.InRange(view.rect.width, 0.249f, 0.251f);
-			((RectTransform)Game.Find("Canvas/Panel").transform).anchoredPosition = new Vector2(320, 0);
-			EngineHost.Run(1);
-			Assert.InRange(view.rect.x, 0.6f, 0.7f);
+			Game.InNewProcess(data =>
+			{
+				Load(data, "Object3DUI1", 2);
+				Camera view = Game.Find("Canvas/Panel/Object3DView").GetComponent<Camera>();
+				Assert.InRange(view.rect.x, 0.499f, 0.501f);
+				Assert.InRange(view.rect.y, 0.749f, 0.751f);
+				Assert.InRange(view.rect.width, 0.249f, 0.251f);
+				((RectTransform)Game.Find("Canvas/Panel").transform).anchoredPosition = new Vector2(320, 0);
+				EngineHost.Run(1);
+				Assert.InRange(view.rect.x, 0.6f, 0.7f);
+			});
 		}
 	}
 }

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ZombieSlayer;
@@ -113,6 +114,43 @@ namespace ZombieSlayer.Tests
 		public static string ActiveScene()
 		{
 			return SceneManager.GetActiveScene().name;
+		}
+
+		public static bool Active(string path) { return Find(path).activeInHierarchy; }
+
+		/// <summary>The list item at index of the list under screen.</summary>
+		public static string Item(string screen, int index)
+		{
+			return screen + "GrpItemList/Viewport/Content/Item(Clone)[" + index + "]";
+		}
+
+		/// <summary>Holds the HUD's fire button for frames, then runs after frames.</summary>
+		public static void Fire(int frames, int after = 1)
+		{
+			EventTrigger fire = Find("CanvasPlay/HUD/BtnFire").GetComponent<EventTrigger>();
+			fire.OnPointerDown(null);
+			EngineHost.Run(frames);
+			fire.OnPointerUp(null);
+			EngineHost.Run(after);
+		}
+
+		/// <summary>Holds the key down for frames, then releases it for one.</summary>
+		public static void Key(KeyCode k, int frames)
+		{
+			EngineHost.SetKey(k, true);
+			EngineHost.Run(frames);
+			EngineHost.SetKey(k, false);
+			EngineHost.Run(1);
+		}
+
+		/// <summary>Runs body with standard output caught; returns what was written.</summary>
+		public static string Output(Action body)
+		{
+			TextWriter old = Console.Out;
+			StringWriter w = new StringWriter();
+			Console.SetOut(w);
+			try { body(); } finally { Console.SetOut(old); }
+			return w.ToString();
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,22 +18,10 @@ namespace ZombieSlayer.Tests
 			return Game.ReturningPlayer(15000, 20, 4600, true);
 		}
 
-		static bool Active(string path) { return Game.Find(path).activeInHierarchy; }
-
 		/// <summary>The open popups saying text.</summary>
 		static PopupUI[] Popups(string text)
 		{
 			return UnityEngine.Object.FindObjectsOfType<PopupUI>().Where(p => p.gameObject.activeInHierarchy && p.TextMessage.text == text).ToArray();
-		}
-
-		/// <summary>Runs body with standard output caught; returns what was written.</summary>
-		static string Output(Action body)
-		{
-			TextWriter old = Console.Out;
-			StringWriter w = new StringWriter();
-			Console.SetOut(w);
-			try { body(); } finally { Console.SetOut(old); }
-			return w.ToString();
 		}
 
 		static PopupUI Popup(string text)
@@ -42,14 +29,6 @@ namespace ZombieSlayer.Tests
 			PopupUI[] all = Popups(text);
 			Assert.Single(all);
 			return all[0];
-		}
-
-		static void Escape()
-		{
-			EngineHost.SetKey(KeyCode.Escape, true);
-			EngineHost.Run(1);
-			EngineHost.SetKey(KeyCode.Escape, false);
-			EngineHost.Run(2);
 		}
 
 		static GripSlide1 List(string path) { return Game.Find(UI + path).GetComponent<GripSlide1>(); }
@@ -68,17 +47,17 @@ namespace ZombieSlayer.Tests
 				Game.Start(data);
 				const string bar = UI + "BarUI/";
 				Assert.Equal("LV: 2", Game.Text(bar + "HUDLevel/ImgBG/Text"));
-				Assert.Equal(string.Format("{0:#,##0} / {1:#,##0}", PersistentData.nextLevelXPScore, PersistentData.maxNextLevelXPScore), Game.Text(bar + "HUDLevel/ImgBG/SldLifebar/Fill Area/TxtProgress"));
-				Assert.Equal(string.Format("{0:#,##0}", PersistentData.money), Game.Text(bar + "HUDMoney/ImgBG/SldLifebar/Fill Area/Text"));
+				Assert.Equal("0 / 5,200", Game.Text(bar + "HUDLevel/ImgBG/SldLifebar/Fill Area/TxtProgress"));	// 4600 XP: level 2 of 4600-9800
+				Assert.Equal("15,000", Game.Text(bar + "HUDMoney/ImgBG/SldLifebar/Fill Area/Text"));
 				Assert.Equal("20", Game.Text(bar + "HUDGold/ImgBG/SldLifebar/Fill Area/Text"));
 				Assert.Equal("9 / 10", Game.Text(bar + "HUDRemainPlay/ImgBG/SldLifebar/Fill Area/Text"));
 				UIManager um = UIManager.instance;
 				for (int i = 0; i < 2; i++)
 				{
 					Game.Tap(UI + "MainUI1/BtnSelect");
-					Assert.True(Active(UI + "BattleSelectUI1") && !Active(UI + "MainUI1"));
+					Assert.True(Game.Active(UI + "BattleSelectUI1") && !Game.Active(UI + "MainUI1"));
 					Game.Tap(bar + "BtnHUDBack");
-					Assert.True(Active(UI + "MainUI1") && !Active(UI + "BattleSelectUI1"));
+					Assert.True(Game.Active(UI + "MainUI1") && !Game.Active(UI + "BattleSelectUI1"));
 				}
 				Assert.Single(um.m_parentUIs);	// the parent is kept once (UIManager:144)
 				Game.Tap(UI + "MainUI1/BtnSelect");
@@ -97,12 +76,12 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				string ask = LanguageData1.GetText("label_exit_game1");
-				Escape();
+				Game.Key(KeyCode.Escape, 1);
 				Popup(ask).buttonCancel.onClick.Invoke();
 				EngineHost.Run(2);
 				Assert.Empty(Popups(ask));
-				Escape();
-				Escape();	// pressed again while open: still one popup
+				Game.Key(KeyCode.Escape, 1);
+				Game.Key(KeyCode.Escape, 1);	// pressed again while open: still one popup
 				Assert.False(EngineHost.QuitRequested);
 				Popup(ask).buttonConfirm.onClick.Invoke();
 				Assert.True(EngineHost.QuitRequested);
@@ -117,16 +96,16 @@ namespace ZombieSlayer.Tests
 				Game.Start(data);
 				Game.Tap(UI + "MainUI1/BtnSelect");
 				Game.Tap(UI + "BattleSelectUI1/BtnSelect");
-				Assert.True(Active(UI + "BattleSelectUI2"));
+				Assert.True(Game.Active(UI + "BattleSelectUI2"));
 				Assert.Equal("Week 1", Game.Text(UI + "BattleSelectUI2/TxtTitle"));
 				PhaseInfo first = Phases.cates1["Week 1"].m_phases.Values.First();
 				Assert.Same(first, List("BattleSelectUI2/GrpItemList2").m_selectedItems[0].m_obj);
-				Assert.Equal(first.enemyCount.ToString(), Game.Text(UI + "BattleSelectUI2/Detail/TextMission"));
-				Assert.Equal(string.Format("{0:#,##0}", first.m_rewardCash), Game.Text(UI + "BattleSelectUI2/Detail/Reward/TextMoney"));
+				Assert.Equal("13", Game.Text(UI + "BattleSelectUI2/Detail/TextMission"));
+				Assert.Equal("750", Game.Text(UI + "BattleSelectUI2/Detail/Reward/TextMoney"));
 				foreach (SoldierInfo si in ItemManager.sellSoldiers.Values.Take(2))
 					ItemManager.ownedSoldiers.Add(si.name, si.m_label);
 				Game.Tap(UI + "BattleSelectUI2/BtnSelect");
-				Assert.True(Active(UI + "DeploymentUI"));
+				Assert.True(Game.Active(UI + "DeploymentUI"));
 				Assert.Equal(first.deploySize.ToString(), Game.Text(UI + "DeploymentUI/TextCount1"));
 				Assert.Equal("2 / 2", Game.Text(UI + "DeploymentUI/TextCount"));
 				TapItem("DeploymentUI/GrpItemList2", 0);
@@ -149,18 +128,18 @@ namespace ZombieSlayer.Tests
 				Assert.True(List("BattleSelectUI1/GrpItemList").items[1].Locked);
 				TapItem("BattleSelectUI1/GrpItemList", 1);
 				Game.Tap(UI + "BattleSelectUI1/BtnSelect");
-				Assert.False(Active(UI + "BattleSelectUI2"));
+				Assert.False(Game.Active(UI + "BattleSelectUI2"));
 				TapItem("BattleSelectUI1/GrpItemList", 0);
 				Game.Tap(UI + "BattleSelectUI1/BtnSelect");
 				TapItem("BattleSelectUI2/GrpItemList2", 1);
 				Assert.True(List("BattleSelectUI2/GrpItemList2").items[1].Locked);
 				Game.Tap(UI + "BattleSelectUI2/BtnSelect");
-				Assert.False(Active(UI + "DeploymentUI"));
+				Assert.False(Game.Active(UI + "DeploymentUI"));
 				TapItem("BattleSelectUI2/GrpItemList2", 0);
 				PersistentData.remainPlayCount = 0;
 				Game.Tap(UI + "BattleSelectUI2/BtnSelect");
-				Assert.False(Active(UI + "DeploymentUI"));
-				Assert.True(Active(UI + "AddRemainPlayUI"));
+				Assert.False(Game.Active(UI + "DeploymentUI"));
+				Assert.True(Game.Active(UI + "AddRemainPlayUI"));
 			}, Player());
 		}
 
@@ -197,14 +176,14 @@ namespace ZombieSlayer.Tests
 				Game.Start(data);
 				PersistentData.xpScore = 0;
 				Game.Tap(UI + "MainUI1/BtnEndless");
-				Assert.False(Active(UI + "EndlessUI"));
+				Assert.False(Game.Active(UI + "EndlessUI"));
 				Popup(LanguageData1.GetText("label_unlock_at", new string[] { "2" }));
 				PersistentData.xpScore = 4600;
 				Game.Tap(UI + "MainUI1/BtnEndless");
-				Assert.False(Active(UI + "EndlessUI/BtnPlaySaved"));
+				Assert.False(Game.Active(UI + "EndlessUI/BtnPlaySaved"));
 				PersistentData.remainPlayCount = 1;
 				Game.Tap(UI + "EndlessUI/BtnPlayNew");
-				Assert.True(Active(UI + "AddRemainPlayUI"));
+				Assert.True(Game.Active(UI + "AddRemainPlayUI"));
 				PersistentData.remainPlayCount = 5;
 				Game.Tap(UI + "EndlessUI/BtnPlayNew", 60);
 				Assert.True(GamePlayManager.m_isEndless);
@@ -228,7 +207,7 @@ namespace ZombieSlayer.Tests
 				EngineHost.Run(2);
 				Assert.Equal("상점", Game.Text(UI + "MainUI1/BtnShop/TxtLabel"));
 				Game.Tap(o + "BtnConfirm");
-				Assert.False(Active(UI + "OptionUI"));
+				Assert.False(Game.Active(UI + "OptionUI"));
 				Assert.Equal(new int[] { 40, 30, 70, (int)SystemLanguage.Korean }, new int[] { PersistentData.musicVolume, PersistentData.soundVolume, PersistentData.sensitivity1, PersistentData.language1 });
 
 				Game.Tap(UI + "BarUI/BtnHUDOptions");
@@ -245,7 +224,7 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(Audio1.GetVol(40), vol);
 
 				Game.Tap(UI + "BarUI/BtnHUDOptions");
-				string said = Output(() => Game.Tap(o + "BtnPrivacyPolicy"));
+				string said = Game.Output(() => Game.Tap(o + "BtnPrivacyPolicy"));
 				Assert.Contains("url " + NonPlayManager.privacyPolicyURL1, said);
 			}, Player());
 			Game.InNewProcess(data =>
@@ -263,16 +242,16 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				int money = PersistentData.money;
-				Assert.True(Active(UI + "MainUI1/DailyReward/Items/Day1/ImgSelected"));
+				Assert.True(Game.Active(UI + "MainUI1/DailyReward/Items/Day1/ImgSelected"));
 				Game.Tap(UI + "MainUI1/DailyReward/BtnConfirm");
-				Assert.False(Active(UI + "MainUI1/DailyReward"));
+				Assert.False(Game.Active(UI + "MainUI1/DailyReward"));
 				Assert.Equal(money + 500, PersistentData.money);
 				Assert.Equal(1, DailyReward1.m_consecutiveConnect);
 			}, Player());
 			Game.InNewProcess(data =>
 			{
 				Game.Start(data);
-				Assert.False(Active(UI + "MainUI1/DailyReward"));	// same day
+				Assert.False(Game.Active(UI + "MainUI1/DailyReward"));	// same day
 				DailyReward1.m_dailyBonusDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
 				PersistentData.SaveBasicData();
 			}, data);
@@ -280,7 +259,7 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				int bombs = PersistentData.ownedBombCount;
-				Assert.True(Active(UI + "MainUI1/DailyReward/Items/Day2/ImgSelected"));
+				Assert.True(Game.Active(UI + "MainUI1/DailyReward/Items/Day2/ImgSelected"));
 				Game.Tap(UI + "MainUI1/DailyReward/BtnConfirm");
 				Assert.Equal(bombs + 1, PersistentData.ownedBombCount);
 				Assert.Equal(2, DailyReward1.m_consecutiveConnect);
@@ -308,7 +287,7 @@ namespace ZombieSlayer.Tests
 		{
 			Game.Start(data);
 			Assert.Equal(1, DailyReward1.m_consecutiveConnect);
-			Assert.True(Active(UI + "MainUI1/DailyReward/Items/Day1/ImgSelected"));
+			Assert.True(Game.Active(UI + "MainUI1/DailyReward/Items/Day1/ImgSelected"));
 			Game.Tap(UI + "MainUI1/DailyReward/BtnConfirm");
 		}
 
@@ -322,7 +301,7 @@ namespace ZombieSlayer.Tests
 				const string a = UI + "AddRemainPlayUI/";
 				Game.Tap(UI + "BarUI/HUDRemainPlay/ImgBG/BtnGetMore");
 				Game.Tap(a + "BtnPayGold5");
-				Assert.False(Active(UI + "AddRemainPlayUI"));
+				Assert.False(Game.Active(UI + "AddRemainPlayUI"));
 				Assert.Equal(5, PersistentData.remainPlayCount);
 				Assert.Equal(15, PersistentData.gold);
 				Assert.Equal("5 / 10", Game.Text(UI + "BarUI/HUDRemainPlay/ImgBG/SldLifebar/Fill Area/Text"));
@@ -347,7 +326,7 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(10, PersistentData.remainPlayCount);	// 11 capped
 				Assert.Equal(15, PersistentData.gold);
 				Game.Tap(UI + "BarUI/HUDRemainPlay/ImgBG/BtnGetMore");
-				Assert.False(Active(UI + "AddRemainPlayUI"));		// full: no popup
+				Assert.False(Game.Active(UI + "AddRemainPlayUI"));		// full: no popup
 
 				PersistentData.remainPlayCount = 1;
 				PersistentData.gold = 14;
@@ -401,40 +380,16 @@ namespace ZombieSlayer.Tests
 				int gold = PersistentData.gold, money = PersistentData.money;
 				MainManager1.EndPlay();
 				EngineHost.Run(60);
-				Assert.True(Active(UI + "LevelUpUI"));
+				Assert.True(Game.Active(UI + "LevelUpUI"));
 				Assert.Equal("Level 3", Game.Text(UI + "LevelUpUI/TxtLevel"));
 				Assert.Equal(gold + 11, PersistentData.gold);
 				Assert.Equal(money + 11000, PersistentData.money);
 				Game.Tap(UI + "LevelUpUI/BtnContinue");
-				Assert.True(Active(UI + "NoticeRate"));
+				Assert.True(Game.Active(UI + "NoticeRate"));
 				Popup(LanguageData1.GetText("label_gpgs_sign_in1"));
-				string said = Output(() => Game.Tap(UI + "NoticeRate/BtnRate"));
+				string said = Game.Output(() => Game.Tap(UI + "NoticeRate/BtnRate"));
 				Assert.Single(said.Split('\n'), l => l.StartsWith("url "));
-				Assert.False(Active(UI + "NoticeRate"));
-			}, Player());
-		}
-
-		[Fact]
-		public void QuitNoQuitYesEndsTheStageOnce()
-		{
-			Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				int ammo = ItemManager.ownedWeapons.GetItemByModelKey("arms@smg").ammo;
-				Game.Tap(UI + "MainUI1/BtnSelect");
-				Game.Tap(UI + "BattleSelectUI1/BtnSelect");
-				Game.Tap(UI + "BattleSelectUI2/BtnSelect");
-				Game.Tap(UI + "DeploymentUI/BtnPlay", 120);
-				UnityEngine.Object.FindObjectOfType<MobileInputUI>().transform.Find("HUDPause/BtnHudPause").GetComponent<Button>().onClick.Invoke();
-				EngineHost.Run(2);
-				PopupUI pause = Game.Find("CanvasPopup/PauseUI").GetComponent<PopupUI>();
-				string sure = LanguageData1.GetText("label_exit1");
-				pause.buttonConfirm.onClick.Invoke();
-				Popup(sure).buttonCancel.onClick.Invoke();
-				pause.buttonConfirm.onClick.Invoke();
-				Popup(sure).buttonConfirm.onClick.Invoke();
-				EngineHost.Run(200);
-				Assert.Equal(ammo, ItemManager.ownedWeapons.GetItemByModelKey("arms@smg").ammo);
+				Assert.False(Game.Active(UI + "NoticeRate"));
 			}, Player());
 		}
 	}

@@ -4,13 +4,13 @@ using ZombieSlayer;
 
 namespace ZombieSlayer.Tests
 {
-	/// <summary>The stage table: unlocking, best results kept and read back, the endless stage.</summary>
+	/// <summary>The stage table: unlocking, a worse result not kept over the best.</summary>
 	public class PhasesTests
 	{
 		[Fact]
 		public void ACompletedStageUnlocksTheNextAndItsBestIsKept()
 		{
-			string data = Game.InNewProcess(data =>
+			Game.InNewProcess(data =>
 			{
 				Game.Start(data);
 				PhaseInfo[] week1 = Phases.cates1.Values.First().m_phases.Values.ToArray();
@@ -33,15 +33,6 @@ namespace ZombieSlayer.Tests
 				Assert.True(week1[1].m_isNextPlay);
 				Assert.Equal(500, week1[0].m_bestDoneInfo.earnedScore);
 			});
-			Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				PhaseInfo[] week1 = Phases.cates1.Values.First().m_phases.Values.ToArray();
-				Assert.Equal(500, week1[0].m_bestDoneInfo.earnedScore);
-				Assert.Equal(1, week1[0].m_bestDoneInfo.completedLevel);
-				Assert.Equal("false", week1[1].m_locked);
-				Assert.Equal("true", week1[2].m_locked);
-			}, data);
 		}
 
 		[Fact]

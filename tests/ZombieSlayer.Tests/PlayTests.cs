@@ -56,8 +56,6 @@ namespace ZombieSlayer.Tests
 			Assert.True(PlayerHealth.m_isDead);
 		}
 
-		static bool Active(string path) { return Game.Find(path).activeInHierarchy; }
-
 		[Fact]
 		public void AKillAllStageIsWonWhenTheLastZombieDies()
 		{
@@ -124,8 +122,8 @@ namespace ZombieSlayer.Tests
 				PersistentData.gold = 10;
 				PhaseInfo p = Play(1, 1);
 				Die();
-				Assert.True(Active("CanvasPopup/MorePlay"));
-				Assert.False(Active("CanvasPopup/MorePlay/BtnConfirm"));	// buy or cancel only
+				Assert.True(Game.Active("CanvasPopup/MorePlay"));
+				Assert.False(Game.Active("CanvasPopup/MorePlay/BtnConfirm"));	// buy or cancel only
 				Assert.Equal(0f, Time.timeScale);
 
 				Game.Tap("CanvasPopup/MorePlay/BtnBuy", 0);
@@ -137,7 +135,7 @@ namespace ZombieSlayer.Tests
 				// the zombies standing at the defence point attack on; no gold left: this death fails
 				Die();
 				EngineHost.Run(60);
-				Assert.False(Active("CanvasPopup/MorePlay"));
+				Assert.False(Game.Active("CanvasPopup/MorePlay"));
 				Assert.Equal("Mission Failed", Game.Text(End + "TxtHead"));
 				Game.Tap(End + "BtnContinue", 100);
 				Assert.Equal(0, p.m_bestDoneInfo.completedLevel);
@@ -151,22 +149,27 @@ namespace ZombieSlayer.Tests
 			Game.InNewProcess(data =>
 			{
 				Game.Start(data);
+				int ammo = ItemManager.ownedWeapons.GetItemByModelKey("arms@smg").ammo;
 				PhaseInfo p = Play(1, 1);
 				Game.Tap("CanvasPlay/HUD/HUDPause/BtnHudPause");
 				Assert.Equal(0f, Time.timeScale);
 				Assert.Equal("Pause", Game.Text("CanvasPopup/PauseUI/TextMessage"));
 				Game.Tap("CanvasPopup/PauseUI/BtnCancel");
 				Assert.Equal(1f, Time.timeScale);
-				Assert.False(Active("CanvasPopup/PauseUI"));
+				Assert.False(Game.Active("CanvasPopup/PauseUI"));
 
 				Game.Tap("CanvasPlay/HUD/HUDPause/BtnHudPause");
 				Game.Tap("CanvasPopup/PauseUI/BtnConfirm");
 				Assert.Equal("Exit?", Game.Text("CanvasPopup/PopupUI(Clone)/TextMessage"));
+				Game.Tap("CanvasPopup/PopupUI(Clone)/BtnCancel");	// No: back to the pause menu
+				Assert.True(Game.Active("CanvasPopup/PauseUI"));
+				Game.Tap("CanvasPopup/PauseUI/BtnConfirm");
 				Game.Tap("CanvasPopup/PopupUI(Clone)/BtnConfirm", 60);
 				Assert.Equal("Mission Abort", Game.Text(End + "TxtHead"));
 				Game.Tap(End + "BtnContinue", 100);
 				Assert.Equal("_Main_NonPlay", Game.ActiveScene());
 				Assert.Equal(-1, p.m_bestDoneInfo.completedLevel);
+				Assert.Equal(ammo, ItemManager.ownedWeapons.GetItemByModelKey("arms@smg").ammo);
 			}, Player());
 		}
 
@@ -187,7 +190,7 @@ namespace ZombieSlayer.Tests
 				int times = Game.Text(End + "BtnWatchingAD/TxtLabel")[1] - '0';
 				Game.Tap(End + "BtnWatchingAD", 10);
 				Assert.Equal((3350 * times).ToString("#,##0"), Game.Text(End + "Rewards/txtEarnedMoneyVal"));
-				Assert.False(Active(End + "BtnWatchingAD"));
+				Assert.False(Game.Active(End + "BtnWatchingAD"));
 				int money = PersistentData.money;
 				Game.Tap(End + "BtnContinue", 0);
 				Assert.Equal(money + 3350 * times, PersistentData.money);
@@ -197,7 +200,7 @@ namespace ZombieSlayer.Tests
 				Play(1, 1);
 				Kill();
 				EngineHost.Run(150);
-				Assert.False(Active(End + "BtnWatchingAD"));
+				Assert.False(Game.Active(End + "BtnWatchingAD"));
 				money = PersistentData.money;
 				Game.Tap(End + "BtnContinue", 0);
 				Assert.Equal(money + 2600, PersistentData.money);
@@ -253,16 +256,17 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(6, Kill().Count);
 				EngineHost.Run(40);
 				Assert.Equal(2, GamePlayManager.m_endlessWave);
-				Assert.False(Active("CanvasPlay/EndlessPlayUI/TxtWaveSaved"));	// wave 1 was the best already
+				Assert.False(Game.Active("CanvasPlay/EndlessPlayUI/TxtWaveSaved"));	// wave 1 was the best already
 				EngineHost.Run(100);
 				Assert.Equal(7, Kill().Count);
 				EngineHost.Run(40);
-				Assert.True(Active("CanvasPlay/EndlessPlayUI/TxtWaveSaved"));
+				Assert.True(Game.Active("CanvasPlay/EndlessPlayUI/TxtWaveSaved"));
 				Assert.Equal(6 * 200 + 600 + 7 * 200 + 1000, GamePlayManager.totalPoints.m_endlessScore1);
 				Assert.Equal(2, PersistentData.endlessBestWave1);
 				Assert.Equal(4200, PersistentData.endlessBestScore1);
 				Assert.Contains(2L, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighWaveEndless]);
 				Assert.Contains(4200L, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighScoreEndless]);
+				Assert.Equal(PersistentData.score, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighScore1].Last());
 
 				EngineHost.Run(160);
 				Kill(2);

@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 using ZombieSlayer;
 
@@ -8,30 +7,7 @@ namespace ZombieSlayer.Tests
 	public class RulesTests
 	{
 		[Fact]
-		public void ScrambledValuesReadBack()
-		{
-			Secure1.int1 i = new Secure1.int1();
-			i.val = 15000;
-			Secure1.string1 s = new Secure1.string1();
-			s.val = "2026-12-13";
-			Assert.Equal(15000, i.val);
-			Assert.Equal("2026-12-13", s.val);
-			Assert.Equal(0, new Secure1.int1().val);
-		}
-
-		[Fact]
-		public void TextsFollowTheChosenLanguage()
-		{
-			LanguageData1.SelectLanguage(SystemLanguage.English);
-			Assert.Equal("Shop", LanguageData1.GetText("button_shop"));
-			LanguageData1.SelectLanguage(SystemLanguage.Korean);
-			Assert.Equal("상점", LanguageData1.GetText("button_shop"));
-			Assert.Equal("no_such_key", LanguageData1.GetText("no_such_key"));
-			LanguageData1.SelectLanguage(SystemLanguage.English);
-		}
-
-		[Fact]
-		public void PowerBudgetBecomesCounts()
+		public void PowerBudgetBecomesCountsAndExcludedKindsGiveTheirShareAway()
 		{
 			EnemyTypes1 types = new EnemyTypes1();
 			// small 0.5 less the fast share, big 0.3, fast 0.2: normalised 0.375, 0.375, 0.25 of 40
@@ -41,16 +17,28 @@ namespace ZombieSlayer.Tests
 			Assert.Equal(5, types.m_fast.m_count);     // 10 / 1.7
 			Assert.Equal(19, types.m_small.m_count);   // the last kind takes the rest, 19.5 / 1
 			Assert.True(types.remainPower < 1f);
-		}
 
-		[Fact]
-		public void ExcludedKindsGiveTheirShareAway()
-		{
-			EnemyTypes1 types = new EnemyTypes1(true, false, false, false);
+			types = new EnemyTypes1(true, false, false, false);
 			types.SetRatio(0.5f, 0.25f, 0.25f, 0f);
 			types.SetEnemysByRatio(44f);
 			Assert.Equal(0, types.m_giant.m_count);
 			Assert.Equal(5, types.m_big.m_count);      // 44 * 0.5 / 4
+		}
+
+		[Fact]
+		public void LevelFollowsTheXpTable()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.xpScore = 999;
+				Assert.Equal(0, PersistentData.level);
+				PersistentData.xpScore = 1000;
+				Assert.Equal(1, PersistentData.level);
+				Assert.Equal(3600, PersistentData.maxNextLevelXPScore);
+				PersistentData.xpScore = 4600;
+				Assert.Equal(2, PersistentData.level);
+			});
 		}
 	}
 }

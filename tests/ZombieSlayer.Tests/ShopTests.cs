@@ -19,12 +19,6 @@ namespace ZombieSlayer.Tests
 			return Game.ReturningPlayer(200000, 500, 4600, false);
 		}
 
-		/// <summary>The list item at index of the list under screen.</summary>
-		static string Item(string screen, int index)
-		{
-			return screen + "GrpItemList/Viewport/Content/Item(Clone)[" + index + "]";
-		}
-
 		static string Soldier(string button)
 		{
 			return Equip + "EquipmentMemberUI/GrpItemList/Viewport/Content/Member(Clone)/" + button;
@@ -37,16 +31,16 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				Game.Tap("UIManager/MainUI1/BtnShop");
-				Game.Tap(Item(Guns, 1));
+				Game.Tap(Game.Item(Guns, 1));
 				Assert.Equal("5,000", Game.Text(Guns + "BtnBuy1/Costs/Cost1/Text"));
 				Game.Tap(Guns + "BtnBuy1");
 				Assert.Equal(195000, PersistentData.money);
-				Assert.Equal("1", Game.Text(Item(Guns, 1) + "/TxtBought"));
+				Assert.Equal("1", Game.Text(Game.Item(Guns, 1) + "/TxtBought"));
 				Game.Tap(Guns + "BtnAmmo");			// a clip's price (6 x 2) for three clips
 				Assert.Equal(194988, PersistentData.money);
 				Assert.Equal("78", Game.Text(Guns + "Detail/Explanation/TextAmmo"));
 				Game.Tap(Guns + "BtnUpgrade");
-				Assert.True(Game.Find(Shop + "UpgradeWeaponUI").activeSelf);
+				Assert.True(Game.Active(Shop + "UpgradeWeaponUI"));
 				Assert.Equal("+ 4", Game.Text(Shop + "UpgradeWeaponUI/Detail/Explanation/TextDamageUp"));
 				Game.Tap(Shop + "UpgradeWeaponUI/BtnBuy1");
 				Assert.Equal(187988, PersistentData.money);
@@ -70,23 +64,23 @@ namespace ZombieSlayer.Tests
 				Game.Start(data);
 				PersistentData.money = 4999;
 				Game.Tap("UIManager/MainUI1/BtnShop");
-				Game.Tap(Item(Guns, 1));
+				Game.Tap(Game.Item(Guns, 1));
 				Game.Tap(Guns + "BtnBuy1");
 				Assert.StartsWith("Cash is not Sufficient.", Game.Text(Popup + "TextMessage"));
 				Assert.Equal(4999, PersistentData.money);
 				Assert.False(ItemManager.ownedWeapons.ContainWeapon("arms@revolver"));
 				Game.Tap(Popup + "BtnConfirm");		// Yes: to the cash tab
-				Assert.True(Game.Find(Shop + "ShopMoneyUI1").activeInHierarchy);
+				Assert.True(Game.Active(Shop + "ShopMoneyUI1"));
 
 				Game.Tap(Shop + "Tabs1/TabWeapon");
-				Game.Tap(Item(Guns, 3));				// the heavy pistol: level 3
-				Assert.True(Game.Find(Item(Guns, 3) + "/ImgLocked").activeSelf);
+				Game.Tap(Game.Item(Guns, 3));				// the heavy pistol: level 3
+				Assert.True(Game.Active(Game.Item(Guns, 3) + "/ImgLocked"));
 				Assert.False(Game.Find(Guns + "BtnBuy1").GetComponent<UnityEngine.UI.Button>().interactable);
 
 				PersistentData.xpScore = 1000000;	// level 14 and more: the RPG sells for gold
 				Game.Tap(Shop + "Tabs1/TabItems");
 				Game.Tap(Shop + "Tabs1/TabWeapon");
-				Game.Tap(Item(Guns, 12));
+				Game.Tap(Game.Item(Guns, 12));
 				Game.Tap(Guns + "BtnBuy1");
 				Assert.Equal(350, PersistentData.gold);
 				Assert.True(ItemManager.ownedWeapons.ContainWeapon("arms@rpg"));
@@ -129,7 +123,7 @@ namespace ZombieSlayer.Tests
 				Game.Tap(Items + "BtnBuy1");
 				Assert.Equal(6, PersistentData.ownedBombCount);
 				Assert.Equal(495, PersistentData.gold);
-				Game.Tap(Item(Items, 1));
+				Game.Tap(Game.Item(Items, 1));
 				Game.Tap(Items + "BtnBuy1");
 				Game.Tap(Items + "BtnBuy1");
 				Assert.Equal(200, PersistentData.armorCapacity);
@@ -138,7 +132,7 @@ namespace ZombieSlayer.Tests
 				Game.Tap(Items + "BtnBuy1");
 				Assert.Equal(200, PersistentData.armorCapacity);
 				Game.Tap(Popup + "BtnConfirm");		// Yes: to the gold tab
-				Assert.True(Game.Find(Shop + "ShopGoldUI1").activeInHierarchy);
+				Assert.True(Game.Active(Shop + "ShopGoldUI1"));
 			}, Player());
 		}
 
@@ -149,15 +143,15 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				Game.Tap("UIManager/BarUI/HUDMoney/ImgBG/BtnGetMore");	// to the cash tab
-				Assert.Equal("Free!", Game.Text(Item(Shop + "ShopMoneyUI1/", 0) + "/TxtLabel"));
-				Assert.Equal("30,000,000", Game.Text(Item(Shop + "ShopMoneyUI1/", 9) + "/TxtLabel"));
-				Game.Tap(Item(Shop + "ShopMoneyUI1/", 1));
+				Assert.Equal("Free!", Game.Text(Game.Item(Shop + "ShopMoneyUI1/", 0) + "/TxtLabel"));
+				Assert.Equal("30,000,000", Game.Text(Game.Item(Shop + "ShopMoneyUI1/", 9) + "/TxtLabel"));
+				Game.Tap(Game.Item(Shop + "ShopMoneyUI1/", 1));
 				Assert.Equal("$0.99", Game.Text(Shop + "ShopMoneyUI1/BtnBuy/Costs/Cost1/Text"));
 				Game.Tap(Shop + "ShopMoneyUI1/BtnBuy");
 				Assert.Equal(200000, PersistentData.money);
 				Game.Tap(Shop + "Tabs1/TabGold");
-				Game.Tap(Item(Shop + "ShopGoldUI1/", 9));
-				Assert.Equal("30,000", Game.Text(Item(Shop + "ShopGoldUI1/", 9) + "/TxtLabel"));
+				Game.Tap(Game.Item(Shop + "ShopGoldUI1/", 9));
+				Assert.Equal("30,000", Game.Text(Game.Item(Shop + "ShopGoldUI1/", 9) + "/TxtLabel"));
 				Assert.Equal("$99.99", Game.Text(Shop + "ShopGoldUI1/BtnBuy/Costs/Cost1/Text"));
 				Game.Tap(Shop + "ShopGoldUI1/BtnBuy");
 				Assert.Equal(500, PersistentData.gold);
@@ -172,16 +166,16 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				Game.Tap("UIManager/MainUI1/BtnShop");
-				Game.Tap(Item(Guns, 1));
+				Game.Tap(Game.Item(Guns, 1));
 				Game.Tap(Guns + "BtnBuy1");
 				Game.Tap(Shop + "Tabs1/TabMember");
 				Game.Tap(Squad + "BtnBuy1");
 				Game.Tap(Shop + "BtnEquipment");
 				EquipedWeapons hands = PersistentData.itemManager.equipedWeapons;
-				Game.Tap(Item(Equip, 1));
+				Game.Tap(Game.Item(Equip, 1));
 				Game.Tap(Equip + "EquipmentPlayerUI/Slot2/BtnEquip2");
 				Assert.Equal("arms@revolver", hands.GetItem(1).oWeapon.modelKey);
-				Assert.Equal("0", Game.Text(Item(Equip, 1) + "/TxtBought"));
+				Assert.Equal("0", Game.Text(Game.Item(Equip, 1) + "/TxtBought"));
 				Game.Tap(Equip + "Tabs1/TabMember");
 				Game.Tap(Soldier("BtnEquip"));		// no spare revolver left
 				OwnedSoldiers.Item rebel = ItemManager.ownedSoldiers.GetItemByModelKey("Rebel1");
@@ -190,10 +184,10 @@ namespace ZombieSlayer.Tests
 				Game.Tap(Equip + "EquipmentPlayerUI/Slot2/BtnRemove2");
 				Assert.Null(hands.GetItem(1));
 				Game.Tap(Equip + "Tabs1/TabMember");
-				Game.Tap(Item(Equip, 0));			// the SMG is Rebel1's own gun
+				Game.Tap(Game.Item(Equip, 0));			// the SMG is Rebel1's own gun
 				Game.Tap(Soldier("BtnEquip"));
 				Assert.Null(rebel.ownedWeapon);
-				Game.Tap(Item(Equip, 1));
+				Game.Tap(Game.Item(Equip, 1));
 				Game.Tap(Soldier("BtnEquip"));
 				Assert.Equal("arms@revolver", rebel.ownedWeapon.modelKey);
 			}, Player());
@@ -206,7 +200,7 @@ namespace ZombieSlayer.Tests
 				Game.Tap(Soldier("BtnRemove"));
 				Assert.Null(ItemManager.ownedSoldiers.GetItemByModelKey("Rebel1").ownedWeapon);
 				Game.Tap(Equip + "TabShop");
-				Assert.True(Game.Find("UIManager/ShopUI").activeSelf);
+				Assert.True(Game.Active("UIManager/ShopUI"));
 			}, data);
 		}
 	}

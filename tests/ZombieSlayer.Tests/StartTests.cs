@@ -57,21 +57,5 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(15000, PersistentData.money);
 			}, data);
 		}
-
-		[Fact]
-		public void LevelFollowsTheXpTable()
-		{
-			Game.InNewProcess(data =>
-			{
-				Game.Start(data);
-				PersistentData.xpScore = 999;
-				Assert.Equal(0, PersistentData.level);
-				PersistentData.xpScore = 1000;
-				Assert.Equal(1, PersistentData.level);
-				Assert.Equal(3600, PersistentData.maxNextLevelXPScore);
-				PersistentData.xpScore = 4600;
-				Assert.Equal(2, PersistentData.level);
-			});
-		}
 	}
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using ZombieSlayer;
 
@@ -27,18 +26,9 @@ namespace ZombieSlayer.Tests
 			EngineHost.Step();
 		}
 
-		static void Fire(int frames)
-		{
-			EventTrigger fire = Game.Find(HUD + "BtnFire").GetComponent<EventTrigger>();
-			fire.OnPointerDown(null);
-			EngineHost.Run(frames);
-			fire.OnPointerUp(null);
-			EngineHost.Step();
-		}
-
 		static bool Prompt(int i)
 		{
-			return Game.Find("CanvasPlay/Tutorial/TutorialUI" + i).activeInHierarchy;
+			return Game.Active("CanvasPlay/Tutorial/TutorialUI" + i);
 		}
 
 		[Fact]
@@ -51,7 +41,7 @@ namespace ZombieSlayer.Tests
 				Drag(40, 0);
 				EngineHost.Run(30);
 				Assert.True(Prompt(1));
-				Fire(10);
+				Game.Fire(10);
 				EngineHost.Run(310);
 				Assert.True(Prompt(2));
 				Game.Tap(HUD + "BtnAddAmmo");
@@ -83,7 +73,7 @@ namespace ZombieSlayer.Tests
 					Vector3 target = Camera.main.WorldToScreenPoint(zombie.transform.position + Vector3.up * 1.2f);
 					Vector3 aim = AimMove.position;
 					Drag((target.x - aim.x) * 0.5f, (target.y - aim.y) * 0.5f);
-					Fire(10);
+					Game.Fire(10);
 				}
 				EngineHost.Run(150);
 				Assert.Equal("Mission Complete", Game.Text("CanvasPopup/EndPlayUI/ResultPanel/TxtHead"));
@@ -124,9 +114,9 @@ namespace ZombieSlayer.Tests
 				PhaseInfo bonus = Phases.cates1.Values.SelectMany(c => c.m_phases.Values).First(p => p.m_isTutorial);
 				MainManager1.StartPlay(bonus);
 				EngineHost.Run(150 + 46 * 30);
-				Assert.True(Game.Find("CanvasPlay/TutorialBonus/BonusUI0").activeInHierarchy);
+				Assert.True(Game.Active("CanvasPlay/TutorialBonus/BonusUI0"));
 				Game.Tap(HUD + "BtnSwitchWeapon", 30);
-				Assert.False(Game.Find("CanvasPlay/TutorialBonus/BonusUI0").activeInHierarchy);
+				Assert.False(Game.Active("CanvasPlay/TutorialBonus/BonusUI0"));
 			}, Game.ReturningPlayer(15000, 5, 0, true));
 		}
 	}
