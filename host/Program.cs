@@ -92,7 +92,14 @@ namespace ZombieSlayer.Host
                 case "show":
                     return Show(arg);
                 case "load":
+                    if (arg == null || !EngineHost.HasScene(arg)) return "error: no scene " + arg;
                     SceneManager.LoadScene(arg);
+                    break;
+                case "offerwall":
+                    int credits = int.Parse(words[2]);
+                    if (arg == "IronSource") IronSource.StandInOfferwallCredits += credits;
+                    else if (arg == "Tapjoy") TapjoyUnity.Tapjoy.StandInCurrencyBalance += credits;
+                    else return "error: no offerwall " + arg + " (IronSource or Tapjoy)";
                     break;
                 default:
                     return "error: unknown command " + words[0];

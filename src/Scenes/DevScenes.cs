@@ -62,7 +62,7 @@ namespace ZombieSlayer
 				Btn(b, c);
 		}
 
-		/// <summary> The character, its animator (Idle, Fire, Reload) and chest. No weapon: attaching one freezes the animator. </summary>
+		/// <summary> The character, its animator (Idle, Fire, Reload), chest and the gun it attaches (which freezes the animator). </summary>
 		static void Character()
 		{
 			GameObject go = Go("Character1");
@@ -73,6 +73,7 @@ namespace ZombieSlayer
 			an.runtimeAnimatorController = ac;
 			ch.m_chest = Go("Chest", an.transform, new Vector3(0, 1.3f, 0)).transform;
 			ch.m_equipPoint = Go("EquipPoint", ch.m_chest).transform;
+			ch.m_equipWeaponPrefab = Load("Prefabs/Weapons/arms@smg");
 		}
 
 		/// <summary> The test panel with its buttons, log and Image, beside the services it calls. </summary>

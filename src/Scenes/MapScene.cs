@@ -51,9 +51,9 @@ namespace ZombieSlayer
 			EndlessPlayUI endless = Ui("EndlessPlayUI", play.transform).AddComponent<EndlessPlayUI>();
 			endless.m_txtEndlessScore = Txt("TxtEndlessScore", R("EndlessScore", endless.transform));
 			endless.m_txtSuccessScore = Txt("TxtSuccessScore", endless.transform);
-			endless.m_imgGold = Img("ImgGold", endless.transform);
-			endless.m_txtGold = Txt("TxtGold", endless.transform);
-			endless.m_waveSaved = Txt("TxtWaveSaved", endless.transform, "", "label_waveSaved");
+			endless.m_imgGold = Img("ImgGold", endless.m_txtSuccessScore.transform);
+			endless.m_txtGold = Txt("TxtGold", endless.m_imgGold.transform);
+			endless.m_waveSaved = Txt("TxtWaveSaved", endless.m_txtSuccessScore.transform, "", "label_waveSaved");
 			// The prompts of the first mission, in PlayTutorial's order.
 			string[] prompts = { "drag_screen_to_aim", "press_botton_to_shoot", "touch_to_buy_bullets", "touch_to_buy_bullets",
 				"button_close", "touch_to_switch_guns", "touch_to_throw_grenede" };

@@ -108,7 +108,7 @@ namespace ZombieSlayer
 
 			GenericShooter gs = go.AddComponent<GenericShooter>();
 			gs.m_bodyObjects = new GameObject[] { Go("Body", go.transform) };
-			gs.m_equipPoint = Go("EquipPoint", go.transform, new Vector3(0, -0.05f, -0.1f)).transform;
+			gs.m_equipPoint = Go("equipPoint", go.transform, new Vector3(0, -0.05f, -0.1f)).transform;
 			gs.m_muzzle = Go("Muzzle", go.transform, new Vector3(0, 0.05f, 0.6f)).transform;
 			gs.muzzleFlame = Go("MuzzleFlame", gs.m_muzzle).transform;
 			gs.m_gunParticles = Go("GunParticles", gs.m_muzzle).AddComponent<ParticleSystem>();

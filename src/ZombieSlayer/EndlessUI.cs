@@ -185,6 +185,8 @@ namespace ZombieSlayer
                     rewardVals[i].text = "...";
                 }
             }
+
+            StartCoroutine(CheckGPGSStatus());
         }
 
         /// <summary>

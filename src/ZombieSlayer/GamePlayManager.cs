@@ -402,6 +402,10 @@ namespace ZombieSlayer
         /// </summary>
         public void EndPhase(int playResult, bool isFirst = true)
         {
+            // A round that has already ended is not ended again.
+            if (isGamePlayEnd)
+                return;
+
             if(m_isEndless)
             {
                 if (playResult > 0)

@@ -109,7 +109,7 @@ namespace ZombieSlayer
 			RemoteSettings.ForceUpdate();
 
 			AdManager1.onOfferwallReward(HandelOfferWallReward);
-			CheckOfferWallReward();
+			StartCoroutine(ProcCheckOfferWallReward());
 
 			Audio1.SetMusic(PersistentData.musicVolume);
 			Audio1.SetFX(PersistentData.soundVolume);

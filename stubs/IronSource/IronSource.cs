@@ -3,7 +3,8 @@
 // its unit is initialised; showing one plays and ends at once, its events arriving on the next
 // frame (opened, started, ended, rewarded, closed). The offerwall opens and closes the same way.
 // Each shown ad or wall is printed on standard output ("ad IronSource ...", "offerwall IronSource ...").
-// Offerwall credits come from a balance kept here (StandInOfferwallCredits, set by a test), paid
+// Offerwall credits come from a balance kept here (StandInOfferwallCredits, set by a test or by the
+// host's `offerwall IronSource N`, standing in for what the player earns on the wall), paid
 // out through onOfferwallAdCreditedEvent when the game asks with getOfferwallCredits.
 using System;
 using System.Collections.Generic;
@@ -102,7 +103,7 @@ public class IronSource
 {
     static readonly IronSource s_agent = new IronSource();
 
-    /// <summary>Test hook: offerwall credits earned and not yet reported to the game.</summary>
+    /// <summary>Set by a test or the host: offerwall credits earned and not yet reported to the game.</summary>
     public static int StandInOfferwallCredits;
 
     bool m_rewardedVideoInit;

@@ -1,7 +1,8 @@
 // Stand-in for the Tapjoy SDK (namespace TapjoyUnity: the Tapjoy class and TJPlacement).
 // Connecting succeeds at once. A placement's content is requested and shown on following frames
 // (content ready, then content shown, printed as "offerwall Tapjoy NAME", and dismissed). The
-// virtual currency balance is kept here (StandInCurrencyBalance, set by a test) and answered at once.
+// virtual currency balance is kept here (StandInCurrencyBalance, set by a test or by the host's
+// `offerwall Tapjoy N`, standing in for what the player earns on the wall) and answered at once.
 using System;
 using UnityEngine;
 
@@ -13,7 +14,7 @@ namespace TapjoyUnity
 
     public static class Tapjoy
     {
-        /// <summary>Test hook: the virtual currency earned on the offerwalls and not yet spent.</summary>
+        /// <summary>Set by a test or the host: the virtual currency earned on the offerwalls and not yet spent.</summary>
         public static int StandInCurrencyBalance;
         /// <summary>The name of the app's virtual currency.</summary>
         public static string StandInCurrencyName = "Gold";

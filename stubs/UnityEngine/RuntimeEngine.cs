@@ -13,6 +13,7 @@ namespace UnityEngine
     public static class EngineHost
     {
         public static void RegisterScene(string name, Action build) { Engine.s_sceneBuilders[name] = build; }
+        public static bool HasScene(string name) { return Engine.HasScene(name); }
         public static void RegisterPrefab(string resourcePath, Func<GameObject> build) { Engine.s_prefabBuilders[resourcePath] = build; Engine.s_prefabs.Remove(resourcePath); }
         public static void Step() { Engine.Step(); }
         public static void Run(int frames) { for (int i = 0; i < frames && !Engine.s_quit; i++) Engine.Step(); }

@@ -150,7 +150,8 @@ namespace UnityEngine
         public static T FromJson<T>(string json)
         {
             if (string.IsNullOrEmpty(json)) return default(T);
-            return JsonSerializer.Deserialize<T>(json, s_options);
+            try { return JsonSerializer.Deserialize<T>(json, s_options); }
+            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
         }
     }
 

@@ -128,9 +128,9 @@ namespace ZombieSlayer.Tests
 				WeaponShooting ws = Play("arms@smg");
 				SoldierManager soldier = Object.FindObjectsOfType<SoldierManager>().Single();
 				Assert.Equal("Point2", soldier.transform.parent.name);
-				EnemyHealth eh = Zombie(soldier.transform.position + new Vector3(0, 0, 4));
-				for (int i = 0; i < 900 && !eh.m_isDead; i++) EngineHost.Step();
-				Assert.True(eh.m_isDead);
+				// the soldier picks its target by chance: the zombie placed 4 m ahead or one of the stage's
+				Zombie(soldier.transform.position + new Vector3(0, 0, 4));
+				for (int i = 0; i < 1800 && GamePlayManager.phasePoints.m_KillsCount == 0; i++) EngineHost.Step();
 				Assert.True(GamePlayManager.phasePoints.m_KillsCount > 0);
 				Assert.Equal(30, ws.m_equipedWeapon.play.ammoRemain);	// the player did not fire
 			}, Player());

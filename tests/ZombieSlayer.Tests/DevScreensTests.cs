@@ -113,12 +113,16 @@ namespace ZombieSlayer.Tests
 		{
 			Game.InNewProcess(data =>
 			{
-				Load(data, "Character1");
+				Load(data, "Character1", 1);
 				Character1 ch = Game.Find("Character1").GetComponent<Character1>();
 				Game.Key(KeyCode.Space, 1);
 				Assert.True(State(ch, "Fire"));
-				Game.Key(KeyCode.R, 1);
-				Assert.True(State(ch, "Reload"));
+				// a tenth into the state the gun is attached once, its grip on the hand, and the pose frozen
+				EngineHost.Run(10);
+				Transform gun = ch.m_equipPoint.GetChild(0);
+				Assert.Equal(1, ch.m_equipPoint.childCount);
+				Assert.True(Vector3.Distance(ch.m_equipPoint.position, gun.Find("equipPoint").position) < 0.001f);
+				Assert.False(ch.GetComponentInChildren<Animator>().enabled);
 				Game.Key(KeyCode.A, 30);
 				Game.Key(KeyCode.D, 10);
 				Assert.InRange(ch.transform.localEulerAngles.y, 19.9f, 20.1f);
@@ -162,6 +166,14 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(2, t.highScore.Count);
 				Assert.Equal("Bo", t.highScore[1].name);
 				Assert.Equal(700, t.highScore[1].score);
+
+				PlayerPrefs.SetString("HighScore", "{\"entries\":[{\"name\":");	// unparsable: caught, the list stays empty
+				TextWriter err = System.Console.Error;
+				StringWriter log = new StringWriter();
+				System.Console.SetError(log);
+				try { SceneManager.LoadScene("csTest"); EngineHost.Run(3); } finally { System.Console.SetError(err); }
+				Assert.DoesNotContain("Exception", log.ToString());
+				Assert.Empty(Game.Find("csTest").GetComponent<csTest>().highScore);
 			});
 		}
 

@@ -49,6 +49,12 @@ namespace ZombieSlayer.Tests
 			return kinds;
 		}
 
+		/// <summary>The endless play's labels on screen.</summary>
+		static string[] Labels()
+		{
+			return Object.FindObjectOfType<EndlessPlayUI>().GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.name).ToArray();
+		}
+
 		/// <summary>Runs until the player is dead (the zombies at the defence point attack).</summary>
 		static void Die()
 		{
@@ -101,15 +107,28 @@ namespace ZombieSlayer.Tests
 				PersistentData.armorCapacity = 100000;
 				PhaseInfo p = Play(1, 3);
 				Assert.Equal(PhaseInfo.playTypeEnum.timeKeep, p.m_playType);
+				int zombies = p.enemyCount;
 				float start = Time.time;
+				Kill(3);
 				for (int i = 0; i < 3000 && !GamePlayManager.isGamePlayEnd; i++) EngineHost.Step();
 				Assert.InRange(Time.time - start, 55f, 62f);
 				Assert.NotEmpty(EnemyManager.m_enemys);
 				EngineHost.Run(30);
 				Assert.Empty(EnemyManager.m_enemys);
 				Assert.True(GamePlayManager.phasePoints.m_KillsCount > 20);
+				// the air strike's last kill and the back key's Quit, Yes do not end the stage again
+				Game.Key(KeyCode.Escape, 1);
+				Game.Tap("CanvasPopup/PauseUI/BtnConfirm");
+				Game.Tap("CanvasPopup/PopupUI(Clone)/BtnConfirm");
 				EngineHost.Run(150);
 				Assert.Equal("Mission Complete", Game.Text(End + "TxtHead"));
+				Assert.InRange(int.Parse(Game.Text(End + "Kills/txtKillsVal")), 1, zombies);
+				int money = PersistentData.money, gold = PersistentData.gold;
+				string cash = Game.Text(End + "Rewards/txtEarnedMoneyVal"), gain = Game.Text(End + "Rewards/txtEarnedGoldVal");
+				Game.Tap(End + "BtnContinue", 100);
+				Assert.Equal(cash, (PersistentData.money - money).ToString("#,##0"));
+				Assert.Equal(gain, (PersistentData.gold - gold).ToString("#,##0"));
+				Assert.Equal(1, p.m_bestDoneInfo.completedLevel);
 			}, Player());
 		}
 
@@ -253,14 +272,15 @@ namespace ZombieSlayer.Tests
 				Assert.True(Social.localUser.authenticated);
 				Game.Tap("UIManager/EndlessUI/BtnPlayNew", 60);
 				Assert.Equal(1, GamePlayManager.m_endlessWave);
+				Assert.Equal(new[] { "TxtEndlessScore" }, Labels());	// the wave's score, gold and best show when it is won
 				Assert.Equal(6, Kill().Count);
 				EngineHost.Run(40);
 				Assert.Equal(2, GamePlayManager.m_endlessWave);
-				Assert.False(Game.Active("CanvasPlay/EndlessPlayUI/TxtWaveSaved"));	// wave 1 was the best already
+				Assert.Equal(new[] { "TxtEndlessScore", "TxtSuccessScore" }, Labels());	// wave 1 was the best already: no gold
 				EngineHost.Run(100);
 				Assert.Equal(7, Kill().Count);
 				EngineHost.Run(40);
-				Assert.True(Game.Active("CanvasPlay/EndlessPlayUI/TxtWaveSaved"));
+				Assert.Equal(new[] { "TxtEndlessScore", "TxtSuccessScore", "TxtGold", "TxtWaveSaved" }, Labels());
 				Assert.Equal(6 * 200 + 600 + 7 * 200 + 1000, GamePlayManager.totalPoints.m_endlessScore1);
 				Assert.Equal(2, PersistentData.endlessBestWave1);
 				Assert.Equal(4200, PersistentData.endlessBestScore1);
@@ -269,6 +289,7 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(PersistentData.score, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighScore1].Last());
 
 				EngineHost.Run(160);
+				Assert.Equal(new[] { "TxtEndlessScore" }, Labels());
 				Kill(2);
 				int xp = PersistentData.xpScore;
 				Game.Tap("CanvasPlay/HUD/HUDPause/BtnHudPause");

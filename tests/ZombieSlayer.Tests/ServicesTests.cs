@@ -42,11 +42,12 @@ namespace ZombieSlayer.Tests
 			Game.InNewProcess(data =>
 			{
 				Game.Start(data);
+				IronSource.StandInOfferwallCredits = 40;	// earned on the wall outside the game: the menu's poll pays them
+				EngineHost.Run(40);
+				Assert.Equal(60, PersistentData.gold);
 				Game.Tap(UI + "BarUI/HUDGold/ImgBG/BtnGetMore");
-				IronSource.StandInOfferwallCredits = 40;
 				string said = Game.Output(() => Game.Tap(Gold + "BtnOfferWall1", 10));
 				Assert.Contains("offerwall IronSource Gold", said);
-				Assert.Equal(60, PersistentData.gold);
 				Tapjoy.StandInCurrencyName = "Cash";
 				Tapjoy.StandInCurrencyBalance = 7000;
 				said = Game.Output(() => Game.Tap(Gold + "BtnOfferWall2", 10));
@@ -97,9 +98,13 @@ namespace ZombieSlayer.Tests
 				Assert.Contains("leaderboard " + MainManager1.boardID_HighLevel1 + ": LocalPlayer 2", said);
 
 				Game.Tap(UI + "MainUI1/BtnEndless");
+				Assert.Equal("Connected", Game.Text(UI + "EndlessUI/BtnGPGS/TxtLabel"));
+				Game.Tap(UI + "BarUI/BtnHUDOptions");			// signed out in the options: the endless button follows
+				Game.Tap(UI + "OptionUI/BtnGPGS");
+				Game.Tap(UI + "OptionUI/BtnConfirm", 20);
+				Assert.Equal("Disconnected", Game.Text(UI + "EndlessUI/BtnGPGS/TxtLabel"));
 				Game.Tap(UI + "EndlessUI/BtnGPGS");
-				Assert.False(Social.localUser.authenticated);
-				Game.Tap(UI + "EndlessUI/BtnGPGS");
+				Assert.True(Social.localUser.authenticated);
 				Assert.Equal("Connected", Game.Text(UI + "EndlessUI/BtnGPGS/TxtLabel"));
 			}, Player());
 		}
