@@ -403,7 +403,7 @@ namespace ZombieSlayer
         public void EndPhase(int playResult, bool isFirst = true)
         {
             // A round that has already ended is not ended again.
-            if (isGamePlayEnd)
+            if (!MainManager1.isPlaying)
                 return;
 
             if(m_isEndless)

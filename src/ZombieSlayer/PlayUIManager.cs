@@ -167,6 +167,9 @@ public class PlayUIManager : MonoBehaviour
    /// </summary>
    public static void PausePlay ( bool isPause )
    {
+      // A stage that has ended is not paused: its result is on the way.
+      if (isPause && !MainManager1.isPlaying) return;
+
       m_isPaused = isPause;
 
       if(m_isPaused) {

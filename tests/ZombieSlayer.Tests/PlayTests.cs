@@ -105,21 +105,21 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				PersistentData.armorCapacity = 100000;
+				Stage(1, 3).m_survivalTime = 90;	// time for all of its zombies to come, so the strike kills the last
 				PhaseInfo p = Play(1, 3);
 				Assert.Equal(PhaseInfo.playTypeEnum.timeKeep, p.m_playType);
 				int zombies = p.enemyCount;
 				float start = Time.time;
 				Kill(3);
 				for (int i = 0; i < 3000 && !GamePlayManager.isGamePlayEnd; i++) EngineHost.Step();
-				Assert.InRange(Time.time - start, 55f, 62f);
+				Assert.InRange(Time.time - start, 85f, 92f);
 				Assert.NotEmpty(EnemyManager.m_enemys);
 				EngineHost.Run(30);
 				Assert.Empty(EnemyManager.m_enemys);
 				Assert.True(GamePlayManager.phasePoints.m_KillsCount > 20);
-				// the air strike's last kill and the back key's Quit, Yes do not end the stage again
+				// the air strike's last kill does not end the stage again, nor does the back key pause it
 				Game.Key(KeyCode.Escape, 1);
-				Game.Tap("CanvasPopup/PauseUI/BtnConfirm");
-				Game.Tap("CanvasPopup/PopupUI(Clone)/BtnConfirm");
+				Assert.False(Game.Active("CanvasPopup/PauseUI"));
 				EngineHost.Run(150);
 				Assert.Equal("Mission Complete", Game.Text(End + "TxtHead"));
 				Assert.InRange(int.Parse(Game.Text(End + "Kills/txtKillsVal")), 1, zombies);
