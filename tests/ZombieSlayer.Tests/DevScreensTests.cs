@@ -168,11 +168,8 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(700, t.highScore[1].score);
 
 				PlayerPrefs.SetString("HighScore", "{\"entries\":[{\"name\":");	// unparsable: caught, the list stays empty
-				TextWriter err = System.Console.Error;
-				StringWriter log = new StringWriter();
-				System.Console.SetError(log);
-				try { SceneManager.LoadScene("csTest"); EngineHost.Run(3); } finally { System.Console.SetError(err); }
-				Assert.DoesNotContain("Exception", log.ToString());
+				string log = Game.Output(() => { SceneManager.LoadScene("csTest"); EngineHost.Run(3); });
+				Assert.DoesNotContain("Exception", log);
 				Assert.Empty(Game.Find("csTest").GetComponent<csTest>().highScore);
 			});
 		}

@@ -143,13 +143,14 @@ namespace ZombieSlayer.Tests
 			EngineHost.Run(1);
 		}
 
-		/// <summary>Runs body with standard output caught; returns what was written.</summary>
+		/// <summary>Runs body with standard output and error (the engine's log) caught; returns what was written.</summary>
 		public static string Output(Action body)
 		{
-			TextWriter old = Console.Out;
+			TextWriter old = Console.Out, oldError = Console.Error;
 			StringWriter w = new StringWriter();
 			Console.SetOut(w);
-			try { body(); } finally { Console.SetOut(old); }
+			Console.SetError(w);
+			try { body(); } finally { Console.SetOut(old); Console.SetError(oldError); }
 			return w.ToString();
 		}
 	}
