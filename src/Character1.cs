@@ -55,20 +55,21 @@ public class Character1 : MonoBehaviour {
 		{
 			// The animator is switched off first, because while it runs it rewrites the chest pose
 			// every frame.
-			animator.enabled = false; 
+			if (animator) animator.enabled = false; 
 			Quaternion r = m_chest.rotation;
 			r.eulerAngles += new Vector3(1f, 0f, 0f);
 			m_chest.rotation = r;
 		}
 		if (Input.GetKey(KeyCode.S) && m_chest)
 		{
+			if (animator) animator.enabled = false;
 			Quaternion r = m_chest.rotation;
 			r.eulerAngles += new Vector3(-1f, 0f, 0f);
 			m_chest.rotation = r;
 		}
 
 		//setWeaponTransform
-		if (animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.1f
+		if (animator && animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.1f
 			&& m_equipWeaponPrefab
 			&& m_equipWeapon == null)
 		{

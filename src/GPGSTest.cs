@@ -279,6 +279,11 @@ public class GPGSTest : MonoBehaviour
 	}
 
 
+	void OnDestroy()
+	{
+		RemoteSettings.Updated -= HandleRemoteUpdate;
+	}
+
 	void HandleRemoteUpdate()
 	{
 		// カスタムパラメーターの値を取得して変数にセット

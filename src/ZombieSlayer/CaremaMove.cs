@@ -29,10 +29,10 @@ namespace ZombieSlayer
 
             if(rate < 0.1f || rate > 0.9f)
             {
-                float angle = transform.eulerAngles.y - m_init_angle;
+                float angle = (transform.eulerAngles.y - m_init_angle + 360f) % 360f;
 
-                // With the defaults, an offset between 50 and 310 degrees lies outside the allowed
-                // arc, so no turn is made from there.
+                // The offset from the start is taken in 0..360. With the defaults, an offset between
+                // 50 and 310 degrees lies outside the allowed arc, so no turn is made from there.
                 if(angle < m_leftLimit && angle > m_rightLimit)
                     return;
 
@@ -47,13 +47,13 @@ namespace ZombieSlayer
 
                     // The angle is read again after rotating, so overshooting the arc this frame
                     // can be pulled back to the edge.
-                    angle = transform.eulerAngles.y - m_init_angle;
+                    angle = (transform.eulerAngles.y - m_init_angle + 360f) % 360f;
                     
                     if(angle < m_leftLimit && angle > m_rightLimit)
                     {
                         transform.eulerAngles = new Vector3(
                             transform.eulerAngles.x,
-                            m_leftLimit - m_init_angle + 0.1f,
+                            m_leftLimit + m_init_angle + 0.1f,
                             transform.eulerAngles.z
                         );
                     }
@@ -68,13 +68,13 @@ namespace ZombieSlayer
                         Space.Self
                     );
 
-                    angle = transform.eulerAngles.y - m_init_angle;
+                    angle = (transform.eulerAngles.y - m_init_angle + 360f) % 360f;
                     
                     if(angle < m_leftLimit && angle > m_rightLimit)
                     {
                         transform.eulerAngles = new Vector3(
                             transform.eulerAngles.x,
-                            m_rightLimit - m_init_angle - 0.1f,
+                            m_rightLimit + m_init_angle - 0.1f,
                             transform.eulerAngles.z
                         );
                     }

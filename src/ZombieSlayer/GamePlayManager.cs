@@ -238,6 +238,7 @@ namespace ZombieSlayer
             m_playType = Phases.m_selectedPhase.m_playType;
             //방식에 따른 생존 시간 00초 버티기
             m_SurvivalTime = Phases.m_selectedPhase.m_survivalTime;
+            m_elapsedPlayTime = 0f;
             
             //타이머 방식일 경우 전투 보다 먼저 남은 시간 입력 방식을 불러온다.
             if (Phases.m_selectedPhase.m_playType == PhaseInfo.playTypeEnum.timeKeep)
@@ -269,7 +270,7 @@ namespace ZombieSlayer
                 return;
             
             // Counted every frame, even skipped ones, so the skipping below does not lose time. It
-            // is never reset between endless waves.
+            // starts again at each wave (StartPlay).
             m_elapsedPlayTime += Time.deltaTime;
 
             //이하는 5 프레임 스킵으로 실행함. 매 프레임마다 실행할 필요가 없거나 빡빡한 타이밍이 필요가 없는 코드들을 수행
@@ -339,6 +340,7 @@ namespace ZombieSlayer
                 //i번 째 포인트가 비활성화이거나 널이라면 넘어간다
                 if (point == null)
                 {
+                    i++;
                     continue;
                 }
 

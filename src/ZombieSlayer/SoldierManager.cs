@@ -20,7 +20,7 @@ public class SoldierManager : MonoBehaviour {
 	float				m_deltaTime1 = 5.0f / 100.0f;
 	WaitForSeconds		m_deltaWait1;
 	Quaternion			m_currRotatation;
-	float				m_rotateStartTime;
+	int					m_rotateStartTime;
 
 	public void Init(OwnedSoldiers.Item oSoldier, SoldierPoint soldierPoint)
 	{
@@ -171,10 +171,10 @@ public class SoldierManager : MonoBehaviour {
 	{
 		while(m_currRotatation != newRotatation)
 		{
-			// Each step stamps the shared start time; if another rotation stamps a different time
-			// during the wait, this one stops, so the newest target wins.
-			m_rotateStartTime = Time.time;
-			float 	rotateStartTime = m_rotateStartTime;
+			// Each step stamps the shared count with a new number; if another rotation stamps it
+			// during the wait, even in the same frame, this one stops, so the newest target wins.
+			m_rotateStartTime++;
+			int 	rotateStartTime = m_rotateStartTime;
 			// Moves 0.05 * 6 = 0.3 of the remaining rotation per tick.
 			m_currRotatation =  Quaternion.Lerp(m_currRotatation, newRotatation, m_deltaTime1 * rotateSpeed);
 			RotateSub(m_currRotatation);
@@ -196,10 +196,10 @@ public class SoldierManager : MonoBehaviour {
 		}
 
         {
-			float	diffy = m_shooting.gunEnd.rotation.eulerAngles.y - transform.eulerAngles.y;
+			float	diffy = (m_shooting.gunEnd.rotation.eulerAngles.y - transform.eulerAngles.y + 540f) % 360f - 180f;
 
-            // The body yaws only by the excess beyond 30 degrees; e.g. a 45 degree gap turns it
-            // 15.
+            // The gap is taken the short way round, in -180..180. The body yaws only by the excess
+            // beyond 30 degrees; e.g. a 45 degree gap turns it 15.
             if (Mathf.Abs(diffy) > 30f)
             {
                 float overAngle = (diffy > 0) ? diffy - 30 : diffy + 30;

@@ -451,7 +451,7 @@ namespace ZombieSlayer
 			// Doubling y and clamping it at 0 gives the throw an upward arc and keeps it from ever
 			// heading downward.
 			normalizedDirection = new Vector3(normalizedDirection.x, Mathf.Max(normalizedDirection.y*2f, 0f),normalizedDirection.z).normalized;		
-			var rotation = Quaternion.Euler(normalizedDirection);
+			var rotation = Quaternion.LookRotation(normalizedDirection);
 			
 			var velocity = normalizedDirection*force;
 	

@@ -8,7 +8,7 @@ public class _PlayManager : MonoBehaviour {
 	public	GameObject	m_PauseUI;
 	static bool		m_isPaused;
 
-	void _Awake()
+	void Awake()
 	{
 		me = this;
 	}
@@ -16,7 +16,7 @@ public class _PlayManager : MonoBehaviour {
 	public	static void _GamePause(bool isPause)
 	{
 		m_isPaused = isPause;
-		// Needs me assigned by _Awake; timeScale 0 freezes all scaled-time play.
+		// Needs me assigned by Awake; timeScale 0 freezes all scaled-time play.
 		me.m_PauseUI.SetActive(isPause);
 		if(isPause)
 		{

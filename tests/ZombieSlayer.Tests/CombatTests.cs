@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using ZombieSlayer;
@@ -79,8 +80,13 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				Play("arms@smg");
-				Game.Tap(HUD + "BtnBomb", 20);
+				AimMove.point.position += new Vector3(300, 0, 0);	// aimed to the right: the grenade faces the way it is thrown
+				Game.Tap(HUD + "BtnBomb", 1);
 				Explosion bomb = Object.FindObjectsOfType<Explosion>().Single(e => e.name.StartsWith("Bomb"));
+				Vector3 thrown = Vector3.Scale(bomb.GetComponent<Rigidbody>().velocity, new Vector3(1, 0, 1)).normalized;
+				Vector3 facing = Vector3.Scale(bomb.transform.forward, new Vector3(1, 0, 1)).normalized;
+				Assert.True(thrown.x > 0.2f && Vector3.Dot(facing, thrown) > 0.9998f);
+				EngineHost.Run(19);
 				EnemyHealth near = Zombie(bomb.transform.position + new Vector3(1, 0, 0));
 				EnemyHealth far = Zombie(bomb.transform.position + new Vector3(12, 0, 0));
 				EngineHost.Run(60);
@@ -133,6 +139,36 @@ namespace ZombieSlayer.Tests
 				for (int i = 0; i < 1800 && GamePlayManager.phasePoints.m_KillsCount == 0; i++) EngineHost.Step();
 				Assert.True(GamePlayManager.phasePoints.m_KillsCount > 0);
 				Assert.Equal(30, ws.m_equipedWeapon.play.ammoRemain);	// the player did not fire
+
+				// facing ahead, two turns of the gun in one frame: the newer, 10 degrees left, wins, and the body stays
+				soldier.StopAllCoroutines();
+				soldier.transform.rotation = Quaternion.identity;
+				Transform end = soldier.m_shooting.gunEnd;
+				Vector3 right = Quaternion.Euler(0, 10, 0) * Vector3.forward, left = Quaternion.Euler(0, -10, 0) * Vector3.forward;
+				soldier.RotateGun(end.position + right * 10);
+				soldier.RotateGun(end.position + left * 10);
+				EngineHost.Run(30);
+				Assert.True(Vector3.Dot(end.forward, left) > 0.9998f);
+				Assert.True(Vector3.Dot(soldier.transform.forward, Vector3.forward) > 0.9998f);
+			}, Player());
+		}
+
+		/// <summary>A soldier's point missing from the map is passed over: the next soldier takes the point after it.</summary>
+		[Fact]
+		public void TheSquadPassesOverAMissingPoint()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				foreach (SoldierInfo si in ItemManager.sellSoldiers.Values.Take(2))
+					ItemManager.ownedSoldiers.Add(si.name, si.m_label).selected1 = true;
+				SceneManager.sceneLoaded += (scene, mode) =>
+				{
+					GameObject point = EngineHost.Find("SceneInfo/SoldierPoints/Point2");
+					if (point != null) point.name = "Gone";
+				};
+				Play("arms@smg");
+				Assert.Equal(new[] { "Point3" }, Object.FindObjectsOfType<SoldierManager>().Select(s => s.transform.parent.name));
 			}, Player());
 		}
 

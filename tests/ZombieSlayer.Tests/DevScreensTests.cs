@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -129,6 +130,13 @@ namespace ZombieSlayer.Tests
 				Game.Key(KeyCode.W, 5);
 				Game.Key(KeyCode.S, 2);
 				Assert.InRange(ch.m_chest.eulerAngles.x, 2.9f, 3.1f);
+
+				// a character with no Animator tilts its chest as well, with no error
+				Character1 plain = new GameObject("Plain").AddComponent<Character1>();
+				plain.m_chest = new GameObject("Chest").transform;
+				string log = Game.Output(() => { Game.Key(KeyCode.W, 3); Game.Key(KeyCode.S, 1); });
+				Assert.DoesNotContain("Exception", log);
+				Assert.InRange(plain.m_chest.eulerAngles.x, 1.9f, 2.1f);
 			});
 		}
 
@@ -151,6 +159,12 @@ namespace ZombieSlayer.Tests
 				Assert.Contains("> onFailedResult - medium:Unity, productId + gold00099", log);
 				Assert.EndsWith("> Share1", log);
 				Assert.True(File.Exists(Path.Combine(Application.temporaryCachePath, "shared img.png")));
+
+				// loaded again, the screen logs the remote settings' update once: the first one's handler went with it
+				SceneManager.LoadScene("GPGSTest");
+				EngineHost.Run(3);
+				((System.Delegate)typeof(RemoteSettings).GetField("Updated", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke();
+				Assert.Equal(1, Count(Game.Text(p + "TxtLog"), "privacyPolicyURL1"));
 			});
 		}
 

@@ -305,6 +305,29 @@ namespace ZombieSlayer.Tests
 			}, Player());
 		}
 
+		/// <summary>A survive-the-time wave later in an endless run counts its time from its own start.</summary>
+		[Fact]
+		public void ALaterEndlessWaveToSurviveCountsItsOwnTime()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				PersistentData.xpScore = 4600;
+				PersistentData.armorCapacity = 100000;
+				Game.Tap("UIManager/MainUI1/BtnEndless");
+				Game.Tap("UIManager/EndlessUI/BtnPlayNew", 60);
+				EngineHost.Run(40 * 30);
+				Kill();
+				EngineHost.Run(40);
+				Assert.Equal(2, GamePlayManager.m_endlessWave);
+				Phases.m_selectedPhase.m_playType = PhaseInfo.playTypeEnum.timeKeep;	// wave 2: survive 30 seconds
+				Phases.m_selectedPhase.m_survivalTime = 30;
+				EngineHost.Run(100 + 10 * 30);
+				Assert.False(GamePlayManager.isGamePlayEnd);
+				Assert.Equal(2, GamePlayManager.m_endlessWave);
+			}, Player());
+		}
+
 		/// <summary>A hit zombie stops walking for a moment and turns toward the shot.</summary>
 		[Fact]
 		public void AHitZombiePausesAndTurnsTowardTheShot()
