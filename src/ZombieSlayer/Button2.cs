@@ -186,7 +186,7 @@ namespace ZombieSlayer{
         
             // A LabelY of 0 restores the label's original height.
             if(LabelY!=0){
-                labelRect.anchoredPosition=new Vector3(0,5,LabelY);
+                labelRect.anchoredPosition=new Vector3(0,LabelY,0);
             }else{
                 labelRect.anchoredPosition=new Vector3(0,initLabelY,0);
             }

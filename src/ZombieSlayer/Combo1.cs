@@ -164,6 +164,8 @@ namespace ZombieSlayer
             // near 0.36 when the panel is hidden.
             while (y < -50)
             {
+                // A combo shown again meanwhile keeps the panel: this end stops without hiding it.
+                if (isShow) yield break;
                 // 処理の開始時間が異なる場合は中断
                 if (startTime != m_startTime1) break;
 

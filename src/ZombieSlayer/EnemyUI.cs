@@ -96,6 +96,7 @@ namespace ZombieSlayer
 
 			//UIが残っていない＝足りていないなら、UIを追加してそれを使う
 			rect = instance.AddHeadShotUIList();
+			rect.gameObject.SetActive(true);
 			return rect;
 		}
 
@@ -144,6 +145,7 @@ namespace ZombieSlayer
 
 			//UIが残っていない＝足りていないなら、UIを追加してそれを使う
 			rect = instance.AddCriticalUIList();
+			rect.gameObject.SetActive(true);
 			return rect;
 		}
 

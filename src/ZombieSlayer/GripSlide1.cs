@@ -47,6 +47,7 @@ namespace ZombieSlayer{
                     break;
                 }
                 AddButtonEvent(item);
+                item.index=items.Count;
                 items.Add(item);
             }
         }
@@ -183,13 +184,14 @@ namespace ZombieSlayer{
         }
 
         /// <summary>
-        /// Does not clear m_selectedItems, so it can still point to destroyed items.
+        /// Also clears m_selectedItems, so it never points to destroyed items.
         /// </summary>
         public void ResetItems(bool isResetRect=true){
 			foreach( GripSlideItem1 item in items ){
 				Destroy(item.gameObject);
 			}
 			items.Clear();
+			m_selectedItems.Clear();
             if(isResetRect){
                 contentRect.sizeDelta=new Vector2(10,contentRect.sizeDelta.y);
             }

@@ -45,13 +45,16 @@ namespace ZombieSlayer{
             float w=contentRect.sizeDelta.x+ buttonObj.transform.GetComponent<RectTransform>().sizeDelta.x;
             contentRect.sizeDelta=new Vector2(w,contentRect.sizeDelta.y);
 
-            // These handlers call onClick1 and onClick2 without checking for null, so both must be
-            // subscribed before a click.
+            // A click with no handler subscribed to its event does nothing.
             item.button1.onClick.AddListener(()=>{
-                onClick1(item);
+                if(onClick1!=null){
+                    onClick1(item);
+                }
             });
             item.button2.onClick.AddListener(()=>{
-                onClick2(item);
+                if(onClick2!=null){
+                    onClick2(item);
+                }
             });
             items.Add(item);
             return item;

@@ -234,18 +234,6 @@ namespace ZombieSlayer
                 {
                     m_isFire2 = false;
                 }
-
-                // ESCキー→ポーズ
-                if (Input.GetKeyDown(KeyCode.Escape))
-                {
-                    PlayUIManager.PausePlay(true);
-                }
-
-                // Bキー→手りゅう弾
-                if (Input.GetKeyDown(KeyCode.B))
-                {
-                    m_isBomb = true;
-                }
             }
         }
 
@@ -265,6 +253,24 @@ namespace ZombieSlayer
                     PlayUIManager.PausePlay(true);
                }
 
+            }
+
+            //--- モバイルボタンでPCからのテスト
+            // Key presses are read once a frame here, not in FixedUpdate, which may run zero or
+            // several times in a frame.
+            if (MainManager1.isMobileTestPC)
+            {
+                // ESCキー→ポーズ
+                if (Input.GetKeyDown(KeyCode.Escape))
+                {
+                    PlayUIManager.PausePlay(true);
+                }
+
+                // Bキー→手りゅう弾
+                if (Input.GetKeyDown(KeyCode.B))
+                {
+                    m_isBomb = true;
+                }
             }
         }
     }

@@ -94,10 +94,11 @@ public class PlayUIManager : MonoBehaviour
       }
       txt.fontSize = size;
       txt.text = msg;
+      // Earlier animation and hide coroutines are stopped, so a timer left over from an earlier
+      // message cannot clear this one.
+      instance.StopAllCoroutines();
       switch(aniKind)
       {
-      // Earlier animation or hide coroutines are not stopped, so a timer left over from an earlier
-      // message can still clear a newer one.
       case 1: instance.StartCoroutine(instance.MainTextAni1(rect, txt)); break;
       }
       if(time > 0) 

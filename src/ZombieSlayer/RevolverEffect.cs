@@ -82,9 +82,9 @@ namespace ZombieSlayer
 
             yield return new WaitForSeconds(myanimation[toreloadAnim.name].length * 0.4f / reloadAnimSpeed);
 
-            // Loading stops at whichever is smaller, six chambers or the rounds in reserve. It
-            // starts from currAmmo, so only the empty chambers are filled.
-            float ReloadCount = Mathf.Min(clipSize,storeAmmo);
+            // Loading stops at whichever is smaller, six chambers or the rounds in the drum and in
+            // reserve together. It starts from currAmmo, so only the empty chambers are filled.
+            float ReloadCount = Mathf.Min(clipSize,currAmmo+storeAmmo);
 
             while(bulletactivator < ReloadCount)
             {

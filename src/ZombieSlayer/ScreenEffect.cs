@@ -33,11 +33,12 @@ public class ScreenEffect : MonoBehaviour
    }
 
    /// <summary>
-   /// Starting again while an effect is running resets the shared index, so both coroutines step
-   /// through one counter and end together.
+   /// Starting again while an effect is running stops it, so the new sequence plays from its
+   /// first frame.
    /// </summary>
    public void StartEffect(int idx, float alpha)
    {
+      StopAllCoroutines();
       image.color = new Color(1, 1, 1, 1);
       index = 0;
       time = 0;

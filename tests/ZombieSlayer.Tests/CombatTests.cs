@@ -49,9 +49,14 @@ namespace ZombieSlayer.Tests
 			return ray.origin + ray.direction * d - Vector3.up * height;
 		}
 
+		static Slider HealthBar(EnemyHealth eh)
+		{
+			return (Slider)typeof(EnemyHealth).GetField("m_zombieHealthSlider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(eh);
+		}
+
 		static float Health(EnemyHealth eh)
 		{
-			return ((Slider)typeof(EnemyHealth).GetField("m_zombieHealthSlider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(eh)).value;
+			return HealthBar(eh).value;
 		}
 
 		[Fact]
@@ -121,6 +126,26 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(p1 + p2, points.m_headshotPoint);
 				Assert.Equal(1, points.m_comboCount1);
 				Assert.Equal(p2 * 3 + (int)(p2 * 3 * 0.05f), points.m_comboCash);
+
+				// a body shot ends the combo; two headshots begin one again while its end still plays
+				Ray ray = Camera.main.ScreenPointToRay(AimMove.position);
+				RaycastHit hit;
+				Assert.True(Physics.Raycast(ray, out hit, 100f));
+				eh.TakeDamage(1, hit, ray, 0);
+				EngineHost.Run(5);
+				eh.TakeDamage(1, hit, ray, 0, true);
+				eh.TakeDamage(1, hit, ray, 0, true);
+				EngineHost.Run(40);
+				Assert.True(Game.Active("CanvasPlay/EnemyUI/Combo"));
+				// more headshots at once than the pools hold (20 headshot, 5 critical markers): each shows its own
+				float before = Health(eh);
+				for (int i = 0; i < 150; i++) eh.TakeDamage(1, hit, ray, 0, true);
+				EngineHost.Run(2);
+				int criticals = (int)(before - Health(eh) - 150 * 3) / 6;	// 3 a headshot, 9 a critical one
+				Transform[] markers = HealthBar(eh).transform.parent.Cast<Transform>().Where(m => m.name != "Slider").ToArray();
+				Assert.Equal(150, markers.Count(m => m.name.StartsWith("HeadShot")));
+				Assert.Equal(criticals, markers.Count(m => m.name.StartsWith("Critical")));
+				Assert.All(markers, m => Assert.True(m.gameObject.activeSelf, m.name));
 			}, Player());
 		}
 

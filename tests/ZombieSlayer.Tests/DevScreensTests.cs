@@ -233,7 +233,7 @@ namespace ZombieSlayer.Tests
 				Load(data, "Object3DUI1", 2);
 				Camera view = Game.Find("Canvas/Panel/Object3DView").GetComponent<Camera>();
 				Assert.InRange(view.rect.x, 0.499f, 0.501f);
-				Assert.InRange(view.rect.y, 0.749f, 0.751f);
+				Assert.InRange(view.rect.y, 0.249f, 0.251f);	// the panel's point at mid-height is the view's top
 				Assert.InRange(view.rect.width, 0.249f, 0.251f);
 				((RectTransform)Game.Find("Canvas/Panel").transform).anchoredPosition = new Vector2(320, 0);
 				EngineHost.Run(1);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using ZombieSlayer;
 
@@ -140,6 +141,18 @@ namespace ZombieSlayer.Tests
 				Game.Start(data);
 				PersistentData.gold = 10;
 				PhaseInfo p = Play(1, 1);
+				// two bites in quick succession: the second one's flash plays its own frames in order
+				Image flash = Game.Find("CanvasPlay/ScreenEffect").GetComponent<Image>();
+				PlayerHealth.instance.TakeDamage(1, null, 0, 1f);
+				EngineHost.Run(1);
+				PlayerHealth.instance.TakeDamage(1, null, 1, 1f);
+				List<string> frames = new List<string>();
+				for (int i = 0; i < 6; i++)
+				{
+					if (frames.LastOrDefault() != flash.sprite.name) frames.Add(flash.sprite.name);
+					EngineHost.Run(1);
+				}
+				Assert.Equal(new[] { "blood1_0", "blood1_1", "blood1_2" }, frames);
 				Die();
 				Assert.True(Game.Active("CanvasPopup/MorePlay"));
 				Assert.False(Game.Active("CanvasPopup/MorePlay/BtnConfirm"));	// buy or cancel only
@@ -170,6 +183,15 @@ namespace ZombieSlayer.Tests
 				Game.Start(data);
 				int ammo = ItemManager.ownedWeapons.GetItemByModelKey("arms@smg").ammo;
 				PhaseInfo p = Play(1, 1);
+				// the back key pauses once, on a frame of one fixed step and on one of two (frames alternate)
+				for (int i = 0; i < 2; i++)
+				{
+					Game.Key(KeyCode.Escape, 1);
+					Game.Tap("CanvasPopup/PauseUI/BtnConfirm");
+					Assert.True(Game.Active("CanvasPopup/PopupUI(Clone)"));
+					Game.Tap("CanvasPopup/PopupUI(Clone)/BtnCancel");
+					Game.Tap("CanvasPopup/PauseUI/BtnCancel", 6);
+				}
 				Game.Tap("CanvasPlay/HUD/HUDPause/BtnHudPause");
 				Assert.Equal(0f, Time.timeScale);
 				Assert.Equal("Pause", Game.Text("CanvasPopup/PauseUI/TextMessage"));
@@ -247,6 +269,10 @@ namespace ZombieSlayer.Tests
 				Game.Start(data);
 				PhaseInfo p = Play(3, 5);
 				Assert.True(p.m_isLast1);
+				// the first wave's warning comes during the stage's 3 s title and outlasts the title's time
+				EngineHost.Run(60);
+				Assert.True(Game.Active("CanvasPlay/TxtMain"));
+				Assert.Equal("Warning!!", Game.Text("CanvasPlay/TxtMain"));
 				string[] kinds = Kill().Select(n => n.Split('_', '(')[0]).Distinct().OrderBy(n => n).ToArray();
 				Assert.Equal(new[] { "DobermanZombie1", "Fast", "Giant", "Normal", "Strong" }, kinds);
 				EngineHost.Run(150);
