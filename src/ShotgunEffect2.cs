@@ -115,7 +115,7 @@ public class ShotgunEffect2 : MonoBehaviour
 
             // Loads only as many shells as are missing, limited by the reserve. Example: m_clip
             // 10, storeAmmo 20 and currAmmo 7 load 3 shells.
-            int reloadCount = Mathf.Min(storeAmmo, m_clip);
+            int reloadCount = Mathf.Min(currAmmo + storeAmmo, m_clip);
             reloadCount -= currAmmo;
 
             myAudioSource.volume = m_etcVolume;
