@@ -116,9 +116,9 @@ namespace ZombieSlayer
                 {
                     PersistentData.shareCount++;
                     PersistentData.SaveBasicData();
-                    // The count is saved before the delay. The gold arrives 0.5 s later, and only
-                    // if this object is still active then.
-                    StartCoroutine(AddGold2());
+                    // The count is saved before the delay. The gold arrives 0.5 s later, run by
+                    // UIManager, which stays active when the player leaves this page.
+                    UIManager.instance.StartCoroutine(AddGold2());
                 }
 
                 CheckShareRewardButton();

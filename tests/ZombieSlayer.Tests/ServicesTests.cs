@@ -115,7 +115,13 @@ namespace ZombieSlayer.Tests
 			Game.InNewProcess(data =>
 			{
 				Game.Start(data);
-				string said = Game.Output(() => { for (int i = 0; i < 6; i++) Game.Tap(UI + "MainUI1/BtnShare", 20); });
+				string said = Game.Output(() =>
+				{
+					Game.Tap(UI + "MainUI1/BtnShare", 1);
+					Game.Tap(UI + "MainUI1/BtnShop");		// the menu left at once: its gold still comes
+					Game.Tap(UI + "BarUI/BtnHUDBack");
+					for (int i = 0; i < 5; i++) Game.Tap(UI + "MainUI1/BtnShare", 20);
+				});
 				Assert.Equal(6, said.Split('\n').Count(l => l == "share " + NonPlayManager.shareTitleENG + ": Horror Zombie Shooting Game."));
 				Assert.Equal(170, PersistentData.gold);
 				Assert.False(Game.Find(UI + "MainUI1/BtnShare/txtAddGold").activeSelf);
