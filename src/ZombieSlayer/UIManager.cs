@@ -76,11 +76,11 @@ namespace ZombieSlayer
 
 		void Start ()
 		{
+			m_CurrUI = mainUI;
 			// On load failure the page stays as Awake left it, and option is not cleared.
 			if (MainManager1.m_loadFailure) {
 				return;
 			}
-			m_CurrUI = mainUI;
 			m_CurrUI.SetActive (true);
 			ShowBarData ();
 
