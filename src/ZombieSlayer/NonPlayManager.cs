@@ -116,6 +116,12 @@ namespace ZombieSlayer
 			Audio1.PlayMusic();
 		}
 
+		void OnDestroy()
+		{
+			// The event is static: a handler left on it would keep this manager after its scene.
+			RemoteSettings.Completed -= HandleRemoteSettings;
+		}
+
 		// Apply remote settings after fetch completes
 		private void HandleRemoteSettings(bool wasUpdatedFromServer, bool settingsChanged, int serverResponse)
 		{

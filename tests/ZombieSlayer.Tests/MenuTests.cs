@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -380,6 +381,8 @@ namespace ZombieSlayer.Tests
 				int gold = PersistentData.gold, money = PersistentData.money;
 				MainManager1.EndPlay();
 				EngineHost.Run(60);
+				var fetched = (Delegate)typeof(RemoteSettings).GetField("Completed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				Assert.Single(fetched.GetInvocationList());	// the menu's second load: one handler of the remote settings
 				Assert.True(Game.Active(UI + "LevelUpUI"));
 				Assert.Equal("Level 3", Game.Text(UI + "LevelUpUI/TxtLevel"));
 				Assert.Equal(gold + 11, PersistentData.gold);
