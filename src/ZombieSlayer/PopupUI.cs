@@ -161,6 +161,11 @@ namespace ZombieSlayer
         /// </summary>
         public void SetReaffirmPopup(string keyMessage, string keyConfirm = "", string keyCancel = "", int fontSize = 0, float width = 0, float height = 0)
         {
+            // A second popup from an earlier call is replaced, not left behind.
+            if (m_confirmPopup != null)
+            {
+                Destroy(m_confirmPopup.gameObject);
+            }
             GameObject obj = Instantiate(ConfirmPopupPrefab, gameObject.transform.parent);
             // The second popup is created hidden, next to this one under the same parent, and
             // stays hidden until the first confirm.

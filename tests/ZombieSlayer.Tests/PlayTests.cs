@@ -200,6 +200,7 @@ namespace ZombieSlayer.Tests
 				Assert.False(Game.Active("CanvasPopup/PauseUI"));
 
 				Game.Tap("CanvasPlay/HUD/HUDPause/BtnHudPause");
+				Game.Tap("CanvasPlay/HUD/HUDPause/BtnHudPause");	// pressed again while paused: still one quit popup
 				Game.Tap("CanvasPopup/PauseUI/BtnConfirm");
 				Assert.Equal("Exit?", Game.Text("CanvasPopup/PopupUI(Clone)/TextMessage"));
 				Game.Tap("CanvasPopup/PopupUI(Clone)/BtnCancel");	// No: back to the pause menu
