@@ -74,8 +74,7 @@ namespace ZombieSlayer
             SetMembersSlots();
             AutoSelect();
 
-            // This overwrites the count text AutoSelect just wrote, showing selected over roster
-            // size instead of over deploy size.
+            // The count is shown over the deploy size, as AutoSelect and a tap show it.
             int maxReward = 0;
             if (m_phase != null)
             {
@@ -83,7 +82,7 @@ namespace ZombieSlayer
                 {
                     maxReward = oSoldiers.list.Count;
                 }
-                m_textCount.text = m_selectCount + " / " + maxReward;
+                m_textCount.text = m_selectCount + " / " + m_phase.deploySize;
 
                 m_textMaxCount.text = m_phase.deploySize.ToString();
             }

@@ -108,7 +108,7 @@ namespace ZombieSlayer.Tests
 				Game.Tap(UI + "BattleSelectUI2/BtnSelect");
 				Assert.True(Game.Active(UI + "DeploymentUI"));
 				Assert.Equal(first.deploySize.ToString(), Game.Text(UI + "DeploymentUI/TextCount1"));
-				Assert.Equal("2 / 2", Game.Text(UI + "DeploymentUI/TextCount"));
+				Assert.Equal("2 / " + first.deploySize, Game.Text(UI + "DeploymentUI/TextCount"));	// over the deploy size, as after a tap
 				TapItem("DeploymentUI/GrpItemList2", 0);
 				Assert.Equal("1 / " + first.deploySize, Game.Text(UI + "DeploymentUI/TextCount"));
 				Game.Tap(UI + "DeploymentUI/BtnPlay", 60);
