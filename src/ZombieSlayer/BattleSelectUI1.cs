@@ -126,8 +126,8 @@ namespace ZombieSlayer
 
             isSetScrollPosion = true;
             float x = selectedItem.transform.GetComponent<RectTransform>().anchoredPosition.x;
-            // Moves content left so the selected item sits 200 units in from the left edge.
-            m_scrollRect.content.localPosition = new Vector2(-(x + 200), m_scrollRect.content.anchoredPosition.y);
+            // Moves content so the selected item sits 200 units in from the left edge.
+            m_scrollRect.content.localPosition = new Vector2(-(x - 200), m_scrollRect.content.anchoredPosition.y);
         }
 
         /// <summary>
