@@ -279,11 +279,10 @@ namespace ZombieSlayer
 		private float GetMaxDamage ()
 		{
 			float fMax = 0;
-			// Only a weapon whose base damage beats the current max is checked, and the max takes
-			// that weapon's top-level damage. This returns 0 if none are on sale.
+			// The highest top-level damage of any weapon on sale; 0 if none are on sale.
 			foreach (WeaponInfo weaponInfo in ItemManager.sellWeapons.Values) {
-				if (weaponInfo.damageDisplay > fMax) {
-					WeaponInfo pInfo = weaponInfo.GetUpLevelInfo (weaponInfo.levelInfos.Count);
+				WeaponInfo pInfo = weaponInfo.GetUpLevelInfo (weaponInfo.levelInfos.Count);
+				if (pInfo.damageDisplay > fMax) {
 					fMax = pInfo.damageDisplay;
 				}
 			}
