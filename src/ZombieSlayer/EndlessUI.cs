@@ -257,8 +257,11 @@ namespace ZombieSlayer
                 PopupUI pop = MessageManager.ShowPopup(sMessage, MessageManager.ButtonEnum.close, 30, 0, 0);
 
                 // Signed out: a prompt is shown and the sign-in button starts pulsing until a
-                // sign-out clears isWorkingFlicker.
-                StartCoroutine(FlickerLoginButton());
+                // sign-out clears isWorkingFlicker. A pulse already running goes on alone.
+                if (!isWorkingFlicker)
+                {
+                    StartCoroutine(FlickerLoginButton());
+                }
             }
         }
 

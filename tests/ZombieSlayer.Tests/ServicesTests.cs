@@ -103,6 +103,12 @@ namespace ZombieSlayer.Tests
 				Game.Tap(UI + "OptionUI/BtnGPGS");
 				Game.Tap(UI + "OptionUI/BtnConfirm", 20);
 				Assert.Equal("Disconnected", Game.Text(UI + "EndlessUI/BtnGPGS/TxtLabel"));
+				UnityEngine.UI.Image frame = Game.Find(UI + "EndlessUI/BtnGPGS/ImgFrame2").GetComponent<UnityEngine.UI.Image>();
+				Game.Tap(UI + "EndlessUI/BtnRanking", 4);
+				float alpha = frame.color.a;
+				Assert.True(alpha < 1);		// signed out: the sign-in button pulses
+				Game.Tap(UI + "EndlessUI/BtnRanking", 0);		// pressed again: the pulse is not started over
+				Assert.Equal(alpha, frame.color.a);
 				Game.Tap(UI + "EndlessUI/BtnGPGS");
 				Assert.True(Social.localUser.authenticated);
 				Assert.Equal("Connected", Game.Text(UI + "EndlessUI/BtnGPGS/TxtLabel"));
