@@ -178,6 +178,9 @@ namespace ZombieSlayer
 			TextMentality.text = info.mentality.ToString ();
 
 			// soldiers characteristic change due to growing
+			// The preview bars are reset too, so at the top level they show empty.
+			slideMentalityUp.value = 0;
+			slideSkillUp.value = 0;
 			TextSkillUp.text = string.Empty;
 			TextMentalityUp.text = string.Empty;
 

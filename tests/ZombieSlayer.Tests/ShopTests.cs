@@ -109,6 +109,9 @@ namespace ZombieSlayer.Tests
 				Game.Tap(Shop + "UpgradeMemberUI/BtnBuy1");
 				Assert.StartsWith("Cash is not Sufficient.", Game.Text(Popup + "TextMessage"));
 				Assert.Equal(1, ItemManager.ownedSoldiers.GetItemByModelKey("Rebel1").upgradeLevel);
+				for (int i = 0; i < 4; i++) Game.Tap(Shop + "UpgradeMemberUI/BtnBuy2");
+				Assert.Equal(5, ItemManager.ownedSoldiers.GetItemByModelKey("Rebel1").upgradeLevel);
+				Assert.Equal(0, Game.Find(Shop + "UpgradeMemberUI/Detail/Explanation/SlideSkillUp").GetComponent<UnityEngine.UI.Slider>().value);	// the top level: no next level to preview
 			}, Player());
 		}
 
