@@ -26,9 +26,14 @@ namespace ZombieSlayer
 
 		public void Add(OwnedSoldiers.Item os)
 		{
-			// Add names points from the current count, so with 0 deployed the first goes to
-			// "Point2"; after a delete this name can collide and Add throws.
-			string targetStr = "Point" + (list.Count + 2);
+			// Add names points from "Point2" on, taking the first name not in use, so with 0
+			// deployed the first goes to "Point2" and a deleted soldier's name is used again.
+			int index = 2;
+			while(list.ContainsKey("Point" + index))
+			{
+				index++;
+			}
+			string targetStr = "Point" + index;
 			string tAddr = targetStr;
 			Item item = new Item(tAddr, os);
 			list.Add(tAddr, item);

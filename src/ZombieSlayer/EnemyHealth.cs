@@ -57,7 +57,7 @@ namespace ZombieSlayer
             m_healthUI = m_ZombieHealthCanvas.Find("HealthUI");
             m_ZombieHealthCanvas.gameObject.SetActive(false);
 
-            m_zombieHealthSlider = m_healthUI.GetComponentInChildren<Slider>();
+            m_zombieHealthSlider = m_healthUI.gameObject.GetComponentInChildren<Slider>(true);
             m_zombieHealthSlider.gameObject.SetActive(false);
 
         }

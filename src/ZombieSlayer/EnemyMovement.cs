@@ -145,7 +145,7 @@ namespace ZombieSlayer
                 // ends for good.
                 if (m_enemyHealth.m_isDead)
                 {
-                    Destroy(m_wayPoints);
+                    Destroy(m_wayPoints.gameObject);
                     m_nav.enabled = false;
                     if (rb)
                     {
@@ -165,7 +165,7 @@ namespace ZombieSlayer
                     float speed = 0f;
                     Vector3 sp = transform.position;
                     sp = new Vector3(sp.x, dp.y, sp.z);
-                    float pointDistance = Mathf.Abs((transform.position - dp).magnitude);
+                    float pointDistance = Mathf.Abs((sp - dp).magnitude);
 
                     // Phase 0 always uses the base speed, even close to the defense point.
                     if (movingPhase != 0)
@@ -230,6 +230,13 @@ namespace ZombieSlayer
                                 movingPhase++;
                                 break;
                             }
+                            // Index 0 is sent without waiting, because phase 1 has already reached
+                            // the first point; each later point, and the end point, waits for the
+                            // point sent before it.
+                            if (middlePhase > 0 && !m_wayPoints.m_wayPoints[middlePhase - 1].Arrived(transform.position))
+                            {
+                                break;
+                            }
                             // An empty middle list goes straight to the end point.
                             if (middlePhase > m_wayPoints.m_wayPoints.Length - 1)
                             {
@@ -237,12 +244,6 @@ namespace ZombieSlayer
                                 break;
                             }
                             WayPoint wayPoint = m_wayPoints.m_wayPoints[middlePhase];
-                            // Index 0 is sent without waiting, because phase 1 has already reached
-                            // the first point.
-                            if (middlePhase > 0 && !wayPoint.Arrived(transform.position))
-                            {
-                                break;
-                            }
                             m_nav.SetDestination(wayPoint.destination);
                             middlePhase++;
                         }

@@ -196,7 +196,7 @@ public class EnemyTypes1 {
 	}
 
 	/// <summary>
-	/// A name that is not in items1 reaches SetItemCount, where GetItem returns null.
+	/// A name that is not in items1 reaches SetItemCount, which ignores it: no kind holds it.
 	/// </summary>
 	public void AddEnemyType(string name, int count) {
 
@@ -267,7 +267,9 @@ public class EnemyTypes1 {
 	}
 	public void SetItemCount (string name, int count) 
 	{
-		GetItem (name).m_count = count;
+		Item item = GetItem (name);
+		if (item != null)
+			item.m_count = count;
 	}
 
 	public void RatioNormal () {
@@ -287,6 +289,9 @@ public class EnemyTypes1 {
 
 			ratioBig += ratioGiant;
 			ratioGiant = 0;
+		} else if (m_big.m_isExclude) {
+			ratioSmall += ratioBig;
+			ratioBig = 0;
 		}
 
 		if (m_fast.m_isExclude) {

@@ -957,9 +957,9 @@ namespace ZombieSlayer
 					float num = array[j];
 					foreach (EnemyWave.SpawnPointInfo spawnPointInfo in this.m_pointInfos)
 					{
-						// Equal shortDistance values match the first point again, so points that
-						// tie on distance can be repeated while others are left out of the result.
-						if (num == spawnPointInfo.m_ePointGroup.shortDistance)
+						// A point already listed is passed over, so points that tie on distance
+						// each appear once.
+						if (num == spawnPointInfo.m_ePointGroup.shortDistance && !list.Contains(spawnPointInfo))
 						{
 							list.Add(spawnPointInfo);
 							break;
@@ -1256,9 +1256,10 @@ namespace ZombieSlayer
 					// nothing unless an earlier item left a value in it. For "crawl" it is cleared
 					// explicitly, so nothing is added.
 					string[] array = null;
-					// The enemy list is rebuilt from enemyTypes1, but m_totalCount is not reset
-					// here, so calling this twice adds the counts on top of the earlier total.
+					// The enemy list and its total are rebuilt from enemyTypes1, so calling this
+					// again replaces the earlier counts.
 					this.m_enemys.Clear();
+					this.m_totalCount = 0;
 					this.m_enemys = new List<EnemyWave.SpawnPointInfo.EnemyGroup.Enemy>();
 					foreach (EnemyTypes1.Item item in this.enemyTypes1.items1)
 					{

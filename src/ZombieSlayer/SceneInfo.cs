@@ -151,11 +151,13 @@ public class EnemyPointGroup
             get
             {
                 float distance = 0; 
+                bool isFirst = true;
 			foreach (WayPoints wayPoint in wayPoints)
                 {
-                    if (distance == 0)
+                    if (isFirst)
                     {
                         distance = wayPoint.distanceEnd;
+                        isFirst = false;
                     }else
                     {
                         distance = Mathf.Min(distance, wayPoint.distanceEnd);

@@ -44,6 +44,11 @@ namespace ZombieSlayer {
 					// 파일불러오기
 					string s1 = this.Files[deployedTransformName];
 					SaveItems items = PersistentData.serialData.DecFile<SaveItems>(s1);
+					// Save writes the table before the item file, so a position whose item file is
+					// missing or unreadable (an interrupted Save) is skipped.
+					if (items == null) {
+						continue;
+					}
 
 					// 전체 로드되어있는거에서 oSoldierIdx 컴퍼해서 아이템 찾기...
 					foreach (OwnedSoldiers.Item oSoldier in so.list.Values) {

@@ -156,8 +156,8 @@ namespace ZombieSlayer
 
         /// <summary>
         /// Checked every 0.1 s. The enemy goes straight to waypoint 1, then wanders toward the
-        /// defence point until it reaches waypoints 2 and 3, then goes straight to the defence
-        /// point.
+        /// defence point until it passes waypoints 2 and 3 (their z, as enemies come along -z),
+        /// then goes straight to the defence point.
         /// </summary>
         IEnumerator ControlMovement ()
         {            
@@ -214,7 +214,7 @@ namespace ZombieSlayer
                         direction = m_direction;
                         velocity = direction * speed * m_animSpeedRate;
 
-                        if(b2.Arrived(transform.position))
+                        if(transform.position.z < b2.zDestination)
                         {
                             movingPhase += 1;
                             continue;
@@ -230,7 +230,7 @@ namespace ZombieSlayer
                         direction = m_direction;
                         velocity = direction * speed * m_animSpeedRate;
 
-                        if(b3.Arrived (transform.position))
+                        if(transform.position.z < b3.zDestination)
                         {
                             movingPhase += 1;
                             continue;
@@ -446,7 +446,7 @@ namespace ZombieSlayer
                     direction = Vector3.back;
                     velocity = direction * speed * m_animSpeedRate;
 
-                    if(b2.Arrived (transform.position))
+                    if(transform.position.z < b2.zDestination)
                     {
                         movingPhase += 1;
                         continue;
@@ -460,7 +460,7 @@ namespace ZombieSlayer
                     direction = Vector3.back;
                     velocity = direction * speed * m_animSpeedRate;
                     
-                    if(b3.Arrived (transform.position))
+                    if(transform.position.z < b3.zDestination)
                     {
                         movingPhase += 1;
                         continue;

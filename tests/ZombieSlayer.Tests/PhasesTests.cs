@@ -35,6 +35,26 @@ namespace ZombieSlayer.Tests
 			});
 		}
 
+		/// <summary>A wave's points sorted by their nearest route: each once, a route of no length first.</summary>
+		[Fact]
+		public void AWavesPointsSortByTheirNearestRoute()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				EnemyWave wave = Phases.cates1.Values.SelectMany(c => c.m_phases.Values).SelectMany(p => p.m_enemyWaves).First(w => w.m_pointInfos.Count > 1);
+				// the first route of its last two points of no length: they tie, nearest
+				foreach (EnemyWave.SpawnPointInfo point in wave.m_pointInfos.Skip(wave.m_pointInfos.Count - 2))
+				{
+					WayPoints route = point.m_ePointGroup.wayPoints[0];
+					Assert.True(point.m_ePointGroup.wayPoints.Length > 1);
+					route.m_firstPoint.point.position = route.m_endPoint.position;
+					Assert.Equal(0f, point.m_ePointGroup.shortDistance);
+				}
+				Assert.Equal(wave.m_pointInfos.OrderBy(p => p.m_ePointGroup.shortDistance), wave._pointInfosSort);
+			});
+		}
+
 		[Fact]
 		public void TheEndlessStageGrowsWithTheWave()
 		{

@@ -355,6 +355,53 @@ namespace ZombieSlayer.Tests
 			}, Player());
 		}
 
+		/// <summary>
+		/// Zombies walk each middle point of their route in turn, speed up near the defence point
+		/// whatever its height, and take their copy of the route with them when they die.
+		/// </summary>
+		[Fact]
+		public void ZombiesWalkTheirWholeRouteAndSpeedUpNearTheDefencePoint()
+		{
+			Game.InNewProcess(data =>
+			{
+				Game.Start(data);
+				// a second middle point on each route, 4 m to the side of the first
+				foreach (WayPoints route in Stage(1, 1).sceneInfo.gameObject.GetComponentsInChildren<WayPoints>(true))
+				{
+					Transform side = new GameObject("Side").transform;
+					side.SetParent(route.m_wayPoints[0].point.parent);
+					side.position = route.m_wayPoints[0].position + new Vector3(4, 0, 0);
+					route.m_wayPoints = new[] { route.m_wayPoints[0], new WayPoint { point = side } };
+				}
+				MainManager1.StartPlay(Stage(1, 1));
+				while (GamePlayManager.m_DefensePoint == null) EngineHost.Step();
+				Assert.Empty(EnemyManager.m_enemys);
+				GamePlayManager.m_DefensePoint.position += Vector3.up * 20;	// 20 m above the zombies
+				for (int i = 0; i < 100 && EnemyManager.m_enemys.Count == 0; i++) EngineHost.Run(15);
+				EnemyHealth first = EnemyManager.m_enemys[0];
+				EngineHost.Run(15);
+				first.TakeDamage(100000);
+				EngineHost.Run(15);
+				Assert.DoesNotContain(first.gameObject.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("EnemyPoints"));
+				float fastest = 0;
+				bool isSideReached = false;
+				for (int i = 0; i < 6000 && !PlayerHealth.m_isDead; i++)
+				{
+					EngineHost.Step();
+					foreach (EnemyHealth e in EnemyManager.m_enemys)
+					{
+						EnemyMovement walk = e.GetComponent<EnemyMovement>();
+						fastest = Mathf.Max(fastest, walk.m_currSpeed / (walk.m_basicSpeed * walk.m_speedRate));
+						Vector3 toSide = walk.m_wayPointsPrefab.m_wayPoints[1].position - e.transform.position;
+						isSideReached |= new Vector2(toSide.x, toSide.z).magnitude < 1.5f;
+					}
+				}
+				Assert.True(PlayerHealth.m_isDead);
+				Assert.True(isSideReached);
+				Assert.Equal(1.9f, fastest, 3);
+			}, Player());
+		}
+
 		/// <summary>A hit zombie stops walking for a moment and turns toward the shot.</summary>
 		[Fact]
 		public void AHitZombiePausesAndTurnsTowardTheShot()
