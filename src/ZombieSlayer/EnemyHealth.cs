@@ -412,6 +412,9 @@ namespace ZombieSlayer
             {
                 var txtMoney = rect.Find("txtMoney").GetComponent<Text>();
                 txtMoney.text = "+" + headShotCash;
+                // A pooled marker whose cash an earlier headshot hid shows it again.
+                txtMoney.gameObject.SetActive(true);
+                rect.Find("imgMoney").gameObject.SetActive(true);
             }
             else
             {

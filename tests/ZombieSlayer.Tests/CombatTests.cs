@@ -146,6 +146,16 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(150, markers.Count(m => m.name.StartsWith("HeadShot")));
 				Assert.Equal(criticals, markers.Count(m => m.name.StartsWith("Critical")));
 				Assert.All(markers, m => Assert.True(m.gameObject.activeSelf, m.name));
+				// a replay's headshot hides its marker's cash; a first play's headshot that reuses the marker shows it
+				EngineHost.Run(150);
+				GamePlayManager.m_preDoneLevel = 1;
+				eh.TakeDamage(1, hit, ray, 0, true);
+				EngineHost.Run(150);
+				GamePlayManager.m_preDoneLevel = -1;
+				eh.TakeDamage(1, hit, ray, 0, true);
+				EngineHost.Run(2);
+				Transform shown = HealthBar(eh).transform.parent.Cast<Transform>().Single(m => m.name.StartsWith("HeadShot"));
+				Assert.True(shown.Find("txtMoney").gameObject.activeSelf);
 			}, Player());
 		}
 
