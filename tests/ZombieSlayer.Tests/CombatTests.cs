@@ -177,6 +177,9 @@ namespace ZombieSlayer.Tests
 
 				// facing ahead, two turns of the gun in one frame: the newer, 10 degrees left, wins, and the body stays
 				soldier.StopAllCoroutines();
+				WeaponShooting gun = soldier.m_shooting;
+				gun.m_isTriger = false;	// a burst cut short would fire on; a reload stops a turn, so one due is waited out
+				for (int i = 0; i < 300 && (gun.IsExclusiveWorking() || gun.m_equipedWeapon.play.ammoRemain == 0); i++) EngineHost.Step();
 				soldier.transform.rotation = Quaternion.identity;
 				Transform end = soldier.m_shooting.gunEnd;
 				Vector3 right = Quaternion.Euler(0, 10, 0) * Vector3.forward, left = Quaternion.Euler(0, -10, 0) * Vector3.forward;
