@@ -75,13 +75,8 @@ namespace ZombieSlayer
             AutoSelect();
 
             // The count is shown over the deploy size, as AutoSelect and a tap show it.
-            int maxReward = 0;
             if (m_phase != null)
             {
-                if (oSoldiers != null)
-                {
-                    maxReward = oSoldiers.list.Count;
-                }
                 m_textCount.text = m_selectCount + " / " + m_phase.deploySize;
 
                 m_textMaxCount.text = m_phase.deploySize.ToString();

@@ -129,7 +129,7 @@ namespace ZombieSlayer.Tests
 				GripSlide1 cates = List("BattleSelectUI1/GrpItemList");
 				float x = cates.GetComponent<ScrollRect>().content.localPosition.x + cates.m_selectedItems[0].transform.localPosition.x;
 				Assert.Equal(200f, x);	// the list scrolled to put the selected campaign 200 in from the viewport's origin
-				Assert.True(List("BattleSelectUI1/GrpItemList").items[1].Locked);
+				Assert.True(cates.items[1].Locked);
 				TapItem("BattleSelectUI1/GrpItemList", 1);
 				Game.Tap(UI + "BattleSelectUI1/BtnSelect");
 				Assert.False(Game.Active(UI + "BattleSelectUI2"));
