@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using System.Text;
-using static Secure1;
 
 /// <summary>
 /// Developer tool that spreads level phases over 13 weekly columns of 7 slots each, retrying random
@@ -21,15 +20,15 @@ public class PhaseEditor1 : MonoBehaviour
 	{
 		Button CalcBtn = transform.Find ("Button1").GetComponent<Button>();
 		CalcBtn.onClick.AddListener(() => {
-			this.Calc(m_textPhaseKind.text);
+			Calc(m_textPhaseKind.text);
 		});
 
 		Button EncBtn = transform.Find ("Button2").GetComponent<Button>();
 		EncBtn.onClick.AddListener(() => {
 			InputField inputfield = transform.Find("InputField1").GetComponent<InputField>();
 			
-			byte[] tmp = Encoding.ASCII.GetBytes(inputfield.text);
-			Debug.Log("ASCII : "+ tmp[0]);
+			byte[] bytes = Encoding.ASCII.GetBytes(inputfield.text);
+			Debug.Log("ASCII : "+ bytes[0]);
 		});
 	}
 
@@ -37,25 +36,24 @@ public class PhaseEditor1 : MonoBehaviour
 	{
 		// Splitting on each newline character separately leaves empty pieces between CR and LF;
 		// the blank-line skip below drops them.
-		string[] arrPharse1 = txt.Split(Environment.NewLine.ToCharArray());
+		string[] lines = txt.Split(Environment.NewLine.ToCharArray());
 
-		List<PahsePlacemenSorceItem> sorceCal0 = new List<PahsePlacemenSorceItem> ();
+		List<PahsePlacemenSorceItem> sourceItems = new List<PahsePlacemenSorceItem> ();
 
-		foreach(string item1 in arrPharse1)
+		foreach(string line in lines)
 		{
-			if(item1.Trim() == string.Empty)
+			if(line.Trim() == string.Empty)
 				continue;
 			
 			// Each line is tab-separated: scene name, number of slots it needs, and the one-based
 			// week its first copy must go in.
-			string[] arrAttr1 = item1.Split(new char[]{'\t'});
-			string scene = arrAttr1[0];
-			int count = int.Parse(arrAttr1[1]);
-			int first = int.Parse(arrAttr1[2]);
+			string[] fields = line.Split(new char[]{'\t'});
+			string scene = fields[0];
+			int count = int.Parse(fields[1]);
+			int first = int.Parse(fields[2]);
 
 
-			PahsePlacemenSorceItem item2 = new PahsePlacemenSorceItem (scene, count, first);
-			sorceCal0.Add (item2);
+			sourceItems.Add (new PahsePlacemenSorceItem (scene, count, first));
 
 		}
 
@@ -65,24 +63,24 @@ public class PhaseEditor1 : MonoBehaviour
 			// Each attempt starts from an empty table and the full counts, so a failed random
 			// layout leaves nothing behind.
 			table = new PahsePlacemenTable ();
-			var sorceCal1 = sorceCal0.ConvertAll(s0 => new PahsePlacemenSorceItem(s0.scene, s0.count, s0.first));
+			var attemptItems = sourceItems.ConvertAll(s0 => new PahsePlacemenSorceItem(s0.scene, s0.count, s0.first));
 			
-			for(int j=0; j<sorceCal1.Count; j++)
+			for(int j=0; j<attemptItems.Count; j++)
 			{
-				PahsePlacemenSorceItem s1 = sorceCal1[j];
+				PahsePlacemenSorceItem item = attemptItems[j];
 				// The first copy is pinned to week `first`, which is one-based, hence the minus
 				// one; placing it decrements the item's count.
-				table.Add(s1.first-1, ref s1);
+				table.Add(item.first-1, ref item);
 			}
 			
 			bool failed = false;
-			for(int j=0; j<sorceCal1.Count; j++)
+			for(int j=0; j<attemptItems.Count; j++)
 			{
-				PahsePlacemenSorceItem sorceItem1 = sorceCal1[j];
+				PahsePlacemenSorceItem item = attemptItems[j];
 
 				// Remaining copies are scattered randomly over later weeks; one item that cannot
 				// finish aborts the whole attempt.
-				if(sorceItem1.count > 0 && !table.Add(ref sorceItem1))
+				if(item.count > 0 && !table.Add(ref item))
 				{
 					repeatCount++;
 					failed = true;
@@ -104,9 +102,9 @@ public class PhaseEditor1 : MonoBehaviour
 					s += "\n\ncate1 = AddCate1(\"Week " + (week_i+1) + "\");";
 					var col_i = table.cols[week_i];
 					
-					foreach(var item1 in col_i.items)
+					foreach(var slot in col_i.items)
 					{
-						s += "\nAddPhase(ref cate1, \"" + item1.scene + "\");";
+						s += "\nAddPhase(ref cate1, \"" + slot.scene + "\");";
 					}	
 				}
 				s += "\n\nCount = " + table.count + ", repeaCount = " + repeatCount;
@@ -122,9 +120,9 @@ public class PhaseEditor1 : MonoBehaviour
 					s += "\n[Week " + (week_i+1) + "]";
 					var col_i = table.cols[week_i];
 					
-					foreach(var item1 in col_i.items)
+					foreach(var slot in col_i.items)
 					{
-						s += "\n" + item1.row + ": " + item1.scene;
+						s += "\n" + slot.row + ": " + slot.scene;
 					}	
 				}
 				s += "\n\nCount = " + table.count + ", repeaCount = " + repeatCount;
