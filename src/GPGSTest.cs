@@ -236,8 +236,8 @@ public class GPGSTest : MonoBehaviour
 		Button btnPost1 = transform.Find("btnPost1").GetComponent<Button>();
 		btnPost1.onClick.AddListener(() =>
 		{
-			string url1 = "https://privacy.example/zombie-battle-policy.html";
-			Application.OpenURL(url1);
+			string url = "https://privacy.example/zombie-battle-policy.html";
+			Application.OpenURL(url);
 		});
 
 
@@ -334,7 +334,7 @@ public class GPGSTest : MonoBehaviour
 	/// <summary>
 	/// Cached so the polling loop does not allocate a new wait object every tick.
 	/// </summary>
-	WaitForSeconds wait1 = new WaitForSeconds(0.1f);
+	WaitForSeconds wait = new WaitForSeconds(0.1f);
 
 	/// <summary>
 	/// Polls every 0.1 seconds until the signed-in user's picture is available, then shows it
@@ -354,7 +354,7 @@ public class GPGSTest : MonoBehaviour
 				Rect rect = new Rect(0f, 0f, texture2D.width, texture2D.height);
 				image.sprite = Sprite.Create(texture2D, rect, new Vector2(0.5f, 0.5f));
 			}
-			yield return wait1;
+			yield return wait;
 		}
 
 	}
