@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    /// <summary>What the host and the tests drive the engine with (see CONTRACT.md).</summary>
+    /// <summary>What the host and the tests drive the engine with.</summary>
     public static class EngineHost
     {
         public static void RegisterScene(string name, Action build) { Engine.s_sceneBuilders[name] = build; }
