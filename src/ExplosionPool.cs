@@ -26,7 +26,7 @@ public static class ExplosionPool
 		GameObject effect = pool.Find(x => !x.activeSelf || !x.GetComponentInChildren<ParticleSystem>().isPlaying);
 		if (effect == null)
 		{
-			effect = Object.Instantiate(prefab) as GameObject;
+			effect = Object.Instantiate(prefab);
 			pool.Add(effect);
 		}
 

@@ -97,7 +97,7 @@ public class RPGEffect : MonoBehaviour
 
     GameObject InstProjectile()
     {
-        GameObject newObject = Instantiate(projectile.gameObject, projectilePos.position, projectilePos.rotation) as GameObject;
+        GameObject newObject = Instantiate(projectile.gameObject, projectilePos.position, projectilePos.rotation);
 
         Explosion explosion = newObject.GetComponent<Explosion>();
 

@@ -55,7 +55,7 @@ public class SluggerEffect : MonoBehaviour
 		
 		// Each shot spawns a fresh projectile instance, and ThrowProjectile requires it to carry a
 		// Rigidbody in its children and an Explosion component on its root.
-		Transform obj  = (Instantiate (projectile) as Transform).GetComponent<Transform>();
+		Transform obj  = Instantiate (projectile);
 		
 		ThrowProjectile(obj, projectilePos.transform.position, direction, m_speed);
 		

@@ -244,7 +244,7 @@ namespace ZombieSlayer {
 			if( PlayerManager.m_aimWay == 0 ) {
 				Vector3 deltaPosition_ = deltaPosition * 1.8f;
 				point.position = point.position + deltaPosition_;
-				AimPointer.selecedAimPointer.position = new Vector3(Mathf.Clamp(point.position.x, 0.0f, (float)Screen.width),
+				AimPointer.selecedAimPointer.position = new Vector3(Mathf.Clamp(point.position.x, 0.0f, Screen.width),
 					Mathf.Clamp(point.position.y, 0.0f, Screen.height), point.position.z);
 				CameraMove1();
 			} else {

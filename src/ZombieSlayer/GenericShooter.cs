@@ -347,7 +347,7 @@ namespace ZombieSlayer
 				Item item = m_items.Find(x => !x.active);
 				if (item == null) {
 					item = new Item();
-					item.shell = Object.Instantiate(m_prefab) as GameObject;
+					item.shell = Object.Instantiate(m_prefab);
 					item.index = m_items.Count;
 					m_items.Add(item);
 				}

@@ -94,7 +94,7 @@ namespace ZombieSlayer{
         public float skillNormal { get {
                 if (m_skillNormal == 0)
                 {
-                    m_skillNormal = (float)m_sInfo.skill / (float)m_maxVal;
+                    m_skillNormal = (float)m_sInfo.skill / m_maxVal;
                 }
                 return m_skillNormal;
             } }

@@ -431,7 +431,7 @@ namespace ZombieSlayer
 			
 			Ray shootRay = Camera.main.ScreenPointToRay(destPoint);
 			
-			Transform bomb  = (Instantiate (m_bomb) as GameObject).GetComponent<Transform>();
+			Transform bomb  = Instantiate (m_bomb).GetComponent<Transform>();
 			WeaponInfo wInfo = bomb.GetComponent<WeaponInfo>();
 			ThrowProjectile(bomb, transform.position, shootRay.direction, wInfo.m_throwForce);
 			
@@ -608,9 +608,9 @@ namespace ZombieSlayer
 				GameObject go;
 				GameObject orgGo = m_equipedWeapon.oWeapon.gObject;
 				if (m_soldierKind == 0) {
-					go = Instantiate(orgGo, Camera.main.transform) as GameObject;
+					go = Instantiate(orgGo, Camera.main.transform);
 				} else {
-					go = Instantiate(orgGo) as GameObject;
+					go = Instantiate(orgGo);
 				}
 				
 				//인게임에 생성 시키고 변수에 할당
@@ -631,7 +631,7 @@ namespace ZombieSlayer
 			m_shootMultiple = 0;
 			// Weapon damage is split across pellets and rounded up. 25 damage over 8 pellets gives
 			// 4 per pellet.
-			m_damage = Mathf.CeilToInt((float) m_wInfo.damagePerShot / (float) m_wInfo.m_projectileCount);
+			m_damage = Mathf.CeilToInt((float) m_wInfo.damagePerShot / m_wInfo.m_projectileCount);
 			
 			
 			//플레이어 모드 일 때만
