@@ -150,14 +150,11 @@ public class RPGEffect : MonoBehaviour
         explosion.m_explosionScale = m_explosionScale;
         explosion.m_explosionRadius = m_explosionRadius;
 
-        Rocket1 rocket1 = rocket.GetComponent<Rocket1>();
-        rocket1.Launch();
+        rocket.GetComponent<Rocket1>().Launch();
 
-        Explosion explosion1 = rocket.GetComponent<Explosion>();
-        explosion1.Launch();
+        explosion.Launch();
 
-        Vector3 v = projectilePos.forward * m_speed;
         Rigidbody rigidBody = rocket.GetComponentInChildren<Rigidbody>();
-        rigidBody.velocity = v;
+        rigidBody.velocity = projectilePos.forward * m_speed;
     }
 }

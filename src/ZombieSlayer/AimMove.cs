@@ -284,8 +284,7 @@ namespace ZombieSlayer {
 
 		void SwitchAimPoint(int aimPointIdx) {
 			float angle = m_aimAngleList[aimPointIdx] + m_baseAngle;
-			Quaternion characterRot = Quaternion.Euler(0f, angle, 0f);
-			m_CharacterTargetRot = characterRot;
+			m_CharacterTargetRot = Quaternion.Euler(0f, angle, 0f);
 			m_CameraTargetRot = Quaternion.Euler(Vector3.zero);
 
 			//指定角度动态插值后趋近
@@ -424,7 +423,6 @@ namespace ZombieSlayer {
 			if( smooth ) {
 				float deltaTime = Time.deltaTime * smoothTime;
 
-				Quaternion temp = m_character.localRotation;
 				m_character.localRotation = Quaternion.Slerp(m_character.localRotation, m_CharacterTargetRot, deltaTime);
 				m_playerSub.localRotation = Quaternion.Slerp(m_playerSub.localRotation, m_CameraTargetRot, deltaTime);
 			} else {

@@ -138,14 +138,6 @@ namespace ZombieSlayer
         //지정 파티클의 영역 내부의 랜덤 좌표값 얻어온다.
         Vector3 _GetPosition(BoxCollider area)
         {
-            //콜라이더의 월드 좌표를 구한다.
-            float x = area.transform.position.x;
-            float z = area.transform.position.z;
-            float y = area.transform.position.y;
-            Vector3 pos = new Vector3(x, y, z);
-            // This value is never used below.
-            float angle = area.transform.worldToLocalMatrix.rotation.y;
-
             //회전값을 구한다.
             Quaternion rot = area.transform.localToWorldMatrix.rotation;
             
@@ -164,8 +156,7 @@ namespace ZombieSlayer
             //예를 들어 X轴: -4 ~ 4f , Z轴 : -4 ~ 4f 의 범위로 로컬 X : 3 , Z : -4 라는 로컬 좌표가 나왔다고 한다면,
             //원점 기준으로 3, -4 만큼 떨어진 월드 좌표가 약 -100,0,-220 정도라는 포지션을 구했다고 한다면,
             //이 월드 좌표를 회전 값을 곱해서 현재 회전된 등고선 방향으로 월드 좌표를 뱅겨준다.
-            Vector3 multiRotate = rot * rPosXZ1;
-            return multiRotate;
+            return rot * rPosXZ1;
         }
     }
 }

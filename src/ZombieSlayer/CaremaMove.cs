@@ -21,11 +21,9 @@ namespace ZombieSlayer
 
         void Update () 
         {
-            Vector3 v3 = AimMove.position;
-            
             // Turning happens only while the aim is in the outer tenth of the screen on either
             // side.
-            float rate = v3.x / Screen.width;
+            float rate = AimMove.position.x / Screen.width;
 
             if(rate < 0.1f || rate > 0.9f)
             {

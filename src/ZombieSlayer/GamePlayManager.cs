@@ -174,13 +174,11 @@ namespace ZombieSlayer
 
             // The key is the waypoint's object name, and Dictionary.Add throws on a duplicate, so
             // waypoint names must be unique across all groups of the phase.
-            var enemyPointGroups = Phases.m_selectedPhase.enemyPointGroups;
-            foreach (var group in enemyPointGroups)
+            foreach (var group in Phases.m_selectedPhase.enemyPointGroups)
             {
                 foreach (var wayPoint in group.wayPoints)
                 {
-                    var name = wayPoint.transform.name;
-                    m_wayPointsList.Add(name, wayPoint);
+                    m_wayPointsList.Add(wayPoint.transform.name, wayPoint);
                 }
             }
         }
@@ -349,8 +347,7 @@ namespace ZombieSlayer
                     break;
                 }
 
-                var m_prefab = desoldier.oSoldier.gObject;
-                var soldierObj = Instantiate(m_prefab, point);
+                var soldierObj = Instantiate(desoldier.oSoldier.gObject, point);
 
                 var soldierpoint = point.GetComponent<SoldierPoint>();
                 var soldierManager = soldierObj.GetComponent<SoldierManager>();

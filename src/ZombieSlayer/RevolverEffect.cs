@@ -263,7 +263,6 @@ namespace ZombieSlayer
 
             // Shells are borrowed from a shared pool and returned after one second.
             GenericShooter.ShellActive.Item item = m_sells.GetShell(null);
-            GameObject shellInstance = item.shell;
 
             activeSellsCount++;
 

@@ -233,8 +233,7 @@ namespace ZombieSlayer{
             // If every roll fails, the farthest candidate is chosen.
             if (m_selectedEh == null)
             {
-                EnemyDistanceItem edi = targetList[targetList.Count - 1];
-                m_selectedEh = edi.enemy;
+                m_selectedEh = targetList[targetList.Count - 1].enemy;
             }
         }
 

@@ -169,8 +169,7 @@ namespace ZombieSlayer
 				// A bomb throw is checked before IsExclusiveWorking, so it is allowed during a
 				// reload or a weapon switch.
 				if (isBomb) {
-					Vector3 destPoint = AimMove.position;
-					ThrowBomb(destPoint);
+					ThrowBomb(AimMove.position);
 					return;
 				}
 				
