@@ -31,7 +31,7 @@ public class RPGEffect : MonoBehaviour
     [HideInInspector]
     public Transform m_gunFlash2;
 
-    WaitForSeconds wait1 = new WaitForSeconds(0.02f);
+    WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 
     [HideInInspector]
     public AnimationClip fireAnim;

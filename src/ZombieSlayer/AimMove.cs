@@ -46,7 +46,7 @@ namespace ZombieSlayer {
 		//平铺适配比
 		float m_screenScaleRatio = 1.0f;
 
-		WaitForSeconds wait1 = new WaitForSeconds(0.02f);
+		WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 
 		public static AimMove instance;
 
@@ -311,7 +311,7 @@ namespace ZombieSlayer {
 				float t = detaTime * speed;
 				m_character.localRotation = Quaternion.Lerp(m_character.localRotation, m_CharacterTargetRot, t);
 				m_playerSub.localRotation = Quaternion.Lerp(m_playerSub.localRotation, m_CameraTargetRot, t);
-				yield return wait1;
+				yield return wait002;
 			}
 		}
 		

@@ -20,7 +20,7 @@ namespace ZombieSlayer
         /// calling StartBombing before Start runs throws.
         /// </summary>
         static Bombing1 instance;
-        WaitForSeconds wait005 = new WaitForSeconds(0.5f);
+        WaitForSeconds wait05 = new WaitForSeconds(0.5f);
         WaitForSeconds wait = new WaitForSeconds(0.12f);
 
         void Start()
@@ -88,7 +88,7 @@ namespace ZombieSlayer
         /// </summary>
         IEnumerator AllDie ()
         {
-            yield return wait005;
+            yield return wait05;
             for (int i = EnemyManager.m_enemys.Count - 1; i > -1; i--)
             {
                 var enemyHealth = EnemyManager.m_enemys[i];

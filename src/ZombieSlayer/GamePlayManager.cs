@@ -14,7 +14,7 @@ namespace ZombieSlayer
         public AudioClip m_backgroundAmbientClip;
 
 
-        WaitForSeconds wait1 = new WaitForSeconds(4f);
+        WaitForSeconds wait4 = new WaitForSeconds(4f);
         WaitForSeconds wait05 = new WaitForSeconds(0.5f);
         WaitForSeconds wait01 = new WaitForSeconds(0.1f);
         public static PhaseInfo.playTypeEnum m_playType;
@@ -205,7 +205,7 @@ namespace ZombieSlayer
             Time.timeScale = 1f; //재생속도 정상
 
             if(isWait)
-                yield return wait1; //4초간 대기
+                yield return wait4; //4초간 대기
 
             isGamePlayEnd = false; //게임 재시작
 
