@@ -124,13 +124,13 @@ public class ShotgunEffect2 : MonoBehaviour
             // the same pace whatever the number. A partial reload then ends before time runs out.
             float totalAnimTime = toreloadAnim.length + (reloadonceAnim.length * m_clip);
             float reloadAnimSpeed = totalAnimTime / time;
-            float len1 = reloadonceAnim.length / reloadAnimSpeed;
+            float loadTime = reloadonceAnim.length / reloadAnimSpeed;
 
             WaitForSeconds wait0 = new WaitForSeconds(toreloadAnim.length / reloadAnimSpeed);
             // Within each load, the shell stays visible in the hand for the first 40% of the clip
             // and is hidden for the last 60%.
-            WaitForSeconds wait1 = new WaitForSeconds(len1 * 0.4f);
-            WaitForSeconds wait2 = new WaitForSeconds(len1 * 0.6f);
+            WaitForSeconds wait1 = new WaitForSeconds(loadTime * 0.4f);
+            WaitForSeconds wait2 = new WaitForSeconds(loadTime * 0.6f);
 
             myanimation[toreloadAnim.name].speed = reloadAnimSpeed;
             myanimation.Play(toreloadAnim.name);

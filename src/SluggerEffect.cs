@@ -55,9 +55,9 @@ public class SluggerEffect : MonoBehaviour
 		
 		// Each shot spawns a fresh projectile instance, and ThrowProjectile requires it to carry a
 		// Rigidbody in its children and an Explosion component on its root.
-		Transform obj  = Instantiate (projectile);
+		Transform newProjectile  = Instantiate (projectile);
 		
-		ThrowProjectile(obj, projectilePos.transform.position, direction, m_speed);
+		ThrowProjectile(newProjectile, projectilePos.transform.position, direction, m_speed);
 		
 		fireAudioSource.volume = m_fireVolume;
 		fireAudioSource.clip = fireSound;
@@ -85,14 +85,14 @@ public class SluggerEffect : MonoBehaviour
 		projectile.rotation = rotation;
 		Rigidbody rb = projectile.GetComponentInChildren<Rigidbody>();
 		rb.velocity = velocity;
-		Explosion explosionRb = projectile.GetComponent<Explosion>();
+		Explosion explosion = projectile.GetComponent<Explosion>();
 		// The explosion copies damage, scale and radius from this effect, so these fields must be
 		// set before the first shot.
-		explosionRb.m_maxDamage = m_maxDamage;
-		explosionRb.m_explosionScale = m_explosionScale;
-		explosionRb.m_explosionRadius = m_explosionRadius;
-		explosionRb.m_isDestroyable = true;
-		explosionRb.Launch();
+		explosion.m_maxDamage = m_maxDamage;
+		explosion.m_explosionScale = m_explosionScale;
+		explosion.m_explosionRadius = m_explosionRadius;
+		explosion.m_isDestroyable = true;
+		explosion.Launch();
 	}
 	
 	IEnumerator Ejectshell (){
@@ -100,9 +100,9 @@ public class SluggerEffect : MonoBehaviour
 		// m_isAni is checked again after the delay because it may have been cleared while waiting.
 		if (!m_isAni) yield break;
 		
-		var obj = m_sells.GetShell(null);
+		var item = m_sells.GetShell(null);
 		
-		GameObject shellInstance = obj.shell;
+		GameObject shellInstance = item.shell;
 		
 		// Waits one frame so the pooled shell is active before force and torque are applied.
 		yield return null;
@@ -114,7 +114,7 @@ public class SluggerEffect : MonoBehaviour
 		
 		yield return waitLastingShell;
 		// After about one second the shell is handed back to the pool by index.
-		m_sells.Deactivate(obj.index);
+		m_sells.Deactivate(item.index);
 	}
 	
 	IEnumerator flashthemuzzle (){

@@ -246,9 +246,9 @@ namespace ZombieSlayer
             }
 
             yield return m_waitShellEject;
-            int cnt1 = clipSize - ammo;
+            int shellCount = clipSize - ammo;
 
-            for (int a = 0; a < cnt1; a++)
+            for (int a = 0; a < shellCount; a++)
             {
                 StartCoroutine(ProcEjectshell());
             }

@@ -265,19 +265,19 @@ namespace ZombieSlayer{
                     m_destinationPosition = GetShootPointBody();
                     return m_destinationPosition;
                 }
-                Vector3 point1 = GetShootPointHead();
-                Vector3 point2 = GetShootPointBody();
+                Vector3 headPoint = GetShootPointHead();
+                Vector3 bodyPoint = GetShootPointBody();
                 // The roll of 1..100 is scaled to 0..80, so mentality 80 or more always picks the
                 // head.
                 int rand = (int)(Random.Range(1, m_maxVal + 1) * 0.8f);
                 if (rand <= m_sInfo.mentality)
                 {
                     m_selectedPart = 1;
-                    m_destinationPosition = point1;
+                    m_destinationPosition = headPoint;
                 }else
                 {
                     m_selectedPart = 2;
-                    m_destinationPosition = point2;
+                    m_destinationPosition = bodyPoint;
                 }
             }
             return m_destinationPosition;

@@ -17,15 +17,15 @@ public class SoldierManager : MonoBehaviour {
 	/// <summary>
 	/// One 0.05 s tick shared by the firing loop and the gun rotation lerp.
 	/// </summary>
-	float				m_deltaTime1 = 5.0f / 100.0f;
-	WaitForSeconds		m_deltaWait1;
+	float				m_deltaTime = 5.0f / 100.0f;
+	WaitForSeconds		m_deltaWait;
 	Quaternion			m_currRotatation;
 	int					m_rotateStartTime;
 
 	public void Init(OwnedSoldiers.Item oSoldier, SoldierPoint soldierPoint)
 	{
 		EquipedWeapons.Item equipedWeapon = oSoldier.equipedWeapon;
-		m_deltaWait1 = new WaitForSeconds(m_deltaTime1);
+		m_deltaWait = new WaitForSeconds(m_deltaTime);
 
 		animator = GetComponentInChildren<Animator>();
 		sInfo = GetComponent<SoldierInfo>();
@@ -78,7 +78,7 @@ public class SoldierManager : MonoBehaviour {
 
 		m_equipWeapon = m_shooting.m_selectedGun.transform;
 		// directis setted!!!
-		m_equipWeapon.forward = this.transform.forward;
+		m_equipWeapon.forward = transform.forward;
 		m_equipWeapon.parent = sInfo.m_equipPoint;
 		Vector3 weaponEquipPoint = m_shooting.genericShooter.m_equipPoint.position;
 		// Shift the gun so its own equip point, not its pivot, lands on the hand's equip point.
@@ -103,12 +103,12 @@ public class SoldierManager : MonoBehaviour {
 			// The loop never exits; after game end it only polls.
 			if(GamePlayManager.isGamePlayEnd)
 			{
-				yield return m_deltaWait1;
+				yield return m_deltaWait;
 				continue;
 			}
 			if(m_shooting.m_isWating)
 			{
-				yield return m_deltaWait1;
+				yield return m_deltaWait;
 				continue;
 			}
 			m_soldierAI.SetShootZombie();
@@ -139,17 +139,17 @@ public class SoldierManager : MonoBehaviour {
 					// for 0.3 to 0.5 s between them.
 					if(m_soldierAI.wInfo.speed < 1)
 					{
-						float gap1 = 0.1f;
-						yield return new WaitForSeconds(gap1);
-						procTime += gap1;
+						float gap = 0.1f;
+						yield return new WaitForSeconds(gap);
+						procTime += gap;
 
 						m_shooting.m_isTriger = false;
-						gap1 = Random.Range(0.3f, 0.5f);
-						yield return new WaitForSeconds(gap1);
-						procTime += gap1;
+						gap = Random.Range(0.3f, 0.5f);
+						yield return new WaitForSeconds(gap);
+						procTime += gap;
 					}
-					procTime += m_deltaTime1;
-					yield return m_deltaWait1;
+					procTime += m_deltaTime;
+					yield return m_deltaWait;
 				}
 				// The trigger is always released after a burst, however the loop ended.
 				m_shooting.m_isTriger = false;
@@ -176,9 +176,9 @@ public class SoldierManager : MonoBehaviour {
 			m_rotateStartTime++;
 			int 	rotateStartTime = m_rotateStartTime;
 			// Moves 0.05 * 6 = 0.3 of the remaining rotation per tick.
-			m_currRotatation =  Quaternion.Lerp(m_currRotatation, newRotatation, m_deltaTime1 * rotateSpeed);
+			m_currRotatation =  Quaternion.Lerp(m_currRotatation, newRotatation, m_deltaTime * rotateSpeed);
 			RotateSub(m_currRotatation);
-			yield return m_deltaWait1;
+			yield return m_deltaWait;
 			if(rotateStartTime != m_rotateStartTime) break;
 			if(m_shooting.IsExclusiveWorking()) break;
 		}
@@ -186,7 +186,7 @@ public class SoldierManager : MonoBehaviour {
 		
 	void RotateSub(Quaternion newRotatation)
 	{
-		Vector3 gunPoint = newRotatation * Vector3.forward;
+		Vector3 newGunDir = newRotatation * Vector3.forward;
 		Vector3 curGunDir = m_shooting.gunEnd.forward;
 
 		Vector3 spineDir = sInfo.m_spine.forward;
@@ -209,8 +209,8 @@ public class SoldierManager : MonoBehaviour {
 			
         // The spine takes the rotation from the current gun direction to the target, so bending
         // the spine carries the gun onto the aim.
-        Quaternion busirul = Quaternion.FromToRotation(curGunDir, gunPoint);
-		sInfo.m_spine.forward = busirul * spineDir;
+        Quaternion spineTurn = Quaternion.FromToRotation(curGunDir, newGunDir);
+		sInfo.m_spine.forward = spineTurn * spineDir;
 	}
 
 	void _StartShot()

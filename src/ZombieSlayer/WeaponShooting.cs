@@ -380,13 +380,13 @@ namespace ZombieSlayer
 			
 			int gunLineCount=0;
 			for (int i=0; i<projectileCount; i++) {
-				Vector3 mrange_direction = direction;
+				Vector3 pelletDirection = direction;
 				// Each pellet gets a random offset of up to ±m_spreadAim along the shooter's up
 				// and right axes. The direction is not renormalized.
-				mrange_direction += UnityEngine.Random.Range(-spreadAim, spreadAim) * upward 
+				pelletDirection += UnityEngine.Random.Range(-spreadAim, spreadAim) * upward 
 								+ UnityEngine.Random.Range(-spreadAim, spreadAim) * rightward;
 				
-				Ray laserShootRay = new Ray(gunEnd.position, mrange_direction);
+				Ray laserShootRay = new Ray(gunEnd.position, pelletDirection);
 				
 				ShootRay(laserShootRay, range, gunLineCount);
 				
@@ -458,9 +458,9 @@ namespace ZombieSlayer
 			projectile.rotation = rotation;
 			Rigidbody rb = projectile.GetComponentInChildren<Rigidbody>();
 			rb.velocity = velocity;	
-			Explosion explosionRb = projectile.GetComponent<Explosion>();
-			explosionRb.m_isDestroyable = true;
-			explosionRb.Launch();
+			Explosion explosion = projectile.GetComponent<Explosion>();
+			explosion.m_isDestroyable = true;
+			explosion.Launch();
 		}
 		
 		public void ReloadGun() {
