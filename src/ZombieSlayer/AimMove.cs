@@ -100,16 +100,16 @@ namespace ZombieSlayer {
 			// same share of any screen turns the view by the same amount; on a 960 wide screen the
 			// ratio is 2.
 			m_screenScaleRatio = divisionScreenWidth * 1920;
-			int sensitivity1 = PersistentData.sensitivity1;
+			int sensitivity = PersistentData.sensitivity1;
 			// Stored sensitivity is raised to at least 30, and values above 50 get 40% more, so 60
 			// becomes 84.
-			if( sensitivity1 < 30 ) {
-				sensitivity1 = 30;
+			if( sensitivity < 30 ) {
+				sensitivity = 30;
 			}
-			if( sensitivity1 > 50 ) {
-				sensitivity1 = (int)( sensitivity1 * 1.4f );
+			if( sensitivity > 50 ) {
+				sensitivity = (int)( sensitivity * 1.4f );
 			}
-			m_amimSpeed = sensitivity1 * m_screenScaleRatio * 0.002f;
+			m_amimSpeed = sensitivity * m_screenScaleRatio * 0.002f;
 			m_amimSpeedY = m_amimSpeed * 0.8f;
 
 			int total = m_aimAngles.Length;
@@ -246,7 +246,7 @@ namespace ZombieSlayer {
 				point.position = point.position + deltaPosition_;
 				AimPointer.selecedAimPointer.position = new Vector3(Mathf.Clamp(point.position.x, 0.0f, Screen.width),
 					Mathf.Clamp(point.position.y, 0.0f, Screen.height), point.position.z);
-				CameraMove1();
+				CameraMove();
 			} else {
 				LookRotation(deltaPosition);
 			}
@@ -335,7 +335,7 @@ namespace ZombieSlayer {
 			return true;
 		}
 
-		void CameraMove1() {
+		void CameraMove() {
 			int moveSpeed = 40;
 
 			// The view rotates while the crosshair sits in the outer 10% on either side, at 40

@@ -96,7 +96,7 @@ namespace ZombieSlayer
         float startTime;
         Transform m_soldierPoints;
  
-        int m_SkipCount1;
+        int m_SkipCount;
         static bool m_isGamePlayEnd;
         public static bool isGamePlayEnd
         {
@@ -272,12 +272,12 @@ namespace ZombieSlayer
             m_elapsedPlayTime += Time.deltaTime;
 
             //이하는 5 프레임 스킵으로 실행함. 매 프레임마다 실행할 필요가 없거나 빡빡한 타이밍이 필요가 없는 코드들을 수행
-            if (m_SkipCount1 < 5)
+            if (m_SkipCount < 5)
             {
-                m_SkipCount1++;
+                m_SkipCount++;
                 return;
             }
-            m_SkipCount1 = 0;
+            m_SkipCount = 0;
 
             //시간 방식일 경우 생존 시간을 화면상에 표시해준다.
             if (m_playType == PhaseInfo.playTypeEnum.timeKeep)

@@ -19,7 +19,7 @@ namespace ZombieSlayer {
 			}
 		}
 
-		public float levelNormal1 {
+		public float levelNormal {
 			get {
 				// Zero means not yet computed, so a level that truly works out to 0 is recomputed
 				// on every read.
@@ -38,24 +38,24 @@ namespace ZombieSlayer {
 
 			EquipedWeapons.Item[] itemList;
 
-			EquipedWeapons equipedWeaponss; 
+			EquipedWeapons equipedWeapons; 
 			// Bonus phases bring their own weapon set, which replaces the player's equipped
 			// weapons.
 			if(Phases.m_selectedPhase.m_bonusEquipedWeapons != null) {
-				equipedWeaponss = Phases.m_selectedPhase.m_bonusEquipedWeapons;
+				equipedWeapons = Phases.m_selectedPhase.m_bonusEquipedWeapons;
 			} else {
-				equipedWeaponss = PersistentData.itemManager.equipedWeapons;
+				equipedWeapons = PersistentData.itemManager.equipedWeapons;
 			}
-			itemList = new EquipedWeapons.Item[equipedWeaponss.list.Count];
-			equipedWeaponss.list.Values.CopyTo(itemList, 0);
+			itemList = new EquipedWeapons.Item[equipedWeapons.list.Count];
+			equipedWeapons.list.Values.CopyTo(itemList, 0);
 			m_shooting.Init(itemList, 0);
 
 			//视角弧度控制
 			if( MainManager1.isMobile || MainManager1.isMobileTestPC ) {
 				float fieldOfView = 40;
 				Camera.main.fieldOfView = fieldOfView;
-				foreach( Camera camera1 in m_Cameras ) {
-					camera1.fieldOfView = fieldOfView;
+				foreach( Camera camera in m_Cameras ) {
+					camera.fieldOfView = fieldOfView;
 				}
 			}
 

@@ -105,14 +105,14 @@ public class SoldierInfo : MonoBehaviour {
 
 	public 	LevelInfo AddLevelInfo(int mentality, int skill, int gold, int cash)
 	{
-		LevelInfo item1 = new LevelInfo();
-		item1.m_mentality = mentality;
-		item1.m_skill = skill;
-		item1.m_gold = gold;
-		item1.m_cash = cash;
+		LevelInfo levelInfo = new LevelInfo();
+		levelInfo.m_mentality = mentality;
+		levelInfo.m_skill = skill;
+		levelInfo.m_gold = gold;
+		levelInfo.m_cash = cash;
 		// levelInfos must already exist; call ResetLevelInfos first.
-		levelInfos.Add(item1);
-		return item1;
+		levelInfos.Add(levelInfo);
+		return levelInfo;
 	}
 
 	public	SoldierInfo GetUpLevelInfo(int upgradeLevel)
