@@ -25,7 +25,7 @@ namespace ZombieSlayer
 			// Every static member dereferences instance. They must not be called before this Start
 			// has run.
 			instance = this;
-			SetEndlessScore(GamePlayManager.totalPoints.m_endlessScore1);
+			SetEndlessScore(GamePlayManager.totalPoints.m_endlessScore);
 			m_txtSuccessScore.gameObject.SetActive(false);
 		}
 
@@ -138,7 +138,7 @@ namespace ZombieSlayer
 
 			// Shows the score again once the popup has finished, which picks up points added
 			// during the animation.
-			SetEndlessScore(GamePlayManager.totalPoints.m_endlessScore1);
+			SetEndlessScore(GamePlayManager.totalPoints.m_endlessScore);
 
 			rect.gameObject.SetActive(false);
 		}

@@ -288,8 +288,8 @@ namespace ZombieSlayer
                 // Endless score is doubled before it is added.
                 int doublePoint = 2;
                 pointValue *= doublePoint;
-                instance.tPoints1.m_endlessScore1 += pointValue;
-                EndlessPlayUI.SetEndlessScore(instance.tPoints1.m_endlessScore1);
+                instance.tPoints1.m_endlessScore += pointValue;
+                EndlessPlayUI.SetEndlessScore(instance.tPoints1.m_endlessScore);
             }
         }
 
@@ -304,14 +304,14 @@ namespace ZombieSlayer
             int showCash = 0;
             instance.pPoints1.AddComboPoint(pointValue, ref showValue, ref showCash);
 
-            EnemyUI.ShowCombo(instance.pPoints1.m_comboCount1, showValue, showCash);
+            EnemyUI.ShowCombo(instance.pPoints1.m_comboCount, showValue, showCash);
         }
 
         public static void ResetComboPoint()
         {
             // -1 marks no combo in progress.
-            instance.pPoints1.m_comboCount1 = -1;
-            EnemyUI.ShowCombo(instance.pPoints1.m_comboCount1, 0, 0);
+            instance.pPoints1.m_comboCount = -1;
+            EnemyUI.ShowCombo(instance.pPoints1.m_comboCount, 0, 0);
         }
 
         public static void StopAllAnim()

@@ -125,7 +125,7 @@ namespace ZombieSlayer
             // From wave 2 on, an endless run carries its score forward from m_endlessStartScore.
             if (m_endlessWave > 1)
             {
-                totalPoints.m_endlessScore1 = m_endlessStartScore;
+                totalPoints.m_endlessScore = m_endlessStartScore;
             }
 
             //지금 플레이할 스테이지의 이전에 완료한 스테이지의 정보가 있다면
@@ -427,15 +427,15 @@ namespace ZombieSlayer
 
                     EndlessPlayUI.ShowSuccesSore(endlessScore, rewardGold);
 
-                    totalPoints.m_endlessScore1 += endlessScore;
+                    totalPoints.m_endlessScore += endlessScore;
                     // Capped at 2,000,000,000 so further adds stay within int range.
-                    totalPoints.m_endlessScore1 = Mathf.Min(totalPoints.m_endlessScore1, 2000000000);
+                    totalPoints.m_endlessScore = Mathf.Min(totalPoints.m_endlessScore, 2000000000);
                     
                     
                     if (m_endlessWave > PersistentData.endlessBestWave1)
                     {
                         PersistentData.endlessBestWave1 = m_endlessWave;
-                        PersistentData.endlessBestWaveScore1 = totalPoints.m_endlessScore1;
+                        PersistentData.endlessBestWaveScore1 = totalPoints.m_endlessScore;
 
                         if (Social.localUser.authenticated)
                         {
@@ -444,9 +444,9 @@ namespace ZombieSlayer
                     }
 
 
-                    if (totalPoints.m_endlessScore1 > PersistentData.endlessBestScore1)
+                    if (totalPoints.m_endlessScore > PersistentData.endlessBestScore1)
                     {
-                        PersistentData.endlessBestScore1 = totalPoints.m_endlessScore1;
+                        PersistentData.endlessBestScore1 = totalPoints.m_endlessScore;
 
                         if (Social.localUser.authenticated)
                         {
@@ -469,9 +469,9 @@ namespace ZombieSlayer
                 }
                 else
                 {
-                    if (totalPoints.m_endlessScore1 > PersistentData.endlessBestScore1)
+                    if (totalPoints.m_endlessScore > PersistentData.endlessBestScore1)
                     {
-                        PersistentData.endlessBestScore1 = totalPoints.m_endlessScore1;
+                        PersistentData.endlessBestScore1 = totalPoints.m_endlessScore;
                         PersistentData.SaveBasicData();
 
                         if (Social.localUser.authenticated)
@@ -642,7 +642,7 @@ namespace ZombieSlayer
             totalPoints.m_killsCash += phasePoints.m_killsCash;
             totalPoints.m_comboGold += phasePoints.m_comboGold;
             totalPoints.m_comboCash += phasePoints.m_comboCash;
-            totalPoints.m_sumComboCount1 += phasePoints.m_sumComboCount1;
+            totalPoints.m_sumComboCount += phasePoints.m_sumComboCount;
             totalPoints.m_earnedHeadShotScore += phasePoints.m_earnedHeadShotScore;
             totalPoints.m_earnedScore += phasePoints.m_earnedScore;
             totalPoints.m_earnedXP += phasePoints.m_earnedXP;
@@ -719,14 +719,14 @@ namespace ZombieSlayer
         private Secure1.int1 _killsCash;
         private Secure1.int1 _comboGold;
         private Secure1.int1 _comboCash;
-        private Secure1.int1 _comboCount1;
-        private Secure1.int1 _sumComboCount1;
+        private Secure1.int1 _comboCount;
+        private Secure1.int1 _sumComboCount;
         private Secure1.int1 _earnedScore;
         private Secure1.int1 _earnedXP;
         private Secure1.int1 _earnedCash;
         private Secure1.int1 _earnedGold;
         private Secure1.int1 _earnedHeadShotScore;
-        private Secure1.int1 _endlessScore1;
+        private Secure1.int1 _endlessScore;
         
         public int m_remainEnemy
         {
@@ -782,16 +782,16 @@ namespace ZombieSlayer
             set { _comboCash.val = value; }
         }
 
-        public int m_comboCount1
+        public int m_comboCount
         {
-            get { return _comboCount1.val; }
-            set { _comboCount1.val = value; }
+            get { return _comboCount.val; }
+            set { _comboCount.val = value; }
         }
 
-        public int m_sumComboCount1
+        public int m_sumComboCount
         {
-            get { return _sumComboCount1.val; }
-            set { _sumComboCount1.val = value; }
+            get { return _sumComboCount.val; }
+            set { _sumComboCount.val = value; }
         }
 
         public int m_earnedScore
@@ -824,10 +824,10 @@ namespace ZombieSlayer
             set { _earnedHeadShotScore.val = value; }
         }
 
-        public int m_endlessScore1
+        public int m_endlessScore
         {
-            get { return _endlessScore1.val; }
-            set { _endlessScore1.val = value; }
+            get { return _endlessScore.val; }
+            set { _endlessScore.val = value; }
         }
 
         public void KillEnemy(int score, int cash)
@@ -846,28 +846,28 @@ namespace ZombieSlayer
         }
 
         /// <summary>
-        /// m_comboCount1 starts at -1, so the first call makes it 0 and adds nothing. After that,
+        /// m_comboCount starts at -1, so the first call makes it 0 and adds nothing. After that,
         /// every 15th combo adds 1 gold; any other adds point*3 cash plus a 5%-per-step bonus,
         /// capped at twice that base. E.g. point 10 at combo 20: 30 + 30 = 60.
         /// </summary>
         public void AddComboPoint(int point, ref int addCash, ref int addGold)
         {
-            m_comboCount1++;
-            if (m_comboCount1 < 1)
+            m_comboCount++;
+            if (m_comboCount < 1)
                 return;
 
-            m_sumComboCount1++;
+            m_sumComboCount++;
 
             int bonusCash = 0;
-            if (m_comboCount1 > 0 && m_comboCount1 % 15 == 0)
+            if (m_comboCount > 0 && m_comboCount % 15 == 0)
             {
                 addGold = 1;
             }
-            else if (m_comboCount1 > 0)
+            else if (m_comboCount > 0)
             {
                 addCash = point * 3;
 
-                bonusCash = (int)(addCash * m_comboCount1 * 0.05f);
+                bonusCash = (int)(addCash * m_comboCount * 0.05f);
                 bonusCash = Mathf.Min(addCash * 2, bonusCash);
                 addCash += bonusCash;
             }
@@ -886,14 +886,14 @@ namespace ZombieSlayer
             m_killsCash = 0;
             m_comboGold = 0;
             m_comboCash = 0;
-            m_comboCount1 = -1;
-            m_sumComboCount1 = 0;
+            m_comboCount = -1;
+            m_sumComboCount = 0;
             m_earnedScore = 0;
             m_earnedXP = 0;
             m_earnedCash = 0;
             m_earnedGold = 0;
             m_earnedHeadShotScore = 0;
-            m_endlessScore1 = 0;
+            m_endlessScore = 0;
         }
     }
 }

@@ -297,7 +297,7 @@ public class ShowEndPlayUI : MonoBehaviour
         if(GamePlayManager.m_isEndless)
         {
             msg = "Wave "+GamePlayManager.m_endlessWave;
-            SetScore(tPoints1.m_endlessScore1);
+            SetScore(tPoints1.m_endlessScore);
         }
         else if(m_playRsult > 0)
         {
@@ -337,7 +337,7 @@ public class ShowEndPlayUI : MonoBehaviour
         SetTitle(msg);
         SetKills(tPoints1.m_KillsCount, tPoints1.m_killsCash);
         SetHeadshots(tPoints1.m_headshotCount, tPoints1.m_headShotCash);
-        SetCombo(tPoints1.m_sumComboCount1, tPoints1.m_comboCash, tPoints1.m_comboGold);
+        SetCombo(tPoints1.m_sumComboCount, tPoints1.m_comboCash, tPoints1.m_comboGold);
         SetEarnedXP(tPoints1.m_earnedXP);
         SetReward(tPoints1.m_earnedCash, tPoints1.m_earnedGold, isDouble);
     }

@@ -124,7 +124,7 @@ namespace ZombieSlayer.Tests
 				int p1 = (int)((h0 - h1) * 0.05f), p2 = (int)((h1 - h2) * 0.05f);
 				Assert.Equal(2, points.m_headshotCount);
 				Assert.Equal(p1 + p2, points.m_headshotPoint);
-				Assert.Equal(1, points.m_comboCount1);
+				Assert.Equal(1, points.m_comboCount);
 				Assert.Equal(p2 * 3 + (int)(p2 * 3 * 0.05f), points.m_comboCash);
 
 				// a body shot ends the combo; two headshots begin one again while its end still plays

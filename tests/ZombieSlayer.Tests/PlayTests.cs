@@ -308,7 +308,7 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(7, Kill().Count);
 				EngineHost.Run(40);
 				Assert.Equal(new[] { "TxtEndlessScore", "TxtSuccessScore", "TxtGold", "TxtWaveSaved" }, Labels());
-				Assert.Equal(6 * 200 + 600 + 7 * 200 + 1000, GamePlayManager.totalPoints.m_endlessScore1);
+				Assert.Equal(6 * 200 + 600 + 7 * 200 + 1000, GamePlayManager.totalPoints.m_endlessScore);
 				Assert.Equal(2, PersistentData.endlessBestWave1);
 				Assert.Equal(4200, PersistentData.endlessBestScore1);
 				Assert.Contains(2L, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighWaveEndless]);
