@@ -62,8 +62,8 @@ public class RPGEffect : MonoBehaviour
 
     public void ShootEffect(Vector3 direction)
     {
-        // The rocket model on the launcher is hidden once it is fired. This code never shows it
-        // again.
+        // The rocket model on the launcher is hidden once it is fired; GenericShooter shows it
+        // again at the reload.
         rocket.gameObject.SetActive(false);
 
         ThrowProjectile();

@@ -6,7 +6,7 @@ namespace ZombieSlayer
 {
 	/// <summary>
 	/// Drives firing, reloading, bomb throws and weapon switching, both for the player (kind 0) and
-	/// for enemy soldiers.
+	/// for the squad's soldiers.
 	/// </summary>
 	public class WeaponShooting : MonoBehaviour {
 		
