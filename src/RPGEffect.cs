@@ -31,7 +31,7 @@ public class RPGEffect : MonoBehaviour
     [HideInInspector]
     public Transform m_gunFlash2;
 
-    WaitForSeconds wait1 = new WaitForSeconds(0.02f);
+    WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 
     [HideInInspector]
     public AnimationClip fireAnim;
@@ -62,8 +62,8 @@ public class RPGEffect : MonoBehaviour
 
     public void ShootEffect(Vector3 direction)
     {
-        // The rocket model on the launcher is hidden once it is fired. This code never shows it
-        // again.
+        // The rocket model on the launcher is hidden once it is fired; GenericShooter shows it
+        // again at the reload.
         rocket.gameObject.SetActive(false);
 
         ThrowProjectile();
@@ -97,7 +97,7 @@ public class RPGEffect : MonoBehaviour
 
     GameObject InstProjectile()
     {
-        GameObject newObject = Instantiate(projectile.gameObject, projectilePos.position, projectilePos.rotation) as GameObject;
+        GameObject newObject = Instantiate(projectile.gameObject, projectilePos.position, projectilePos.rotation);
 
         Explosion explosion = newObject.GetComponent<Explosion>();
 
@@ -150,14 +150,11 @@ public class RPGEffect : MonoBehaviour
         explosion.m_explosionScale = m_explosionScale;
         explosion.m_explosionRadius = m_explosionRadius;
 
-        Rocket1 rocket1 = rocket.GetComponent<Rocket1>();
-        rocket1.Launch();
+        rocket.GetComponent<Rocket1>().Launch();
 
-        Explosion explosion1 = rocket.GetComponent<Explosion>();
-        explosion1.Launch();
+        explosion.Launch();
 
-        Vector3 v = projectilePos.forward * m_speed;
         Rigidbody rigidBody = rocket.GetComponentInChildren<Rigidbody>();
-        rigidBody.velocity = v;
+        rigidBody.velocity = projectilePos.forward * m_speed;
     }
 }

@@ -46,7 +46,7 @@ namespace ZombieSlayer {
 		//平铺适配比
 		float m_screenScaleRatio = 1.0f;
 
-		WaitForSeconds wait1 = new WaitForSeconds(0.02f);
+		WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 
 		public static AimMove instance;
 
@@ -100,16 +100,16 @@ namespace ZombieSlayer {
 			// same share of any screen turns the view by the same amount; on a 960 wide screen the
 			// ratio is 2.
 			m_screenScaleRatio = divisionScreenWidth * 1920;
-			int sensitivity1 = PersistentData.sensitivity1;
+			int sensitivity = PersistentData.sensitivity1;
 			// Stored sensitivity is raised to at least 30, and values above 50 get 40% more, so 60
 			// becomes 84.
-			if( sensitivity1 < 30 ) {
-				sensitivity1 = 30;
+			if( sensitivity < 30 ) {
+				sensitivity = 30;
 			}
-			if( sensitivity1 > 50 ) {
-				sensitivity1 = (int)( sensitivity1 * 1.4f );
+			if( sensitivity > 50 ) {
+				sensitivity = (int)( sensitivity * 1.4f );
 			}
-			m_amimSpeed = sensitivity1 * m_screenScaleRatio * 0.002f;
+			m_amimSpeed = sensitivity * m_screenScaleRatio * 0.002f;
 			m_amimSpeedY = m_amimSpeed * 0.8f;
 
 			int total = m_aimAngles.Length;
@@ -244,9 +244,9 @@ namespace ZombieSlayer {
 			if( PlayerManager.m_aimWay == 0 ) {
 				Vector3 deltaPosition_ = deltaPosition * 1.8f;
 				point.position = point.position + deltaPosition_;
-				AimPointer.selecedAimPointer.position = new Vector3(Mathf.Clamp(point.position.x, 0.0f, (float)Screen.width),
+				AimPointer.selecedAimPointer.position = new Vector3(Mathf.Clamp(point.position.x, 0.0f, Screen.width),
 					Mathf.Clamp(point.position.y, 0.0f, Screen.height), point.position.z);
-				CameraMove1();
+				CameraMove();
 			} else {
 				LookRotation(deltaPosition);
 			}
@@ -284,8 +284,7 @@ namespace ZombieSlayer {
 
 		void SwitchAimPoint(int aimPointIdx) {
 			float angle = m_aimAngleList[aimPointIdx] + m_baseAngle;
-			Quaternion characterRot = Quaternion.Euler(0f, angle, 0f);
-			m_CharacterTargetRot = characterRot;
+			m_CharacterTargetRot = Quaternion.Euler(0f, angle, 0f);
 			m_CameraTargetRot = Quaternion.Euler(Vector3.zero);
 
 			//指定角度动态插值后趋近
@@ -312,7 +311,7 @@ namespace ZombieSlayer {
 				float t = detaTime * speed;
 				m_character.localRotation = Quaternion.Lerp(m_character.localRotation, m_CharacterTargetRot, t);
 				m_playerSub.localRotation = Quaternion.Lerp(m_playerSub.localRotation, m_CameraTargetRot, t);
-				yield return wait1;
+				yield return wait002;
 			}
 		}
 		
@@ -336,7 +335,7 @@ namespace ZombieSlayer {
 			return true;
 		}
 
-		void CameraMove1() {
+		void CameraMove() {
 			int moveSpeed = 40;
 
 			// The view rotates while the crosshair sits in the outer 10% on either side, at 40
@@ -424,7 +423,6 @@ namespace ZombieSlayer {
 			if( smooth ) {
 				float deltaTime = Time.deltaTime * smoothTime;
 
-				Quaternion temp = m_character.localRotation;
 				m_character.localRotation = Quaternion.Slerp(m_character.localRotation, m_CharacterTargetRot, deltaTime);
 				m_playerSub.localRotation = Quaternion.Slerp(m_playerSub.localRotation, m_CameraTargetRot, deltaTime);
 			} else {

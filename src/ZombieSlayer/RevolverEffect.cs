@@ -246,9 +246,9 @@ namespace ZombieSlayer
             }
 
             yield return m_waitShellEject;
-            int cnt1 = clipSize - ammo;
+            int shellCount = clipSize - ammo;
 
-            for (int a = 0; a < cnt1; a++)
+            for (int a = 0; a < shellCount; a++)
             {
                 StartCoroutine(ProcEjectshell());
             }
@@ -263,7 +263,6 @@ namespace ZombieSlayer
 
             // Shells are borrowed from a shared pool and returned after one second.
             GenericShooter.ShellActive.Item item = m_sells.GetShell(null);
-            GameObject shellInstance = item.shell;
 
             activeSellsCount++;
 

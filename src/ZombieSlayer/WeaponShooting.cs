@@ -6,7 +6,7 @@ namespace ZombieSlayer
 {
 	/// <summary>
 	/// Drives firing, reloading, bomb throws and weapon switching, both for the player (kind 0) and
-	/// for enemy soldiers.
+	/// for the squad's soldiers.
 	/// </summary>
 	public class WeaponShooting : MonoBehaviour {
 		
@@ -169,8 +169,7 @@ namespace ZombieSlayer
 				// A bomb throw is checked before IsExclusiveWorking, so it is allowed during a
 				// reload or a weapon switch.
 				if (isBomb) {
-					Vector3 destPoint = AimMove.position;
-					ThrowBomb(destPoint);
+					ThrowBomb(AimMove.position);
 					return;
 				}
 				
@@ -381,13 +380,13 @@ namespace ZombieSlayer
 			
 			int gunLineCount=0;
 			for (int i=0; i<projectileCount; i++) {
-				Vector3 mrange_direction = direction;
+				Vector3 pelletDirection = direction;
 				// Each pellet gets a random offset of up to ±m_spreadAim along the shooter's up
 				// and right axes. The direction is not renormalized.
-				mrange_direction += UnityEngine.Random.Range(-spreadAim, spreadAim) * upward 
+				pelletDirection += UnityEngine.Random.Range(-spreadAim, spreadAim) * upward 
 								+ UnityEngine.Random.Range(-spreadAim, spreadAim) * rightward;
 				
-				Ray laserShootRay = new Ray(gunEnd.position, mrange_direction);
+				Ray laserShootRay = new Ray(gunEnd.position, pelletDirection);
 				
 				ShootRay(laserShootRay, range, gunLineCount);
 				
@@ -431,7 +430,7 @@ namespace ZombieSlayer
 			
 			Ray shootRay = Camera.main.ScreenPointToRay(destPoint);
 			
-			Transform bomb  = (Instantiate (m_bomb) as GameObject).GetComponent<Transform>();
+			Transform bomb  = Instantiate (m_bomb).GetComponent<Transform>();
 			WeaponInfo wInfo = bomb.GetComponent<WeaponInfo>();
 			ThrowProjectile(bomb, transform.position, shootRay.direction, wInfo.m_throwForce);
 			
@@ -459,9 +458,9 @@ namespace ZombieSlayer
 			projectile.rotation = rotation;
 			Rigidbody rb = projectile.GetComponentInChildren<Rigidbody>();
 			rb.velocity = velocity;	
-			Explosion explosionRb = projectile.GetComponent<Explosion>();
-			explosionRb.m_isDestroyable = true;
-			explosionRb.Launch();
+			Explosion explosion = projectile.GetComponent<Explosion>();
+			explosion.m_isDestroyable = true;
+			explosion.Launch();
 		}
 		
 		public void ReloadGun() {
@@ -608,9 +607,9 @@ namespace ZombieSlayer
 				GameObject go;
 				GameObject orgGo = m_equipedWeapon.oWeapon.gObject;
 				if (m_soldierKind == 0) {
-					go = Instantiate(orgGo, Camera.main.transform) as GameObject;
+					go = Instantiate(orgGo, Camera.main.transform);
 				} else {
-					go = Instantiate(orgGo) as GameObject;
+					go = Instantiate(orgGo);
 				}
 				
 				//인게임에 생성 시키고 변수에 할당
@@ -631,7 +630,7 @@ namespace ZombieSlayer
 			m_shootMultiple = 0;
 			// Weapon damage is split across pellets and rounded up. 25 damage over 8 pellets gives
 			// 4 per pellet.
-			m_damage = Mathf.CeilToInt((float) m_wInfo.damagePerShot / (float) m_wInfo.m_projectileCount);
+			m_damage = Mathf.CeilToInt((float) m_wInfo.damagePerShot / m_wInfo.m_projectileCount);
 			
 			
 			//플레이어 모드 일 때만
