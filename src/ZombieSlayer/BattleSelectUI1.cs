@@ -154,7 +154,7 @@ namespace ZombieSlayer
                     imageIndex++;
                 }
 
-                var gsobj = gripSlide1.AddItem1(string.Empty, item, image, item.label, string.Empty);
+                gripSlide1.AddItem1(string.Empty, item, image, item.label, string.Empty);
             }
         }
 

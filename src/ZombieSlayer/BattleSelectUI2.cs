@@ -192,7 +192,7 @@ namespace ZombieSlayer
 
             foreach (PhaseInfo item in Phases.selectedCate1.m_phases.Values)
             {
-                var gsobj = gripSlide1.AddItem1(string.Empty, item, null, item.m_text, string.Empty);
+                gripSlide1.AddItem1(string.Empty, item, null, item.m_text, string.Empty);
             }
         }
         /// <summary>

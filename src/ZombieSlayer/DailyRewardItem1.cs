@@ -81,8 +81,7 @@ namespace ZombieSlayer
                     // Looks up the weapon by this key in sellWeapons and adds it with its basic
                     // ammo.
                     var wItem = ItemManager.sellWeapons["arms@Vector"];
-                    var ow = ItemManager.ownedWeapons;
-                    var item = ow.Add(wItem, wItem.m_basicAmmo);
+                    ItemManager.ownedWeapons.Add(wItem, wItem.m_basicAmmo);
                     break;
 
             }

@@ -99,7 +99,7 @@ namespace ZombieSlayer
                 EquipedWeapons.Item eItem = item.equipedWeapon;
                 // The equipped weapon is dereferenced without a null check, so every listed
                 // soldier must have one.
-                GripSlideItem1 gi = gripSlide1.AddItem(string.Empty, item, item.sInfo.m_soldierImage, eItem, eItem.oWeapon.wInfo.m_WeaponImage, item.sInfo.m_label, string.Empty);
+                gripSlide1.AddItem(string.Empty, item, item.sInfo.m_soldierImage, eItem, eItem.oWeapon.wInfo.m_WeaponImage, item.sInfo.m_label, string.Empty);
             }
         }
 

@@ -254,7 +254,7 @@ namespace ZombieSlayer
             {
                 string sMessage = "label_gpgs_sign_in_please";
 
-                PopupUI pop = MessageManager.ShowPopup(sMessage, MessageManager.ButtonEnum.close, 30, 0, 0);
+                MessageManager.ShowPopup(sMessage, MessageManager.ButtonEnum.close, 30, 0, 0);
 
                 // Signed out: a prompt is shown and the sign-in button starts pulsing until a
                 // sign-out clears isWorkingFlicker. A pulse already running goes on alone.

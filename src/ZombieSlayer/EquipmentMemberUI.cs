@@ -61,7 +61,7 @@ namespace ZombieSlayer
 
             foreach (OwnedSoldiers.Item item in oSoldiers.list.Values)
             {
-                GripSlideItemButton1 gi = gripMember.AddItem(item, item.sInfo.m_soldierImage, null, null, item.sInfo.m_label);
+                gripMember.AddItem(item, item.sInfo.m_soldierImage, null, null, item.sInfo.m_label);
             }
         }
 

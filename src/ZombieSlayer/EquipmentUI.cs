@@ -90,7 +90,7 @@ namespace ZombieSlayer
                 {
                     if (wi.name == item.modelKey)
                     {
-                        GripSlideItem1 s1 = gripSlide1.AddItem1(string.Empty, item, item.wInfo.m_WeaponImage, item.wInfo.m_lable, string.Empty);
+                        gripSlide1.AddItem1(string.Empty, item, item.wInfo.m_WeaponImage, item.wInfo.m_lable, string.Empty);
                         break;
                     }
                 }

@@ -58,7 +58,7 @@ namespace ZombieSlayer
                 else
                 {
                     var label = LanguageData1.GetText("label_unlock_at", new string[] { myLevel.ToString() });
-                    PopupUI pop = MessageManager.ShowPopup(label, MessageManager.ButtonEnum.close);
+                    MessageManager.ShowPopup(label, MessageManager.ButtonEnum.close);
                 }
             });
 
@@ -127,9 +127,6 @@ namespace ZombieSlayer
 
             Button btnRanking = transform.Find("BtnRanking").GetComponent<Button>();
             btnRanking.onClick.AddListener(delegate () {
-                long i_score = PersistentData.score;
-                string i_boardID = MainManager1.boardID_HighScore1;
-
                 if (Social.localUser.authenticated == false)
                 {
                     var id = "label_gpgs_sign_in1";

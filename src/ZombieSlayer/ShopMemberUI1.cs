@@ -181,7 +181,7 @@ namespace ZombieSlayer
 
 			foreach (var item in dict.Values)
 			{
-				GripSlideItem1 gripSlidItem = gripSlide1.AddItem1(string.Empty, item, item.m_soldierImage, item.m_label, string.Empty);
+				gripSlide1.AddItem1(string.Empty, item, item.m_soldierImage, item.m_label, string.Empty);
 			}
 		}
 

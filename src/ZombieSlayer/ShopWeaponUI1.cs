@@ -302,7 +302,7 @@ namespace ZombieSlayer
 
             foreach (var item in ItemManager.sellWeapons.Values)
             {
-                var itm = gripSlide1.AddItem1(string.Empty, item, item.m_WeaponImage, item.m_lable, string.Empty);
+                gripSlide1.AddItem1(string.Empty, item, item.m_WeaponImage, item.m_lable, string.Empty);
             }
         }
 
