@@ -24,8 +24,7 @@ public class SetLanguage1 : MonoBehaviour
 	{
         // Falls back to the Text on this object when none was assigned.
         if(m_text == null) m_text = transform.GetComponent<Text>();
-        string text = LanguageData1.GetText(key, m_vals);
-        m_text.text = text;
+        m_text.text = LanguageData1.GetText(key, m_vals);
     }
 
 	public void SetText(string key)

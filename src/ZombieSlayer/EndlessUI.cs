@@ -135,9 +135,8 @@ namespace ZombieSlayer
                 return;
             }
 
-            OwnedSoldiers o = ItemManager.ownedSoldiers;
             // Endless mode always deploys every owned soldier.
-            foreach (OwnedSoldiers.Item s in o.list.Values)
+            foreach (OwnedSoldiers.Item s in ItemManager.ownedSoldiers.list.Values)
             {
                 s.selected1 = true;
             }
@@ -194,8 +193,7 @@ namespace ZombieSlayer
         /// </summary>
         public static int GetRewardGold(int wave)
         {
-            int reward = 1 + Mathf.FloorToInt(wave * 0.3f);
-            return reward;
+            return 1 + Mathf.FloorToInt(wave * 0.3f);
         }
 
         IEnumerator CheckGPGSStatus()

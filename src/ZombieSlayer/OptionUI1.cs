@@ -60,8 +60,7 @@ namespace ZombieSlayer
             };
             btnPrivacyPolicy.onClick.AddListener(delegate () {
                 Audio1.PlayMenuSelected1();
-                string str = NonPlayManager.privacyPolicyURL1;
-                Application.OpenURL(str);
+                Application.OpenURL(NonPlayManager.privacyPolicyURL1);
             });
 
         }

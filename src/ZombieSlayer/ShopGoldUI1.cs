@@ -76,8 +76,7 @@ namespace ZombieSlayer
 					sBtnBuy.SetCostText1("error");
 					sBtnBuy.SetLable("button_buy");
 
-					string costText = pItem.costText;
-					sBtnBuy.SetCostText1(costText);
+					sBtnBuy.SetCostText1(pItem.costText);
 				}
 
 				Text txtDiscount = sBtnBuy.transform.Find("txtOriginalCost").GetComponent<Text>();

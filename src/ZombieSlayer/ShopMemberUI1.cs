@@ -118,8 +118,7 @@ namespace ZombieSlayer
 				}
 
 				bool bought = false;
-				var owned = ItemManager.ownedSoldiers;
-				var oslot = owned.GetItemByModelKey(si.name);
+				var oslot = ItemManager.ownedSoldiers.GetItemByModelKey(si.name);
 
 				if (oslot != null)
 				{
@@ -177,9 +176,7 @@ namespace ZombieSlayer
 		{
 			gripSlide1.ResetItems(false);
 
-			var dict = ItemManager.sellSoldiers;
-
-			foreach (var item in dict.Values)
+			foreach (var item in ItemManager.sellSoldiers.Values)
 			{
 				gripSlide1.AddItem1(string.Empty, item, item.m_soldierImage, item.m_label, string.Empty);
 			}

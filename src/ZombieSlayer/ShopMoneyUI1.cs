@@ -49,8 +49,7 @@ namespace ZombieSlayer
                     btnWatchingAds.gameObject.SetActive(false);
                     bBtnNB.SetCostText1("error");
                     bBtnNB.SetLable("button_buy");
-                    var costText = pItem.costText;
-                    bBtnNB.SetCostText1(costText);
+                    bBtnNB.SetCostText1(pItem.costText);
                     bBtnNB.SetLable("button_buy");
                 }
 

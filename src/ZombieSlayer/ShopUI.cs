@@ -113,8 +113,7 @@ namespace ZombieSlayer
                     item.SetData2("bought", m_boughtImage, 0f, 0f);
                     if (item.value.GetType() == typeof(WeaponInfo))
                     {
-                        var count = 100;
-                        ItemManager.ownedWeapons.Add(item.value as WeaponInfo, count);
+                        ItemManager.ownedWeapons.Add(item.value as WeaponInfo, 100);
                     }
 
                     if (item.value.GetType() == typeof(SoldierInfo))
