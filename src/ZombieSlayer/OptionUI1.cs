@@ -75,9 +75,9 @@ namespace ZombieSlayer
             imgToggleGameCenter.gameObject.SetActive(false);
 
 
-            m_sliderMusic.value = (float)PersistentData.musicVolume;
-            m_sliderFX.value = (float)PersistentData.soundVolume;
-            m_sliderSensitivity1.value = (float)PersistentData.sensitivity1;
+            m_sliderMusic.value = PersistentData.musicVolume;
+            m_sliderFX.value = PersistentData.soundVolume;
+            m_sliderSensitivity1.value = PersistentData.sensitivity1;
             SystemLanguage lang = (SystemLanguage)PersistentData.language1;
             // Only English and Korean map to dropdown entries. Any other stored language leaves
             // the dropdown at its previous value.

@@ -264,7 +264,7 @@ namespace ZombieSlayer
 
 				Audio1.PlayProgressGun1();
 
-				PersistentData.money -= (int)si.m_money;
+				PersistentData.money -= si.m_money;
 
                 // 튜토리얼 3
 				m_tutorialUI3.Init(TutorialManager.isTutorial);
@@ -295,7 +295,7 @@ namespace ZombieSlayer
 
 				Audio1.PlayProgressGun1();
 
-				PersistentData.gold -= (int)si.m_gold;
+				PersistentData.gold -= si.m_gold;
 
 				break;
 
