@@ -129,7 +129,6 @@ namespace ZombieSlayer
         {
 	        if (preGold == val) return;
 
-	        string.Format("{0:#,##0}", val);
 	        txtGold.text = string.Format("{0:#,##0}", val);
 	        preGold = val;
         }

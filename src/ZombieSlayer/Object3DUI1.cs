@@ -21,7 +21,6 @@ namespace ZombieSlayer
             RectTransform root = base.transform.root.GetComponent<RectTransform>();
             Vector2 vPosition = Camera.main.WorldToViewportPoint(base.transform.parent.position);
             
-            vPosition = new Vector2(vPosition.x, vPosition.y);
             // Parent size as a fraction of the root canvas, e.g. 200x100 in 800x600 gives (0.25,
             // 0.167).
             Vector2 vSize = new Vector2(parentRect.rect.size.x / root.sizeDelta.x, parentRect.rect.size.y / root.sizeDelta.y);
