@@ -153,21 +153,21 @@ namespace ZombieSlayer
             {
                 // Dates are cut to the day so only the calendar day counts; 23:59 to 00:01 counts
                 // as 1 day.
-                string tempS = date.ToString("yyyy-MM-dd");
+                string lastDayText = date.ToString("yyyy-MM-dd");
                 string today = DateTime.Now.ToString("yyyy-MM-dd");
 
 
-                DateTime temp = DateTime.Parse(tempS);
-                DateTime tod = DateTime.Parse(today);
-                TimeSpan t = tod - temp;
+                DateTime lastDay = DateTime.Parse(lastDayText);
+                DateTime thisDay = DateTime.Parse(today);
+                TimeSpan elapsed = thisDay - lastDay;
 
                 // On the next day the streak goes on. On the same day (0) nothing is shown and the
                 // method returns false.
-                if (t.Days == 1)
+                if (elapsed.Days == 1)
                 {
                     instance.Show();
                 }
-                else if (t.Days > 1)
+                else if (elapsed.Days > 1)
                 {
                     // After missing one or more days the streak starts over.
                     m_consecutiveConnect = 0;
