@@ -37,7 +37,7 @@ namespace ZombieSlayer
 
         float m_operator = 1f;
         public static bool isWorkingFlicker = false;
-        WaitForSeconds wait1 = new WaitForSeconds(0.02f);
+        WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 
         void Start()
         {
@@ -172,11 +172,11 @@ namespace ZombieSlayer
             for (int i = 0; i < rewardWaves.Length; i++)
             {
                 curWave++;
-                int w = GetRewardGold(curWave);
+                int gold = GetRewardGold(curWave);
                 if (i < rewardWaves.Length - 1)
                 {
                     rewardWaves[i].text = "Wave " + curWave;
-                    rewardVals[i].text = w.ToString();
+                    rewardVals[i].text = gold.ToString();
                 }
                 else
                 {
@@ -281,7 +281,7 @@ namespace ZombieSlayer
 
                 SetTransparent(img, alpha);
 
-                yield return wait1;
+                yield return wait002;
             }
 
             SetTransparent(img, 1);

@@ -47,17 +47,17 @@ namespace ZombieSlayer
 
             Button btnEndless = transform.Find("BtnEndless").GetComponent<Button>();
             btnEndless.onClick.AddListener(delegate () {
-                int myLevel = NonPlayManager.unlockEndlessLevel;
+                int unlockLevel = NonPlayManager.unlockEndlessLevel;
                 Audio1.PlayMenuSelected1();
                 // Same as level >= unlockEndlessLevel. With an unlock level of 5, level 5 opens
                 // endless mode.
-                if (PersistentData.level > myLevel - 1)
+                if (PersistentData.level > unlockLevel - 1)
                 {
                     UIManager.instance.Nav(UIManager.instance.endlessUI, this.gameObject);
                 }
                 else
                 {
-                    var label = LanguageData1.GetText("label_unlock_at", new string[] { myLevel.ToString() });
+                    var label = LanguageData1.GetText("label_unlock_at", new string[] { unlockLevel.ToString() });
                     MessageManager.ShowPopup(label, MessageManager.ButtonEnum.close);
                 }
             });
