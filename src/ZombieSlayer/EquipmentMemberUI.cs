@@ -81,28 +81,28 @@ namespace ZombieSlayer
                 return;
             }
             // Uses the first selected weapon in the list; the list must not be empty.
-            GripSlideItem1 eqS = gripWeapon.m_selectedItems[0];
-            OwnedWeapons.Item ow1 = eqS.m_obj as OwnedWeapons.Item;
-            int equipedCount = equipmentUI.EquipedCound(ow1.modelKey);
+            GripSlideItem1 selectedWeapon = gripWeapon.m_selectedItems[0];
+            OwnedWeapons.Item ow = selectedWeapon.m_obj as OwnedWeapons.Item;
+            int equipedCount = equipmentUI.EquipedCound(ow.modelKey);
 
             // Refuses when every copy of this weapon is already equipped on a hand or a soldier.
-            if (ow1.count - equipedCount < 1)
+            if (ow.count - equipedCount < 1)
             {                
                 Audio1.PlayFailure1();
                 return;
             }
 
-            OwnedSoldiers.Item s = selectedItem.m_obj1 as OwnedSoldiers.Item;
+            OwnedSoldiers.Item soldier = selectedItem.m_obj1 as OwnedSoldiers.Item;
 
 
             // A soldier's built-in weapon, or one already held, cannot be equipped again.
-            if(s.sInfo.m_basicWeaponName == ow1.modelKey)
+            if(soldier.sInfo.m_basicWeaponName == ow.modelKey)
             {
                 Audio1.PlayFailure1();
                 return;
             }
 
-            if (s.ownedWeapon != null && s.ownedWeapon.modelKey ==ow1.modelKey)
+            if (soldier.ownedWeapon != null && soldier.ownedWeapon.modelKey ==ow.modelKey)
             {
                 Audio1.PlayFailure1();
                 return;
@@ -110,8 +110,8 @@ namespace ZombieSlayer
 
             Audio1.PlayEquip1();
 
-            s.ownedWeapon = ow1;
-            oSoldiers.Modify(s);
+            soldier.ownedWeapon = ow;
+            oSoldiers.Modify(soldier);
 
             SetSoldierSlot(selectedItem);
             m_tutorialUI3.Init(TutorialManager.isTutorial);            
@@ -121,16 +121,16 @@ namespace ZombieSlayer
         {
             Audio1.PlayEquip1();
 
-            OwnedSoldiers.Item s = gripMemberItem.m_obj1 as OwnedSoldiers.Item;
+            OwnedSoldiers.Item soldier = gripMemberItem.m_obj1 as OwnedSoldiers.Item;
             // The equip sound has already played before this failure sound.
-            if (s.ownedWeapon == null)
+            if (soldier.ownedWeapon == null)
             {
                 Audio1.PlayFailure1();
                 return;
             }
 
-            s.ownedWeapon = null;
-            oSoldiers.Modify(s);
+            soldier.ownedWeapon = null;
+            oSoldiers.Modify(soldier);
 
             SetSoldierSlot(gripMemberItem);
         }

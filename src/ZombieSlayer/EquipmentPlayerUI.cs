@@ -26,18 +26,18 @@ namespace ZombieSlayer
 
             eWeapons = PersistentData.itemManager.equipedWeapons;
 
-            Button btn = transform.Find("Slot1").Find("BtnEquip1").GetComponent<Button>();
+            Button btnEquip1 = transform.Find("Slot1").Find("BtnEquip1").GetComponent<Button>();
             // Buttons pass the first selected weapon in the list; the list must not be empty.
-            btn.onClick.AddListener(() => Equip(0, equipmentUI.gripSlide1.m_selectedItems[0]));
+            btnEquip1.onClick.AddListener(() => Equip(0, equipmentUI.gripSlide1.m_selectedItems[0]));
 
-            Button btn1 = transform.Find("Slot1").Find("BtnRemove1").GetComponent<Button>();
-            btn1.onClick.AddListener(() => Remove(0));
+            Button btnRemove1 = transform.Find("Slot1").Find("BtnRemove1").GetComponent<Button>();
+            btnRemove1.onClick.AddListener(() => Remove(0));
 
-            Button btn2 = transform.Find("Slot2").Find("BtnEquip2").GetComponent<Button>();
-            btn2.onClick.AddListener(() => Equip(1, equipmentUI.gripSlide1.m_selectedItems[0]));
+            Button btnEquip2 = transform.Find("Slot2").Find("BtnEquip2").GetComponent<Button>();
+            btnEquip2.onClick.AddListener(() => Equip(1, equipmentUI.gripSlide1.m_selectedItems[0]));
 
-            Button btn3 = transform.Find("Slot2").Find("BtnRemove2").GetComponent<Button>();
-            btn3.onClick.AddListener(() => Remove(1));
+            Button btnRemove2 = transform.Find("Slot2").Find("BtnRemove2").GetComponent<Button>();
+            btnRemove2.onClick.AddListener(() => Remove(1));
 
 
             equipmentUI.gripSlide1.onClick1 += new GripSlide1.OnClick1((GripSlideItem1 item) =>

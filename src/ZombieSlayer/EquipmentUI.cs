@@ -49,8 +49,8 @@ namespace ZombieSlayer
                 UIManager.instance.Nav(UIManager.instance.shopUI, null);
             });
 
-            Button btnShop1 = transform.Find("TabShop").GetComponent<Button>();
-            btnShop1.onClick.AddListener(() =>
+            Button btnTabShop = transform.Find("TabShop").GetComponent<Button>();
+            btnTabShop.onClick.AddListener(() =>
             {
                 Audio1.PlayMenuSelected1();
 
@@ -68,7 +68,7 @@ namespace ZombieSlayer
 
         void Start()
         {
-            tabs.onClick1 += new Tabs1.OnClick1(oncClick);
+            tabs.onClick1 += new Tabs1.OnClick1(onTabClick);
         }
 
         void OnEnable()
@@ -129,7 +129,7 @@ namespace ZombieSlayer
             return count;
         }
 
-        private void oncClick(Transform obj, Transform body, int index)
+        private void onTabClick(Transform obj, Transform body, int index)
         {
             tabIndex = index;
             Audio1.PlayMenuSelected1();
