@@ -89,7 +89,7 @@ namespace ZombieSlayer
 			}
 		}
 
-		private void BuyItem(int cost, string kind1)
+		private void BuyItem(int cost, string currency)
 		{
 			var item = gripSlide1.m_selectedItems[0];
 
@@ -103,12 +103,12 @@ namespace ZombieSlayer
 				return;
 			}
 
-			if (kind1 == string.Empty)
+			if (currency == string.Empty)
 			{
 				return;
 			}
 
-			switch (kind1)
+			switch (currency)
 			{
 			case "money":
 				if (PersistentData.money < cost)

@@ -207,7 +207,7 @@ namespace ZombieSlayer
 			Audio1.PlayFailure1();
 		}
 
-		private void BuyItem(string kind1 = "")
+		private void BuyItem(string currency = "")
 		{
 			var item = gripSlide1.m_selectedItems[0];
 
@@ -223,7 +223,7 @@ namespace ZombieSlayer
 				return;
 			}
 
-			if (kind1 == string.Empty)
+			if (currency == string.Empty)
 			{
 				Audio1.PlayFailure1();
 				return;
@@ -231,7 +231,7 @@ namespace ZombieSlayer
 
 			var si = item.m_obj as SoldierInfo;
 
-			switch (kind1)
+			switch (currency)
 			{
 			case "money":
 				if (item.Locked)

@@ -37,7 +37,7 @@ namespace ZombieSlayer
             {
                 var pItem = item.m_obj as PurchaseItems.Item;
 
-                var bBtnNB = btnBuy.transform.GetComponent<Button2>();
+                var sBtnBuy = btnBuy.transform.GetComponent<Button2>();
                 if (pItem.productID == "ad1")
                 {
                     btnBuy.gameObject.SetActive(false);
@@ -47,13 +47,13 @@ namespace ZombieSlayer
                 {
                     btnBuy.gameObject.SetActive(true);
                     btnWatchingAds.gameObject.SetActive(false);
-                    bBtnNB.SetCostText1("error");
-                    bBtnNB.SetLable("button_buy");
-                    bBtnNB.SetCostText1(pItem.costText);
-                    bBtnNB.SetLable("button_buy");
+                    sBtnBuy.SetCostText1("error");
+                    sBtnBuy.SetLable("button_buy");
+                    sBtnBuy.SetCostText1(pItem.costText);
+                    sBtnBuy.SetLable("button_buy");
                 }
 
-                var origin = bBtnNB.transform.Find("txtOriginalCost").GetComponent<Text>();
+                var origin = sBtnBuy.transform.Find("txtOriginalCost").GetComponent<Text>();
 
                 if (pItem.originalPID != string.Empty)
                 {

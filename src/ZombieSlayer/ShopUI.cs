@@ -18,8 +18,8 @@ namespace ZombieSlayer
 
         void Awake()
         {
-            foreach (var i in UIs)
-                i.SetActive(false);
+            foreach (var ui in UIs)
+                ui.SetActive(false);
 
             tabs = transform.Find("Tabs1").GetComponent<Tabs1>();
 
@@ -204,11 +204,11 @@ namespace ZombieSlayer
             }
             else
             {
-                var weaponInfo = item as SoldierInfo;
+                var soldierInfo = item as SoldierInfo;
 
                 foreach (var info in ItemManager.ownedSoldiers.list.Values)
                 {
-                    if (weaponInfo.name == info.soldierKey)
+                    if (soldierInfo.name == info.soldierKey)
                     {
                         return true;
                     }

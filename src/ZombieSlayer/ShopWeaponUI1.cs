@@ -98,28 +98,28 @@ namespace ZombieSlayer
             {
                 var wi = item.m_obj as WeaponInfo;
                 {
-                    var nb1 = btnBuy1.transform.GetComponent<Button2>();
-                    var nb2 = btnBuy2.transform.GetComponent<Button2>();
+                    var sBtnBuy1 = btnBuy1.transform.GetComponent<Button2>();
+                    var sBtnBuy2 = btnBuy2.transform.GetComponent<Button2>();
                     if (wi.m_gold > 0 && wi.m_money > 0)
                     {
-                        nb1.SetCost1(wi.m_money, 0, "money");
-                        nb2.SetCost1(wi.m_gold, 1, "gold");
-                        nb2.gameObject.SetActive(true);
+                        sBtnBuy1.SetCost1(wi.m_money, 0, "money");
+                        sBtnBuy2.SetCost1(wi.m_gold, 1, "gold");
+                        sBtnBuy2.gameObject.SetActive(true);
                     }
                     else if (wi.m_money > 0)
                     {
-                        nb1.SetCost1(wi.m_money, 0, "money");
-                        nb2.gameObject.SetActive(false);
+                        sBtnBuy1.SetCost1(wi.m_money, 0, "money");
+                        sBtnBuy2.gameObject.SetActive(false);
                     }
                     else
                     {
-                        nb1.SetCost1(wi.m_gold, 1, "gold");
-                        nb2.gameObject.SetActive(false);
+                        sBtnBuy1.SetCost1(wi.m_gold, 1, "gold");
+                        sBtnBuy2.gameObject.SetActive(false);
                     }
 
-                    var nb3 = btnAmmo.transform.GetComponent<Button2>();
+                    var sBtnAmmo = btnAmmo.transform.GetComponent<Button2>();
                     var ammo = Convert.ToDecimal(wi.m_AmmoMoney) * Convert.ToDecimal(wi.clip);
-                    nb3.SetCost1(ammo, 0);
+                    sBtnAmmo.SetCost1(ammo, 0);
 
                     var bCount = 0;
                     var oWeapon = oWeapons.GetItemByModelKey(wi.name);
@@ -157,7 +157,7 @@ namespace ZombieSlayer
             isInit = true;
         }
 
-        private void BuyItem(int kind, string kind1 = "")
+        private void BuyItem(int kind, string currency = "")
         {
             var item = gripSlide1.m_selectedItems[0];
             if (item == null) return;
@@ -167,9 +167,9 @@ namespace ZombieSlayer
             {
                 case 0:
                 {
-                    if (kind1 == string.Empty) return;
+                    if (currency == string.Empty) return;
 
-                    switch (kind1)
+                    switch (currency)
                     {
                         case "money":
                         {

@@ -97,12 +97,12 @@ namespace ZombieSlayer
 			isInit = true;
 		}
 
-		private void BuyItem (string kind1, decimal dCost)
+		private void BuyItem (string currency, decimal dCost)
 		{
 			// data type conversion
 			int nCost = (int)dCost;
 
-			switch (kind1) {
+			switch (currency) {
 				case "money":
 
 				// show notice if the cash is short
