@@ -70,8 +70,8 @@ namespace ZombieSlayer
                     return;
                 }
 
-                GripSlideItem1 gItem1 = gripSlide1.m_selectedItems[0];
-                if (gItem1 == null) return;
+                GripSlideItem1 gItem = gripSlide1.m_selectedItems[0];
+                if (gItem == null) return;
 
                 // Without remaining plays the add-plays popup opens instead of a stage starting,
                 // whether the stage is locked or not.
@@ -82,7 +82,7 @@ namespace ZombieSlayer
                     return;
                 }
 
-                var playInfo = gItem1.m_obj as PhaseInfo;
+                var playInfo = gItem.m_obj as PhaseInfo;
 
                 if (playInfo.m_locked == "false")
                 {
@@ -175,8 +175,8 @@ namespace ZombieSlayer
 
                     // Scrolls so the selected stage is 200 units from the top, never above 0; e.g.
                     // y -500 gives 300, y -100 gives 0.
-                    float fu = Mathf.Max(-pos.y - 200, 0);
-                    m_scrollRect.content.anchoredPosition = new Vector2(posv.x, fu);
+                    float scrollY = Mathf.Max(-pos.y - 200, 0);
+                    m_scrollRect.content.anchoredPosition = new Vector2(posv.x, scrollY);
                 }
 
                 onEnabled = false;

@@ -184,16 +184,16 @@ namespace ZombieSlayer
 			TextSkillUp.text = string.Empty;
 			TextMentalityUp.text = string.Empty;
 
-			int upgradeLevel2 = upgradeLevel + 1;
+			int nextLevel = upgradeLevel + 1;
 			// The "up" preview for level n+1 uses levelInfos[n], which gives the stats after the
 			// purchase and the gain per stat. Gains of zero or less show no text.
-			if (info.levelInfos.Count >= upgradeLevel2) {
-				SoldierInfo pInfo = info.GetUpLevelInfo (upgradeLevel2);
+			if (info.levelInfos.Count >= nextLevel) {
+				SoldierInfo pInfo = info.GetUpLevelInfo (nextLevel);
 				slideMentalityUp.value = pInfo.mentality;
 				slideSkillUp.value = pInfo.skill;
 
-				int nMentality = info.levelInfos [upgradeLevel2 - 1].m_mentality;
-				int nSkill = info.levelInfos [upgradeLevel2 - 1].m_skill;
+				int nMentality = info.levelInfos [nextLevel - 1].m_mentality;
+				int nSkill = info.levelInfos [nextLevel - 1].m_skill;
 				if (nMentality > 0) {
 					TextMentalityUp.text = "+ " + nMentality.ToString ();
 				}

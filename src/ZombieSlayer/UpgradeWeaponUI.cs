@@ -175,10 +175,10 @@ namespace ZombieSlayer
 			WeaponInfo info = m_OWeapon.wInfo;
 
 			// nonlinear slider values
-			int fMaxValue = (int)SlideDamage.maxValue;
+			int nMaxValue = (int)SlideDamage.maxValue;
 			float pow = 0.6f;
-			float fValueRate = (float)info.damageDisplay / fMaxValue;
-			int curData = (int)Mathf.Round (fMaxValue * Mathf.Pow (fValueRate, pow));
+			float fValueRate = (float)info.damageDisplay / nMaxValue;
+			int curData = (int)Mathf.Round (nMaxValue * Mathf.Pow (fValueRate, pow));
 
 
 			// Up side
@@ -220,21 +220,21 @@ namespace ZombieSlayer
 			TextDamageUp.text = string.Empty;
 			TextAccuracyUp.text = string.Empty;
 			TextRecoilUp.text = string.Empty;
-			int upgradeLevel2 = upgradeLevel + 1;
-			if (info.levelInfos.Count >= upgradeLevel2) {
-				WeaponInfo pInfo = info.GetUpLevelInfo (upgradeLevel2);
-				fValueRate = (float)pInfo.damageDisplay / fMaxValue;
+			int nextLevel = upgradeLevel + 1;
+			if (info.levelInfos.Count >= nextLevel) {
+				WeaponInfo pInfo = info.GetUpLevelInfo (nextLevel);
+				fValueRate = (float)pInfo.damageDisplay / nMaxValue;
 				// The next-level damage uses the same 0.6 curve, so both bars share one scale.
-				int nextLevelData = (int)Mathf.Round (fMaxValue * Mathf.Pow (fValueRate, pow));
+				int nextLevelData = (int)Mathf.Round (nMaxValue * Mathf.Pow (fValueRate, pow));
 				SlideDamageUp.value = nextLevelData;
 				SlideAccuracyUp.value = pInfo.accuracy;
 				SlideRecoilUp.value = pInfo.recoilControl;
 
-				int nSpeed = info.levelInfos [upgradeLevel2 - 1].m_speed;
-				int nClip = info.levelInfos [upgradeLevel2 - 1].m_clip;
-				int nDamage = info.levelInfos [upgradeLevel2 - 1].m_damagePerShot;
-				int nAccuracy = info.levelInfos [upgradeLevel2 - 1].m_accuracy;
-				int nRecoil = info.levelInfos [upgradeLevel2 - 1].m_recoilControl;
+				int nSpeed = info.levelInfos [nextLevel - 1].m_speed;
+				int nClip = info.levelInfos [nextLevel - 1].m_clip;
+				int nDamage = info.levelInfos [nextLevel - 1].m_damagePerShot;
+				int nAccuracy = info.levelInfos [nextLevel - 1].m_accuracy;
+				int nRecoil = info.levelInfos [nextLevel - 1].m_recoilControl;
 				if (nSpeed > 0) {
 					TextSpeedUp.text = "+ " + nSpeed;
 				}
