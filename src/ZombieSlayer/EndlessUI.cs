@@ -37,7 +37,7 @@ namespace ZombieSlayer
 
         float m_operator = 1f;
         public static bool isWorkingFlicker = false;
-        WaitForSeconds wait1 = new WaitForSeconds(0.02f);
+        WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 
         void Start()
         {
@@ -135,9 +135,8 @@ namespace ZombieSlayer
                 return;
             }
 
-            OwnedSoldiers o = ItemManager.ownedSoldiers;
             // Endless mode always deploys every owned soldier.
-            foreach (OwnedSoldiers.Item s in o.list.Values)
+            foreach (OwnedSoldiers.Item s in ItemManager.ownedSoldiers.list.Values)
             {
                 s.selected1 = true;
             }
@@ -173,11 +172,11 @@ namespace ZombieSlayer
             for (int i = 0; i < rewardWaves.Length; i++)
             {
                 curWave++;
-                int w = GetRewardGold(curWave);
+                int gold = GetRewardGold(curWave);
                 if (i < rewardWaves.Length - 1)
                 {
                     rewardWaves[i].text = "Wave " + curWave;
-                    rewardVals[i].text = w.ToString();
+                    rewardVals[i].text = gold.ToString();
                 }
                 else
                 {
@@ -194,8 +193,7 @@ namespace ZombieSlayer
         /// </summary>
         public static int GetRewardGold(int wave)
         {
-            int reward = 1 + Mathf.FloorToInt(wave * 0.3f);
-            return reward;
+            return 1 + Mathf.FloorToInt(wave * 0.3f);
         }
 
         IEnumerator CheckGPGSStatus()
@@ -254,7 +252,7 @@ namespace ZombieSlayer
             {
                 string sMessage = "label_gpgs_sign_in_please";
 
-                PopupUI pop = MessageManager.ShowPopup(sMessage, MessageManager.ButtonEnum.close, 30, 0, 0);
+                MessageManager.ShowPopup(sMessage, MessageManager.ButtonEnum.close, 30, 0, 0);
 
                 // Signed out: a prompt is shown and the sign-in button starts pulsing until a
                 // sign-out clears isWorkingFlicker. A pulse already running goes on alone.
@@ -283,7 +281,7 @@ namespace ZombieSlayer
 
                 SetTransparent(img, alpha);
 
-                yield return wait1;
+                yield return wait002;
             }
 
             SetTransparent(img, 1);

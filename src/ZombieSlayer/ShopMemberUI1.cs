@@ -118,8 +118,7 @@ namespace ZombieSlayer
 				}
 
 				bool bought = false;
-				var owned = ItemManager.ownedSoldiers;
-				var oslot = owned.GetItemByModelKey(si.name);
+				var oslot = ItemManager.ownedSoldiers.GetItemByModelKey(si.name);
 
 				if (oslot != null)
 				{
@@ -177,11 +176,9 @@ namespace ZombieSlayer
 		{
 			gripSlide1.ResetItems(false);
 
-			var dict = ItemManager.sellSoldiers;
-
-			foreach (var item in dict.Values)
+			foreach (var item in ItemManager.sellSoldiers.Values)
 			{
-				GripSlideItem1 gripSlidItem = gripSlide1.AddItem1(string.Empty, item, item.m_soldierImage, item.m_label, string.Empty);
+				gripSlide1.AddItem1(string.Empty, item, item.m_soldierImage, item.m_label, string.Empty);
 			}
 		}
 
@@ -210,7 +207,7 @@ namespace ZombieSlayer
 			Audio1.PlayFailure1();
 		}
 
-		private void BuyItem(string kind1 = "")
+		private void BuyItem(string currency = "")
 		{
 			var item = gripSlide1.m_selectedItems[0];
 
@@ -226,7 +223,7 @@ namespace ZombieSlayer
 				return;
 			}
 
-			if (kind1 == string.Empty)
+			if (currency == string.Empty)
 			{
 				Audio1.PlayFailure1();
 				return;
@@ -234,7 +231,7 @@ namespace ZombieSlayer
 
 			var si = item.m_obj as SoldierInfo;
 
-			switch (kind1)
+			switch (currency)
 			{
 			case "money":
 				if (item.Locked)
@@ -267,7 +264,7 @@ namespace ZombieSlayer
 
 				Audio1.PlayProgressGun1();
 
-				PersistentData.money -= (int)si.m_money;
+				PersistentData.money -= si.m_money;
 
                 // 튜토리얼 3
 				m_tutorialUI3.Init(TutorialManager.isTutorial);
@@ -298,7 +295,7 @@ namespace ZombieSlayer
 
 				Audio1.PlayProgressGun1();
 
-				PersistentData.gold -= (int)si.m_gold;
+				PersistentData.gold -= si.m_gold;
 
 				break;
 

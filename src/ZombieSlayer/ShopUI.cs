@@ -18,8 +18,8 @@ namespace ZombieSlayer
 
         void Awake()
         {
-            foreach (var i in UIs)
-                i.SetActive(false);
+            foreach (var ui in UIs)
+                ui.SetActive(false);
 
             tabs = transform.Find("Tabs1").GetComponent<Tabs1>();
 
@@ -113,8 +113,7 @@ namespace ZombieSlayer
                     item.SetData2("bought", m_boughtImage, 0f, 0f);
                     if (item.value.GetType() == typeof(WeaponInfo))
                     {
-                        var count = 100;
-                        ItemManager.ownedWeapons.Add(item.value as WeaponInfo, count);
+                        ItemManager.ownedWeapons.Add(item.value as WeaponInfo, 100);
                     }
 
                     if (item.value.GetType() == typeof(SoldierInfo))
@@ -205,11 +204,11 @@ namespace ZombieSlayer
             }
             else
             {
-                var weaponInfo = item as SoldierInfo;
+                var soldierInfo = item as SoldierInfo;
 
                 foreach (var info in ItemManager.ownedSoldiers.list.Values)
                 {
-                    if (weaponInfo.name == info.soldierKey)
+                    if (soldierInfo.name == info.soldierKey)
                     {
                         return true;
                     }
