@@ -120,7 +120,7 @@ namespace ZombieSlayer
 				{
 					return 0f;
 				}
-				int num = 0;
+				int doneCount = 0;
 				foreach (PhaseInfo phaseInfo in this.m_phases.Values)
 				{
 					if (phaseInfo.m_bestDoneInfo != null)
@@ -129,22 +129,21 @@ namespace ZombieSlayer
 						// above zero.
 						if (phaseInfo.m_bestDoneInfo.completedLevel > 0)
 						{
-							num++;
+							doneCount++;
 						}
 					}
 				}
-				if (num == 0)
+				if (doneCount == 0)
 				{
 					return 0f;
 				}
 				// Returns exactly 1 when every stage is done, so there is no float rounding.
 				// Example: 3 of 4 done gives 0.75.
-				if (num == this.m_phases.Count)
+				if (doneCount == this.m_phases.Count)
 				{
 					return 1f;
 				}
-				float num2 = (float)num / (float)this.m_phases.Count;
-				return num2;
+				return (float)doneCount / this.m_phases.Count;
 			}
 		}
 
@@ -790,7 +789,7 @@ namespace ZombieSlayer
 		{
 			get
 			{
-				int num = 0;
+				int position = 0;
 				// The position of this stage in its category's dictionary. It returns Count if the
 				// key is not found, and it needs m_cate1 to be set by AddItem.
 				foreach (PhaseInfo phaseInfo in this.m_cate1.m_phases.Values)
@@ -799,9 +798,9 @@ namespace ZombieSlayer
 					{
 						break;
 					}
-					num++;
+					position++;
 				}
-				return num;
+				return position;
 			}
 		}
 
@@ -843,9 +842,9 @@ namespace ZombieSlayer
 			this.m_basicSpeedRate = basicSpeedRate;
 		}
 
-		public void SetInfoSub1(float fastRatio1 = -1f, float dogRatio = -1f, float basicSpeedRate = -1f)
+		public void SetInfoSub1(float fastRatio = -1f, float dogRatio = -1f, float basicSpeedRate = -1f)
 		{
-			this.enemyTypes1.m_fast.m_targetRatio = fastRatio1;
+			this.enemyTypes1.m_fast.m_targetRatio = fastRatio;
 			this.enemyTypes1.m_dog.m_targetRatio = dogRatio;
 			this.m_basicSpeedRate = basicSpeedRate;
 		}
@@ -945,21 +944,21 @@ namespace ZombieSlayer
 		{
 			get
 			{
-				float[] array = new float[this.m_pointInfos.Count];
+				float[] distances = new float[this.m_pointInfos.Count];
 				for (int i = 0; i < this.m_pointInfos.Count; i++)
 				{
-					array[i] = this.m_pointInfos[i].m_ePointGroup.shortDistance;
+					distances[i] = this.m_pointInfos[i].m_ePointGroup.shortDistance;
 				}
-				Array.Sort<float>(array);
+				Array.Sort<float>(distances);
 				List<EnemyWave.SpawnPointInfo> list = new List<EnemyWave.SpawnPointInfo>();
-				for (int j = 0; j < array.Length; j++)
+				for (int j = 0; j < distances.Length; j++)
 				{
-					float num = array[j];
+					float distance = distances[j];
 					foreach (EnemyWave.SpawnPointInfo spawnPointInfo in this.m_pointInfos)
 					{
 						// A point already listed is passed over, so points that tie on distance
 						// each appear once.
-						if (num == spawnPointInfo.m_ePointGroup.shortDistance && !list.Contains(spawnPointInfo))
+						if (distance == spawnPointInfo.m_ePointGroup.shortDistance && !list.Contains(spawnPointInfo))
 						{
 							list.Add(spawnPointInfo);
 							break;
@@ -974,25 +973,25 @@ namespace ZombieSlayer
 		{
 			get
 			{
-				float[] array = new float[this.m_pointInfos.Count];
+				float[] ratios = new float[this.m_pointInfos.Count];
 				for (int i = 0; i < this.m_pointInfos.Count; i++)
 				{
-					array[i] = this.m_pointInfos[i].enemyTypes1.m_ratioNormal1;
+					ratios[i] = this.m_pointInfos[i].enemyTypes1.m_ratioNormal1;
 				}
-				Array.Sort<float>(array);
+				Array.Sort<float>(ratios);
 				List<EnemyWave.SpawnPointInfo> list = new List<EnemyWave.SpawnPointInfo>();
-				List<int> list2 = new List<int>();
-				for (int j = 0; j < array.Length; j++)
+				List<int> usedIndexes = new List<int>();
+				for (int j = 0; j < ratios.Length; j++)
 				{
-					float num = array[j];
-					for (int k = 0; k < array.Length; k++)
+					float ratio = ratios[j];
+					for (int k = 0; k < ratios.Length; k++)
 					{
 						EnemyWave.SpawnPointInfo spawnPointInfo = this.m_pointInfos[k];
 						// The list of used indexes keeps two points with equal weight from both
 						// mapping to the first match, so each point appears exactly once.
-						if (num == spawnPointInfo.enemyTypes1.m_ratioNormal1 && !list2.Contains(k))
+						if (ratio == spawnPointInfo.enemyTypes1.m_ratioNormal1 && !usedIndexes.Contains(k))
 						{
-							list2.Add(k);
+							usedIndexes.Add(k);
 							list.Add(spawnPointInfo);
 							break;
 						}
@@ -1016,7 +1015,7 @@ namespace ZombieSlayer
 
 		public void SetSpawnPointInitPower()
 		{
-			float num = 0f;
+			float total = 0f;
 			foreach (EnemyWave.SpawnPointInfo spawnPointInfo in this.m_pointInfos)
 			{
 				EnemyWave.SpawnPointInfo.EnemyGroup enemyGroup = spawnPointInfo.m_enemyGroup;
@@ -1035,19 +1034,19 @@ namespace ZombieSlayer
 					// larger share.
 					enemyGroup.enemyTypes1.m_ratioNormal1 = UnityEngine.Random.Range(1f, 1.5f);
 				}
-				num += enemyGroup.enemyTypes1.m_ratioNormal1;
+				total += enemyGroup.enemyTypes1.m_ratioNormal1;
 			}
-			foreach (EnemyWave.SpawnPointInfo spawnPointInfo2 in this.m_pointInfos)
+			foreach (EnemyWave.SpawnPointInfo spawnPointInfo in this.m_pointInfos)
 			{
 				// Each weight is divided by the total, so the shares add up to 1. Example: weights
 				// 0.5, 1.0 and 1.5 become about 0.17, 0.33 and 0.5.
-				spawnPointInfo2.enemyTypes1.m_ratioNormal1 = spawnPointInfo2.enemyTypes1.m_ratioNormal1 / num;
+				spawnPointInfo.enemyTypes1.m_ratioNormal1 = spawnPointInfo.enemyTypes1.m_ratioNormal1 / total;
 			}
 			// Shares are handed out in ascending order of weight, so the largest share comes last
 			// and receives the remainder.
 			List<EnemyWave.SpawnPointInfo> list = this.pointInfos_SortByRatio;
 			float sumPower = this.enemyTypes1.sumPower;
-			num = 0f;
+			total = 0f;
 			for (int i = 0; i < list.Count; i++)
 			{
 				EnemyTypes1 enemyTypes = list[i].enemyTypes1;
@@ -1056,12 +1055,12 @@ namespace ZombieSlayer
 				// 0.17, 0.33 and 0.5 gives 1, 3 and 6.
 				if (i == list.Count - 1)
 				{
-					enemyTypes.m_initPower = sumPower - num;
+					enemyTypes.m_initPower = sumPower - total;
 					break;
 				}
 				// The cast to int floors each share, and that loss is recovered by the last point.
 				enemyTypes.m_initPower = (int)(enemyTypes.m_ratioNormal1 * sumPower);
-				num += enemyTypes.m_initPower;
+				total += enemyTypes.m_initPower;
 			}
 		}
 
@@ -1233,7 +1232,7 @@ namespace ZombieSlayer
 				{
 				}
 
-				public void Add(string enemyName, string enemyType1, int count)
+				public void Add(string enemyName, string enemyType, int count)
 				{
 					foreach (EnemyWave.SpawnPointInfo.EnemyGroup.Enemy enemy in this.m_enemys)
 					{
@@ -1245,17 +1244,17 @@ namespace ZombieSlayer
 							return;
 						}
 					}
-					EnemyWave.SpawnPointInfo.EnemyGroup.Enemy item = new EnemyWave.SpawnPointInfo.EnemyGroup.Enemy(enemyName, enemyType1, count);
+					EnemyWave.SpawnPointInfo.EnemyGroup.Enemy item = new EnemyWave.SpawnPointInfo.EnemyGroup.Enemy(enemyName, enemyType, count);
 					this.m_enemys.Add(item);
 					this.m_totalCount += count;
 				}
 
 				public void SetEnemyGroup()
 				{
-					// The array is declared outside the loop, so an unknown name, or "crawl", adds
+					// The name list is declared outside the loop, so an unknown name, or "crawl", adds
 					// nothing unless an earlier item left a value in it. For "crawl" it is cleared
 					// explicitly, so nothing is added.
-					string[] array = null;
+					string[] names = null;
 					// The enemy list and its total are rebuilt from enemyTypes1, so calling this
 					// again replaces the earlier counts.
 					this.m_enemys.Clear();
@@ -1265,27 +1264,27 @@ namespace ZombieSlayer
 					{
 						for (int i = 0; i < item.m_count; i++)
 						{
-							string m_name = item.m_name;
-							if (m_name != null)
+							string kind = item.m_name;
+							if (kind != null)
 							{
-								if (!(m_name == "fast"))
+								if (!(kind == "fast"))
 								{
-									if (!(m_name == "small"))
+									if (!(kind == "small"))
 									{
-										if (!(m_name == "big"))
+										if (!(kind == "big"))
 										{
-											if (!(m_name == "giant"))
+											if (!(kind == "giant"))
 											{
-												if (!(m_name == "dog"))
+												if (!(kind == "dog"))
 												{
-													if (m_name == "crawl")
+													if (kind == "crawl")
 													{
-														array = null;
+														names = null;
 													}
 												}
 												else
 												{
-													array = new string[]
+													names = new string[]
 													{
 														"DobermanZombie1"
 													};
@@ -1293,7 +1292,7 @@ namespace ZombieSlayer
 											}
 											else
 											{
-												array = new string[]
+												names = new string[]
 												{
 													"Giant_ZombieABv1_Parts"
 												};
@@ -1301,7 +1300,7 @@ namespace ZombieSlayer
 										}
 										else
 										{
-											array = new string[]
+											names = new string[]
 											{
 												"Strong_Slow_ZombieABv2_Parts",
 												"Strong_Slow_ZombieAEv2_parts"
@@ -1310,7 +1309,7 @@ namespace ZombieSlayer
 									}
 									else
 									{
-										array = new string[]
+										names = new string[]
 										{
 											"Normal_ZombieAA_v01_Parts",
 											"Normal_ZombieAA_v02_Parts",
@@ -1321,20 +1320,20 @@ namespace ZombieSlayer
 								}
 								else
 								{
-									array = new string[]
+									names = new string[]
 									{
 										"Fast_Zombie1_1",
 										"Fast_Zombie2_1"
 									};
 								}
 							}
-							if (array != null)
+							if (names != null)
 							{
 								// Each unit of an item picks one of its model names at random, so
 								// a count of 4 can be spread across several names. Add then merges
 								// repeats by name.
-								int num = UnityEngine.Random.Range(0, array.Length);
-								string enemyName = array[num];
+								int index = UnityEngine.Random.Range(0, names.Length);
+								string enemyName = names[index];
 								this.Add(enemyName, item.m_name, 1);
 							}
 						}
@@ -1357,13 +1356,13 @@ namespace ZombieSlayer
 					this.m_isStarted = true;
 					// Any giant with spawns left is always handed out before the weighted pick
 					// runs, so giants never wait behind the others.
-					foreach (EnemyWave.SpawnPointInfo.EnemyGroup.Enemy enemy2 in this.m_enemys)
+					foreach (EnemyWave.SpawnPointInfo.EnemyGroup.Enemy enemy in this.m_enemys)
 					{
-						if (enemy2.m_remainCount >= 1)
+						if (enemy.m_remainCount >= 1)
 						{
-							if (enemy2.m_type == "giant")
+							if (enemy.m_type == "giant")
 							{
-								return this.RandomSpawnEnemyNameSub(enemy2);
+								return this.RandomSpawnEnemyNameSub(enemy);
 							}
 						}
 					}
@@ -1371,16 +1370,16 @@ namespace ZombieSlayer
 					// remaining count, so each name is chosen in proportion to what is left of it.
 					// Example: remains 3 and 1 give a 3 in 4 chance for the first and 1 in 4 for
 					// the second.
-					int num = UnityEngine.Random.Range(0, this.m_remainCount);
-					foreach (EnemyWave.SpawnPointInfo.EnemyGroup.Enemy enemy3 in this.m_enemys)
+					int slot = UnityEngine.Random.Range(0, this.m_remainCount);
+					foreach (EnemyWave.SpawnPointInfo.EnemyGroup.Enemy enemy in this.m_enemys)
 					{
-						if (enemy3.m_remainCount >= 1)
+						if (enemy.m_remainCount >= 1)
 						{
-							if (num < enemy3.m_remainCount)
+							if (slot < enemy.m_remainCount)
 							{
-								return this.RandomSpawnEnemyNameSub(enemy3);
+								return this.RandomSpawnEnemyNameSub(enemy);
 							}
-							num -= enemy3.m_remainCount;
+							slot -= enemy.m_remainCount;
 						}
 					}
 					// Reached when no enemy has a remaining count, for example a group with an
