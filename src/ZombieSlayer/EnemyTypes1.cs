@@ -101,8 +101,8 @@ public class EnemyTypes1 {
 	public float sumPower {
 		get {
 			float sum = 0;
-			foreach (Item item1 in items1) {
-                sum += item1.sumPower;
+			foreach (Item item in items1) {
+                sum += item.sumPower;
 			}
 			return sum;
 		}
@@ -323,28 +323,28 @@ public class EnemyTypes1 {
 	/// <param name="initPower">Power.</param>
 	public void SetEnemysByRatio(float initPower) {
 
-		// Shares must be normalised before items2 is built so excluded kinds, now at 0, are left
+		// Shares must be normalised before sharedItems is built so excluded kinds, now at 0, are left
 		// out.
 		RatioNormal ();
 
-		List<Item> items2 = new List<Item> ();
+		List<Item> sharedItems = new List<Item> ();
 		for (int i = 0; i < items1.Length; i++) {
 			if (items1 [i].m_ratio > 0) {
-				items2.Add (items1 [i]);
+				sharedItems.Add (items1 [i]);
 			}
 		}
 
 		m_initPower = initPower;
-		for (int i = 0; i < items2.Count; i++) {
+		for (int i = 0; i < sharedItems.Count; i++) {
 
 			// 완료
 			if (remainPower < 1)
 				break;
 
-			Item item = items2 [i];
+			Item item = sharedItems [i];
 
 			// 마지막 놈 다 넣기
-			if (i == items2.Count-1) {
+			if (i == sharedItems.Count-1) {
 				// The last kind with a share takes all leftover power, rounded down, e.g. 10 left
 				// at 1.7 per unit gives 5.
 				item.m_count = (int)(remainPower / item.m_unitPower);
@@ -352,14 +352,14 @@ public class EnemyTypes1 {
 			}
 
 			// 개수를 구한다.
-			int count1 = 0;
+			int count = 0;
 			// Counts come from the whole budget times the share, not the remainder. A kind whose
 			// share of power is at or below one unit gets 0.
-			float num = m_initPower * item.m_ratio;
-			if (num > item.m_unitPower) {
-				count1 = (int)(num / item.m_unitPower);
+			float powerShare = m_initPower * item.m_ratio;
+			if (powerShare > item.m_unitPower) {
+				count = (int)(powerShare / item.m_unitPower);
 			}
-			item.m_count = count1;
+			item.m_count = count;
 		}
 
 	}
