@@ -93,7 +93,7 @@ namespace ZombieSlayer
                 yield return new WaitForSeconds(t);
                 // Only the last wave skips waiting for its points to finish spawning. Earlier
                 // waves block the next wave until every point returns to NONE.
-                bool isLast = i >= m_phaseInfo.m_enemyWaves.Count - 1 ? true : false;
+                bool isLast = i >= m_phaseInfo.m_enemyWaves.Count - 1;
                 yield return StartCoroutine(ProcWaveSpawn(eWave, isLast));
             }
         }
@@ -118,7 +118,7 @@ namespace ZombieSlayer
 
             while (true)
             {
-                bool isWorking_tmp = false;
+                bool isWorking = false;
                 yield return m_wait01;
 
                 foreach (var pointInfo in eWave.m_pointInfos)
@@ -126,11 +126,11 @@ namespace ZombieSlayer
 
                     if (pointInfo.m_workingState != EnemyWave.SpawnPointInfo.WorkingState.NONE)
                     {
-                        isWorking_tmp = true;
+                        isWorking = true;
                         break;
                     }
                 }
-                if (!isWorking_tmp)
+                if (!isWorking)
                 {
                     break;
                 }
@@ -201,10 +201,10 @@ namespace ZombieSlayer
                     int wVal = Random.Range(0, 5);
                     if (wVal == 0)
                     {
-                        int val2 = (int)(eGroup.m_totalCount * 0.5f);
-                        if (val2 > 2)
+                        int halfCount = (int)(eGroup.m_totalCount * 0.5f);
+                        if (halfCount > 2)
                         {
-                            shortWaitCount = Random.Range(3, val2 + 1);
+                            shortWaitCount = Random.Range(3, halfCount + 1);
                             isShortWait = true;
                         }
                     }
@@ -231,14 +231,12 @@ namespace ZombieSlayer
         /// </summary>
         void Spawn(GameObject enemyPrefab, WayPoints wayPoints, float groupSpeedRate)
         {
-            Transform pointInfo = wayPoints.m_spawnPoint;
-            float centerX = pointInfo.position.x;
-            float centerZ = pointInfo.position.z;
-            Vector3 posCenter = pointInfo.position;
-            Quaternion posRot = pointInfo.localToWorldMatrix.rotation;
+            Transform spawnPoint = wayPoints.m_spawnPoint;
+            Vector3 posCenter = spawnPoint.position;
+            Quaternion posRot = spawnPoint.localToWorldMatrix.rotation;
 
-            float sizeX = pointInfo.localScale.x / 2;
-            float sizeZ = pointInfo.localScale.z / 2;
+            float sizeX = spawnPoint.localScale.x / 2;
+            float sizeZ = spawnPoint.localScale.z / 2;
             float posX = Random.Range(-sizeX, sizeX);
             float posZ = Random.Range(-sizeZ, sizeZ);
 
@@ -247,7 +245,7 @@ namespace ZombieSlayer
             Vector3 vRot = posRot * pos;
             Vector3 vWorld = vRot + posCenter;
 
-            GameObject enemy = Instantiate(enemyPrefab, vWorld, pointInfo.rotation);
+            GameObject enemy = Instantiate(enemyPrefab, vWorld, spawnPoint.rotation);
 
             EnemyHealth eh = enemy.GetComponent<EnemyHealth>();
             m_enemys.Add(eh);
@@ -393,7 +391,7 @@ namespace ZombieSlayer
                 return null;
             }
 
-            EnemyDistance  kv = null;
+            EnemyDistance  closest = null;
             foreach (var eh in m_enemys)
             {
                 if (eh.m_isDead)
@@ -403,20 +401,20 @@ namespace ZombieSlayer
                 Vector3 ppos = GamePlayManager.m_player.position;
                 Vector3 npos = eh.center;
                 float dist = (npos - ppos).magnitude; 
-                if (kv == null)
+                if (closest == null)
                 {
-                    kv = new EnemyDistance();
-                    kv.eh = eh;
-                    kv.distance = dist;
+                    closest = new EnemyDistance();
+                    closest.eh = eh;
+                    closest.distance = dist;
                     continue;
                 }
-                if (dist < kv.distance)
+                if (dist < closest.distance)
                 {
-                    kv.eh = eh;
-                    kv.distance = dist;
+                    closest.eh = eh;
+                    closest.distance = dist;
                 }
             }
-            return kv;
+            return closest;
         }
     }
 }
