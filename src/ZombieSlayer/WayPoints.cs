@@ -56,25 +56,22 @@ namespace ZombieSlayer
 			float py = point.position.y;
 
 
-			Vector3 dividerForward = new Vector3 (px, py, pz);
-			float divider = point.worldToLocalMatrix.rotation.y;
-			Quaternion divider1 = point.localToWorldMatrix.rotation;
+			Vector3 center = new Vector3 (px, py, pz);
+			Quaternion rotation = point.localToWorldMatrix.rotation;
 
-			float scale = point.localScale.x;
-			float scale1 = point.localScale.z;
-			float scale2 = scale / 2.0f;
-			float scale21 = scale1 / 2.0f;
+			float scaleX = point.localScale.x;
+			float scaleZ = point.localScale.z;
+			float halfX = scaleX / 2.0f;
+			float halfZ = scaleZ / 2.0f;
 			
-			float xm = UnityEngine.Random.Range(-scale2, scale2);
-			float zm = UnityEngine.Random.Range(-scale21, scale21);
+			float xm = UnityEngine.Random.Range(-halfX, halfX);
+			float zm = UnityEngine.Random.Range(-halfZ, halfZ);
 
 			Vector3 direction = new Vector3 (xm, 0.0f, zm);
 
-			Vector3 rotateddirection = divider1 * direction;
+			Vector3 rotateddirection = rotation * direction;
 
-			Vector3 dividerForward1 = rotateddirection + dividerForward;
-
-            return dividerForward1;
+            return rotateddirection + center;
         }
 
         public bool Arrived(Vector3 position)
