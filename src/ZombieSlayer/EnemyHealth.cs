@@ -90,7 +90,7 @@ namespace ZombieSlayer
             // would yield null and wait only one frame.
             wait0002 = new WaitForSeconds(0.02f);
             wait0005 = new WaitForSeconds(0.05f);
-            wait1 = new WaitForSeconds(0.1f);
+            wait01 = new WaitForSeconds(0.1f);
         }
 
         private float centerY;
@@ -352,16 +352,16 @@ namespace ZombieSlayer
 
             //挨打时间更新
             m_DamageTime = Time.time;
-            float deltaTime = m_DamageTime;
+            float damageTime = m_DamageTime;
 
             while (true)
             {
                 KeepScreenPosition(m_topHealthUI);
-                if (deltaTime != m_DamageTime)
+                if (damageTime != m_DamageTime)
                 {
                     yield break;
                 }
-                if (Time.time - deltaTime > 0.5f)
+                if (Time.time - damageTime > 0.5f)
                 {
                     break;
                 }
@@ -378,23 +378,23 @@ namespace ZombieSlayer
 
         private void KeepScreenPosition(Vector3 posion)
         {
-            Vector3 newv3 = Camera.main.WorldToScreenPoint(posion);
+            Vector3 screenPos = Camera.main.WorldToScreenPoint(posion);
             // The bar is hidden when it is off-screen or behind the camera, where z is negative.
-            if (newv3.x > Screen.width || newv3.x < 0 || newv3.y > Screen.height || newv3.y < 0 || newv3.z < 0)
+            if (screenPos.x > Screen.width || screenPos.x < 0 || screenPos.y > Screen.height || screenPos.y < 0 || screenPos.z < 0)
             {
                 m_healthUI.gameObject.SetActive(false);
                 return;
             }
-            Vector3 localPos = new Vector3(newv3.x, newv3.y, 0);
+            Vector3 localPos = new Vector3(screenPos.x, screenPos.y, 0);
             m_healthUI.transform.position = localPos;
             m_healthUI.gameObject.SetActive(true);
         }
         private WaitForSeconds wait0002;
         private WaitForSeconds wait0005;
-        private WaitForSeconds wait1;
+        private WaitForSeconds wait01;
 
         private float m_ascendSpeed = 1;
-        private WaitForSeconds wait2 = new WaitForSeconds(1);
+        private WaitForSeconds wait1 = new WaitForSeconds(1);
 
         /// <summary>
         /// The popup grows from 70% to full size, pauses, then rises with growing speed while
@@ -450,7 +450,7 @@ namespace ZombieSlayer
                 yield return wait0002;
             }
 
-            yield return wait1;
+            yield return wait01;
             preTime = Time.time;
 
             rect.sizeDelta = rectSize;
@@ -507,7 +507,7 @@ namespace ZombieSlayer
                 yield return wait0002;
             }
 
-            yield return wait1;
+            yield return wait01;
             preTime = Time.time;
 
             rect.sizeDelta = rectSize;
@@ -554,7 +554,7 @@ namespace ZombieSlayer
         }
         IEnumerator DisableCollier()
         {
-            yield return wait2;
+            yield return wait1;
             foreach (var col in m_headCollider)
             {
                 col.enabled = false;
