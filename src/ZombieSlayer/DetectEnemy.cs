@@ -68,7 +68,7 @@ namespace ZombieSlayer {
 			m_transparency += m_operator;
 
 			m_angles.Clear();
-			var closestEnemyPos = 0f;
+			var closestEnemyDistance = 0f;
 			int enemyCount = EnemyManager.m_enemys.Count;
 			for( int i = 0; i < enemyCount; i++ ) {
 				Vector3 p = Camera.main.WorldToScreenPoint(EnemyManager.m_enemys[i].center);
@@ -91,50 +91,50 @@ namespace ZombieSlayer {
 					                   Camera.main.transform.position ).magnitude;
 					// Arrows fade with distance: 0.7 up close, falling to the 0.1 floor at about
 					// 17 units or more.
-					float max = Mathf.Clamp(( 1 - distance / 20 ) * 0.7f + 0.1f, 0.1f, 0.7f);
+					float maxAlpha = Mathf.Clamp(( 1 - distance / 20 ) * 0.7f + 0.1f, 0.1f, 0.7f);
 
 					Vector3 direction = EnemyManager.m_enemys[i].center - Camera.main.transform.position;
 
-					Vector3 direction1 = direction - Camera.main.transform.forward * direction.magnitude;
+					Vector3 offset = direction - Camera.main.transform.forward * direction.magnitude;
 
 					float eultryAngleY = Camera.main.transform.eulerAngles.y;
 
 					Quaternion eulerRotation = Quaternion.Euler(0, -eultryAngleY, 0);
-					direction1 = eulerRotation * direction1;
+					offset = eulerRotation * offset;
 
 					// Zero means no enemy seen yet this pass. The nearest off-screen enemy sets
 					// the side AimMove steps toward.
-					if( closestEnemyPos < 0.01f || distance < closestEnemyPos ) {
-						closestEnemyPos = distance;
-						closestEnemySide = direction1.x < 0 ? -1 : 1;
+					if( closestEnemyDistance < 0.01f || distance < closestEnemyDistance ) {
+						closestEnemyDistance = distance;
+						closestEnemySide = offset.x < 0 ? -1 : 1;
 					}
 
-					int direction2 = (int)GetAngleBetween3DVector(direction1, Vector3.up);
+					int angle = (int)GetAngleBetween3DVector(offset, Vector3.up);
 
-					Color imgColor = new Color(1, 0, 0, max * ( m_transparency / m_maxTransparency ));
+					Color imgColor = new Color(1, 0, 0, maxAlpha * ( m_transparency / m_maxTransparency ));
 					img.color = imgColor;
 
 					// Arrows that would share a whole-degree angle are pushed up to 6 degrees to
 					// either side, so they do not stack exactly on top of each other.
-					if( m_angles.Contains(direction2) ) {
+					if( m_angles.Contains(angle) ) {
 						for( int j = 1; j < 7; j++ ) {
-							if( m_angles.Contains((direction2 + j)) == false ) {
-								direction2 = direction2 + j;
+							if( m_angles.Contains((angle + j)) == false ) {
+								angle = angle + j;
 								break;
 							} else {
-								if( m_angles.Contains((direction2 - j)) == false ) {
-									direction2 = direction2 - j;
+								if( m_angles.Contains((angle - j)) == false ) {
+									angle = angle - j;
 									break;
 								}
 							}
 						}
 					}
 
-					if( !m_angles.Contains(direction2) ) {
-						m_angles.Add(direction2);
+					if( !m_angles.Contains(angle) ) {
+						m_angles.Add(angle);
 					}
 
-					rt.rotation = Quaternion.Euler(new Vector3(0, 0, -direction2));
+					rt.rotation = Quaternion.Euler(new Vector3(0, 0, -angle));
 
 					number++;
 				}
