@@ -86,8 +86,7 @@ namespace ZombieSlayer
 
         private WayPoints GetTestWayPoint()
         {
-            WayPoints wayPoints = GameObject.Find("SceneInfo").transform.Find("EnemyPonits").Find("EnemyPoints0").GetComponent<WayPoints>();
-            return wayPoints;
+            return GameObject.Find("SceneInfo").transform.Find("EnemyPonits").Find("EnemyPoints0").GetComponent<WayPoints>();
         }
 
         #endregion
