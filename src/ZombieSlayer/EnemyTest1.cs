@@ -17,50 +17,50 @@ namespace ZombieSlayer
 		void Start () {
 			// Every button name must exist as a direct child. Otherwise Find returns null and
 			// GetComponent throws. Each string passed to SetAnim must match a case label below.
-			Button Button1 = transform.Find("btnWalk1").GetComponent<Button>();
-			Button1.onClick.AddListener(delegate () {
+			Button btnWalk1 = transform.Find("btnWalk1").GetComponent<Button>();
+			btnWalk1.onClick.AddListener(delegate () {
 				SetAnim("btnWalk1");
 			});
-			Button Button2 = transform.Find("btnWalk2").GetComponent<Button>();
-			Button2.onClick.AddListener(delegate () {
+			Button btnWalk2 = transform.Find("btnWalk2").GetComponent<Button>();
+			btnWalk2.onClick.AddListener(delegate () {
 				SetAnim("btnWalk2");
 			});
-			Button Button3 = transform.Find("btnWalk3").GetComponent<Button>();
-			Button3.onClick.AddListener(delegate () {
+			Button btnWalk3 = transform.Find("btnWalk3").GetComponent<Button>();
+			btnWalk3.onClick.AddListener(delegate () {
 				SetAnim("btnWalk3");
 			});
-			Button Button4 = transform.Find("btnWalk4").GetComponent<Button>();
-			Button4.onClick.AddListener(delegate () {
+			Button btnWalk4 = transform.Find("btnWalk4").GetComponent<Button>();
+			btnWalk4.onClick.AddListener(delegate () {
 				SetAnim("btnWalk4");
 			});
-			Button Button5 = transform.Find("btnWalk5").GetComponent<Button>();
-			Button5.onClick.AddListener(delegate () {
+			Button btnWalk5 = transform.Find("btnWalk5").GetComponent<Button>();
+			btnWalk5.onClick.AddListener(delegate () {
 				SetAnim("btnWalk5");
 			});
-			Button Button6 = transform.Find("btnWalk6").GetComponent<Button>();
-			Button6.onClick.AddListener(delegate () {
+			Button btnWalk6 = transform.Find("btnWalk6").GetComponent<Button>();
+			btnWalk6.onClick.AddListener(delegate () {
 				SetAnim("btnWalk6");
 			});
 			//attack
-			Button Button7 = transform.Find("btnAttack1").GetComponent<Button>();
-			Button7.onClick.AddListener(delegate () {
+			Button btnAttack1 = transform.Find("btnAttack1").GetComponent<Button>();
+			btnAttack1.onClick.AddListener(delegate () {
 				SetAnim("btnAttack1");
 			});
-			Button Button8 = transform.Find("btnAttack2").GetComponent<Button>();
-			Button8.onClick.AddListener(delegate () {
+			Button btnAttack2 = transform.Find("btnAttack2").GetComponent<Button>();
+			btnAttack2.onClick.AddListener(delegate () {
 				SetAnim("btnAttack2");
 			});
 			//death
-			Button Button9 = transform.Find("btnDeath1").GetComponent<Button>();
-			Button9.onClick.AddListener(delegate () {
+			Button btnDeath1 = transform.Find("btnDeath1").GetComponent<Button>();
+			btnDeath1.onClick.AddListener(delegate () {
 				SetAnim("btnDeath1");
 			});
-			Button Button10 = transform.Find("btnDeath2").GetComponent<Button>();
-			Button10.onClick.AddListener(delegate () {
+			Button btnDeath2 = transform.Find("btnDeath2").GetComponent<Button>();
+			btnDeath2.onClick.AddListener(delegate () {
 				SetAnim("btnDeath2");
 			});
-			Button Button11 = transform.Find("btnDeath3").GetComponent<Button>();
-			Button11.onClick.AddListener(delegate () {
+			Button btnDeath3 = transform.Find("btnDeath3").GetComponent<Button>();
+			btnDeath3.onClick.AddListener(delegate () {
 				SetAnim("btnDeath3");
 			});
 		}
@@ -69,13 +69,13 @@ namespace ZombieSlayer
 		/// Minimum number of seconds between shots: 0.1 allows at most 10 shots a second while the
 		/// button is held.
 		/// </summary>
-		float wait1 = 0.1f;
+		float m_shootInterval = 0.1f;
 		// Update is called once per frame
 		void Update () {
-			if (Input.GetMouseButton(0) && Time.time - m_shootTime >= wait1)
+			if (Input.GetMouseButton(0) && Time.time - m_shootTime >= m_shootInterval)
 			{
 				// m_shootTime starts at 0, so the first shot can fire once Time.time reaches
-				// wait1.
+				// m_shootInterval.
 				m_shootTime = Time.time;
 				Shoot();
 			}
