@@ -128,7 +128,7 @@ namespace ZombieSlayer
             SetVelocity(m_basicSpeedRate);
 
             Transform EnemyArea = GameObject.Find("EnemyBoundrayArea").transform;
-            Transform EnemyAreaLarge = GameObject.Find("EnemyBoundrayAreaLarge").transform;;
+            Transform EnemyAreaLarge = GameObject.Find("EnemyBoundrayAreaLarge").transform;
 
             m_wayPoint1 = m_movePonits.Find ("WayPoint1");
             m_wayPoint2 = m_movePonits.Find ("WayPoint2");
@@ -265,8 +265,8 @@ namespace ZombieSlayer
 
             // With an int range of (-1, 1) the result is -1 or 0, and 0 becomes 1, so the zig-zag
             // starts on either side.
-            int tmp = Random.Range(-1, 1);
-            if(tmp == 0) tmp = 1;
+            int side = Random.Range(-1, 1);
+            if(side == 0) side = 1;
 
             while (true)
             {
@@ -280,8 +280,8 @@ namespace ZombieSlayer
 
                 float offSet = Random.Range (m_minAngleRange, m_maxAngleRange);
 
-                tmp = -tmp;
-                offSet *= tmp;
+                side = -side;
+                offSet *= side;
                 Quaternion v3Rotation = Quaternion.Euler (0, offSet, 0);
                 Vector3 direction = (destination - transform.position).normalized;
                 Vector3 newDirection = v3Rotation * direction;
@@ -378,16 +378,16 @@ namespace ZombieSlayer
 
                 if(transform.position.z < dest.z)
                 {
-                    float tmp = m_zombieMoveByBoundary[i].speed * m_basicSpeedRate;
+                    float targetSpeed = m_zombieMoveByBoundary[i].speed * m_basicSpeedRate;
                     
-                    if(m_anim.speed == tmp)
+                    if(m_anim.speed == targetSpeed)
                         break;
                     
                     Vector3 v3Distance = GamePlayManager.m_DefensePoint.position - transform.position;
                     v3Distance = new Vector3(v3Distance.x, 0, v3Distance.z);
                     Vector3 offSet = v3Distance.normalized;
                     transform.forward = offSet;
-                    SetVelocity(tmp);
+                    SetVelocity(targetSpeed);
 
                     break;                    
                 }
