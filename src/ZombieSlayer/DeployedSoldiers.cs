@@ -33,8 +33,7 @@ namespace ZombieSlayer
 			{
 				index++;
 			}
-			string targetStr = "Point" + index;
-			string tAddr = targetStr;
+			string tAddr = "Point" + index;
 			Item item = new Item(tAddr, os);
 			list.Add(tAddr, item);
 		}

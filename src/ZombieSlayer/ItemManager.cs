@@ -553,10 +553,10 @@ namespace ZombieSlayer {
         string name = soldierNames[i];
         SoldierInfo sInfo = ItemManager.sellSoldiers[name];
         int uid = i + 1;
-        OwnedWeapons.Item ownedW1 = null;
+        OwnedWeapons.Item soldierWeapon = null;
         if (ownedW.list.ContainsKey(uid))
-          ownedW1 = ownedW.list[uid];
-        OwnedSoldiers.Item content = new OwnedSoldiers.Item(uid, name, sInfo.m_label, 0, 0, ownedW1);
+          soldierWeapon = ownedW.list[uid];
+        OwnedSoldiers.Item content = new OwnedSoldiers.Item(uid, name, sInfo.m_label, 0, 0, soldierWeapon);
         // Every extra soldier starts selected.
         content.selected1 = true;
         ret.list.Add(uid, content);

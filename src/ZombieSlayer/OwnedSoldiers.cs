@@ -40,7 +40,7 @@ namespace ZombieSlayer
 					var fName = Files[idx];
 					var saveData = PersistentData.serialData.DecFile<SaveItems>(fName);
 					
-					var idx1 = saveData.idx;
+					var savedIdx = saveData.idx;
 					var soldierKey = saveData.soldierKey;
 					var ownedWeaponIndex = saveData.ownedWeaponIndex;
 					var name = saveData.name;
@@ -56,7 +56,7 @@ namespace ZombieSlayer
 						oWeapon = wp.list[ownedWeaponIndex];
 					}
 					
-					Item item = new Item(idx1, soldierKey, name, xp, upgradeLevel, oWeapon);
+					Item item = new Item(savedIdx, soldierKey, name, xp, upgradeLevel, oWeapon);
 					// Keyed by the table key, while the item takes the idx stored in its file;
 					// these are expected to match.
 					list.Add(idx, item);

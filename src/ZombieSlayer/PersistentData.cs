@@ -458,7 +458,7 @@ namespace ZombieSlayer
 
 				WeaponInfo infoArms1 = ItemManager.sellWeapons["arms@smg"];
 
-				OwnedWeapons.Item arms1 = ItemManager.ownedWeapons.Add(infoArms1, infoArms1.m_basicAmmo);
+				ItemManager.ownedWeapons.Add(infoArms1, infoArms1.m_basicAmmo);
 			}
 			else {
 				// A save with no tutorial progress gets step 100.

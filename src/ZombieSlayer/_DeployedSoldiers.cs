@@ -42,8 +42,8 @@ namespace ZombieSlayer {
 
 				foreach (string deployedTransformName in this.Files.Keys) {
 					// 파일불러오기
-					string s1 = this.Files[deployedTransformName];
-					SaveItems items = PersistentData.serialData.DecFile<SaveItems>(s1);
+					string file = this.Files[deployedTransformName];
+					SaveItems items = PersistentData.serialData.DecFile<SaveItems>(file);
 					// Save writes the table before the item file, so a position whose item file is
 					// missing or unreadable (an interrupted Save) is skipped.
 					if (items == null) {
