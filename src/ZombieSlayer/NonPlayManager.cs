@@ -193,7 +193,7 @@ namespace ZombieSlayer
 					if (!isDate)
 					{
 						dtPreTime = DateTime.Now;
-						PersistentData.lastChargePlayDate = dtPreTime.ToString(("yyyy-MM-dd HH:mm:ss"));
+						PersistentData.lastChargePlayDate = dtPreTime.ToString("yyyy-MM-dd HH:mm:ss");
 					}
 
 					TimeSpan timeDiff = DateTime.Now - dtPreTime;
@@ -205,7 +205,7 @@ namespace ZombieSlayer
 						PersistentData.remainPlayCount = Mathf.Min(PersistentData.remainPlayCount + addCount, PersistentData.maxRemainPlayCount);
 						// The clock restarts from now, so leftover time past a whole cycle is
 						// dropped.
-						PersistentData.lastChargePlayDate = DateTime.Now.ToString(("yyyy-MM-dd HH:mm:ss"));
+						PersistentData.lastChargePlayDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
 						PersistentData.SaveBasicData();
 
@@ -293,7 +293,7 @@ namespace ZombieSlayer
 							PersistentData.SaveBasicData();
 							break;
 						default:
-							PopupUI popupUI = MessageManager.ShowPopup("label_sign_in_failed", MessageManager.ButtonEnum.close, 30);
+							MessageManager.ShowPopup("label_sign_in_failed", MessageManager.ButtonEnum.close, 30);
 							break;
 					}
 

@@ -150,9 +150,7 @@ namespace ZombieSlayer
 					damage *= 0.7f;	
 				}
 				
-				int rtnDamage = (int)Mathf.Round(damage);
-				
-				return rtnDamage;
+				return (int)Mathf.Round(damage);
 			}
 		}
 		
@@ -244,7 +242,7 @@ namespace ZombieSlayer
 				// Speed is rounds per minute. Above 1500 rpm, several shots are fired on one tick.
 				// Example: 2000 rpm gives (1999/1500)+1 = 2 shots every 2/(2000/60) = 0.06 s.
 				m_sameTimeShotCount = (speed - 1) / 1500 + 1;
-				m_timeBetweenBullets = 1.0f / ((float)speed / 60.0f) * m_sameTimeShotCount;
+				m_timeBetweenBullets = 1.0f / (speed / 60.0f) * m_sameTimeShotCount;
 			} else {
 				m_sameTimeShotCount = 1;
 				m_timeBetweenBullets = 0;
