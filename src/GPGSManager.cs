@@ -21,7 +21,7 @@ public class GPGSManager : MonoBehaviour {
 	private OnMessage _onMessage;
 
 	void Awake () {
-		// The last instance to wake becomes instance; onLoginResult1 and onMessage need it to be
+		// The last instance to wake becomes instance; onLoginResult and onMessage need it to be
 		// set.
 		instance = this;
 	}
@@ -114,7 +114,7 @@ public class GPGSManager : MonoBehaviour {
 	#pragma warning restore CS0618
 	}
 
-	public static void onLoginResult1(UnityAction<LoginResultEnum> call){
+	public static void onLoginResult(UnityAction<LoginResultEnum> call){
 		
 		OnLoginResult callback = new OnLoginResult (call.Invoke);
 		// Replaces any earlier listener; only one is held.

@@ -124,9 +124,9 @@ public class IronSourceAds : MonoBehaviour
             IronSourceAds._onOpenContent(AdManager1.AdProvider.IronSource);
     }
 
-    void RewardedVideoAdRewardedEvent(IronSourcePlacement ssp) 
+    void RewardedVideoAdRewardedEvent(IronSourcePlacement placement) 
     {
-		GPGSTest.ShowText("got RewardedVideoAdRewardedEvent, amount = " + ssp.getRewardAmount() + " name = " + ssp.getRewardName());
+		GPGSTest.ShowText("got RewardedVideoAdRewardedEvent, amount = " + placement.getRewardAmount() + " name = " + placement.getRewardName());
         if (IronSourceAds._onShowResult!= null)
             IronSourceAds._onShowResult(AdManager1.AdProvider.IronSource, AdManager1.AdShowResult.Finished);
     }
@@ -155,9 +155,9 @@ public class IronSourceAds : MonoBehaviour
             IronSourceAds._onShowResult(AdManager1.AdProvider.IronSource, AdManager1.AdShowResult.Failed);
     }
 
-    void RewardedVideoAdClickedEvent(IronSourcePlacement ssp)
+    void RewardedVideoAdClickedEvent(IronSourcePlacement placement)
     {
-		GPGSTest.ShowText("got RewardedVideoAdClickedEvent, name = " + ssp.getRewardName());
+		GPGSTest.ShowText("got RewardedVideoAdClickedEvent, name = " + placement.getRewardName());
     }
 
 
@@ -236,8 +236,7 @@ public class IronSourceAds : MonoBehaviour
 
     void OfferwallAdCreditedEvent(Dictionary<string, object> dict)
     {
-        int diff = 0;
-        diff = diff + System.Convert.ToInt32(dict["credits"]);
+        int diff = System.Convert.ToInt32(dict["credits"]);
         if (diff > 0)
         {
             AdManager1.AdCreditKind kind = AdManager1.AdCreditKind.Gold;

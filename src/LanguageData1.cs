@@ -269,13 +269,13 @@ public class LanguageData1: MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Stores text1 as English and text2 as Korean.
+	/// Stores a key's English and Korean texts.
 	/// </summary>
-	public static void Add(string key, string text1, string text2)
+	public static void Add(string key, string englishText, string koreanText)
 	{
 		Dictionary<SystemLanguage, string> data = new Dictionary<SystemLanguage, string>();
-		data.Add(SystemLanguage.English, text1);
-		data.Add(SystemLanguage.Korean, text2);
+		data.Add(SystemLanguage.English, englishText);
+		data.Add(SystemLanguage.Korean, koreanText);
 		Item item = new Item (key, data);
 		m_items.Add(key, item);
 	}

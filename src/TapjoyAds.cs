@@ -86,7 +86,7 @@ public class TapjoyAds : MonoBehaviour
 
     #region [Callback Handle]
 
-    static void Log1(string text)
+    static void Log(string text)
     {
         Debug.Log(text);
         GPGSTest.ShowText(text);
@@ -94,7 +94,7 @@ public class TapjoyAds : MonoBehaviour
 
     public void HandleConnectSuccess()
     {
-        Log1("Tapjoy: Handle Connect Success");
+        Log("Tapjoy: Handle Connect Success");
         if (!mTapjoyPlacement.isInit)
             mTapjoyPlacement.Init();
         TapjoyAds.isConnected = true;
@@ -102,28 +102,28 @@ public class TapjoyAds : MonoBehaviour
 
     public void HandleConnectFailure()
     {
-        Log1("Tapjoy: Handle Connect Failure");
+        Log("Tapjoy: Handle Connect Failure");
     }
 
     public void HandleViewWillOpen(int viewType)
     {
-        Log1("Tapjoy: HandleViewWillOpen, viewType: " + viewType);
+        Log("Tapjoy: HandleViewWillOpen, viewType: " + viewType);
     }
 
     public void HandleViewDidOpen(int viewType)
     {
-        Log1("Tapjoy: HandleViewDidOpen, viewType: " + viewType);
+        Log("Tapjoy: HandleViewDidOpen, viewType: " + viewType);
         viewIsShowing = true;
     }
 
     public void HandleViewWillClose(int viewType)
     {
-        Log1("Tapjoy: HandleViewWillClose, viewType: " + viewType);
+        Log("Tapjoy: HandleViewWillClose, viewType: " + viewType);
     }
 
     public void HandleViewDidClose(int viewType)
     {
-        Log1("Tapjoy: HandleViewDidClose, viewType: " + viewType);
+        Log("Tapjoy: HandleViewDidClose, viewType: " + viewType);
         viewIsShowing = false;
     }
     #endregion
