@@ -49,7 +49,7 @@ namespace ZombieSlayer
                         GPGSStatus(true);
                         PersistentData.login1 = 1;
                         PersistentData.SaveBasicData();
-                        NonPlayManager.ReportScores1();
+                        NonPlayManager.ReportScores();
                         break;
                 }
             });
@@ -76,7 +76,7 @@ namespace ZombieSlayer
                     switch (result)
                     {
                         case GPGSManager.LoginResultEnum.login:
-                            NonPlayManager.ReportScores1();
+                            NonPlayManager.ReportScores();
 
                             GPGSStatus(true);
                             break;
@@ -95,7 +95,7 @@ namespace ZombieSlayer
                     switch (result)
                     {
                         case GPGSManager.LoginResultEnum.login:
-                            NonPlayManager.ReportScores1();
+                            NonPlayManager.ReportScores();
 
                             GPGSStatus(true);
                             break;

@@ -73,7 +73,7 @@ namespace ZombieSlayer
                     {
                         if (result != GPGSManager.LoginResultEnum.loginFailed)
                         {
-                            NonPlayManager.ReportScores1();
+                            NonPlayManager.ReportScores();
                         }
                     });
 

@@ -141,7 +141,7 @@ namespace ZombieSlayer
                             // not fail. A failed login just closes the prompt.
                             if (result != GPGSManager.LoginResultEnum.loginFailed)
                             {
-                                NonPlayManager.ReportScores1();
+                                NonPlayManager.ReportScores();
                                 Social.ShowLeaderboardUI();
                             }
                         });
@@ -149,7 +149,7 @@ namespace ZombieSlayer
                 }
                 else
                 {
-                    NonPlayManager.ReportScores1();
+                    NonPlayManager.ReportScores();
                     Social.ShowLeaderboardUI();
                 }
             });

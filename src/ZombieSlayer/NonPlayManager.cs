@@ -251,7 +251,7 @@ namespace ZombieSlayer
 						if (MainManager1.isMobileTestPC)
 							return;
 
-						ReportScores1();
+						ReportScores();
 					}
 				});
 		}
@@ -306,7 +306,7 @@ namespace ZombieSlayer
 		/// Sends score, endless best score, endless best wave and level, skipping values of 0 or
 		/// below; nothing is sent unless signed in.
 		/// </summary>
-		public static void ReportScores1()
+		public static void ReportScores()
 		{
 			if (MainManager1.boardID_HighScore1 == string.Empty)
 				return;

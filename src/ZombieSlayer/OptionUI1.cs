@@ -48,7 +48,7 @@ namespace ZombieSlayer
                     // Only the login result counts as connected; every other result shows
                     // disconnected.
                     if (result == GPGSManager.LoginResultEnum.login) {
-                        NonPlayManager.ReportScores1();
+                        NonPlayManager.ReportScores();
                         GPGSStatus(true);
                     } else {
                         GPGSStatus(false);
