@@ -33,7 +33,7 @@ namespace ZombieSlayer
 
             Button delpoyBtn = transform.Find("BtnPlay").GetComponent<Button>();
             // Selection lives only in the grid until Play; copying it onto each soldier's
-            // selected1 here is what the mission start reads.
+            // selected here is what the mission start reads.
             delpoyBtn.onClick.AddListener(() =>
             {
                 Audio1.PlayProgressGun1();
@@ -42,7 +42,7 @@ namespace ZombieSlayer
                 {
                     OwnedSoldiers.Item oItem = item.m_obj as OwnedSoldiers.Item;
 
-                    oItem.selected1 = item.Selected;
+                    oItem.selected = item.Selected;
                 }
 
                 MainManager1.StartPlay(m_phase);

@@ -139,7 +139,7 @@ namespace ZombieSlayer
             // Endless mode always deploys every owned soldier.
             foreach (OwnedSoldiers.Item s in o.list.Values)
             {
-                s.selected1 = true;
+                s.selected = true;
             }
 
             MainManager1.StartPlayEndless(wave, score);

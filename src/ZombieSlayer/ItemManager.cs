@@ -558,7 +558,7 @@ namespace ZombieSlayer {
           soldierWeapon = ownedW.list[uid];
         OwnedSoldiers.Item content = new OwnedSoldiers.Item(uid, name, sInfo.m_label, 0, 0, soldierWeapon);
         // Every extra soldier starts selected.
-        content.selected1 = true;
+        content.selected = true;
         ret.list.Add(uid, content);
       }
 

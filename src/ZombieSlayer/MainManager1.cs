@@ -221,7 +221,7 @@ namespace ZombieSlayer
 
 			foreach (OwnedSoldiers.Item soldierItem in list.Values)
 			{
-				if (soldierItem.selected1)
+				if (soldierItem.selected)
 				{
 					PersistentData.itemManager.deployedSoldiers.Add(soldierItem);
 				}

@@ -216,7 +216,7 @@ namespace ZombieSlayer
 			/// <summary>
 			/// Not saved to disk.
 			/// </summary>
-			public bool selected1;
+			public bool selected;
 			
 			private string1 _soldierKey;
 			private string1 _name;

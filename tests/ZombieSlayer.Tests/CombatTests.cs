@@ -165,7 +165,7 @@ namespace ZombieSlayer.Tests
 			Game.InNewProcess(data =>
 			{
 				Game.Start(data);
-				ItemManager.ownedSoldiers.Add("Rebel1", "Rebel1").selected1 = true;
+				ItemManager.ownedSoldiers.Add("Rebel1", "Rebel1").selected = true;
 				WeaponShooting ws = Play("arms@smg");
 				SoldierManager soldier = Object.FindObjectsOfType<SoldierManager>().Single();
 				Assert.Equal("Point2", soldier.transform.parent.name);
@@ -199,7 +199,7 @@ namespace ZombieSlayer.Tests
 			{
 				Game.Start(data);
 				foreach (SoldierInfo si in ItemManager.sellSoldiers.Values.Take(2))
-					ItemManager.ownedSoldiers.Add(si.name, si.m_label).selected1 = true;
+					ItemManager.ownedSoldiers.Add(si.name, si.m_label).selected = true;
 				SceneManager.sceneLoaded += (scene, mode) =>
 				{
 					GameObject point = EngineHost.Find("SceneInfo/SoldierPoints/Point2");
