@@ -667,7 +667,7 @@ namespace ZombieSlayer
 
             if (Social.localUser.authenticated)
             {
-                Social.ReportScore(PersistentData.score, MainManager1.boardID_HighScore1, null);
+                Social.ReportScore(PersistentData.score, MainManager1.boardID_HighScore, null);
             }
 
 

@@ -49,7 +49,7 @@ namespace ZombieSlayer
                 {
                     // Report the player progress to Google Play Games / Apple Game Center.
                     long i_score = (long)PersistentData.level;
-                    string i_boardID = MainManager1.boardID_HighLevel1;
+                    string i_boardID = MainManager1.boardID_HighLevel;
 
                     Social.ReportScore(i_score, i_boardID, null);
                 }

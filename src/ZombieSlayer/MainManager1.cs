@@ -24,8 +24,8 @@ namespace ZombieSlayer
 		//------ ranking board
 		public static string boardID_HighScoreEndless = "LEADERBOARD_ID_HIGH_SCORE_ENDLESS";
 		public static string boardID_HighWaveEndless = "LEADERBOARD_ID_HIGH_WAVE_ENDLESS";
-		public static string boardID_HighScore1 = "LEADERBOARD_ID_HIGH_SCORE";
-		public static string boardID_HighLevel1 = "LEADERBOARD_ID_HIGH_LEVEL";
+		public static string boardID_HighScore = "LEADERBOARD_ID_HIGH_SCORE";
+		public static string boardID_HighLevel = "LEADERBOARD_ID_HIGH_LEVEL";
 		public static bool m_loadFailure = false;
 
 		public static bool isInit = false;
@@ -84,8 +84,8 @@ namespace ZombieSlayer
 
 				boardID_HighScoreEndless = "LEADERBOARD_ID_HIGH_SCORE_ENDLESS";
 				boardID_HighWaveEndless = "LEADERBOARD_ID_HIGH_WAVE_ENDLESS";
-				boardID_HighScore1 = "LEADERBOARD_ID_HIGH_SCORE";
-				boardID_HighLevel1 = "LEADERBOARD_ID_HIGH_LEVEL";
+				boardID_HighScore = "LEADERBOARD_ID_HIGH_SCORE";
+				boardID_HighLevel = "LEADERBOARD_ID_HIGH_LEVEL";
 
 				if (Application.platform == RuntimePlatform.LinuxPlayer || Application.platform == RuntimePlatform.WindowsPlayer)
 				{
@@ -154,8 +154,8 @@ namespace ZombieSlayer
 
 				boardID_HighScoreEndless = "LEADERBOARD_ID_HIGH_SCORE_ENDLESS";
 				boardID_HighWaveEndless = "LEADERBOARD_ID_HIGH_WAVE_ENDLESS";
-				boardID_HighScore1 = "LEADERBOARD_ID_HIGH_SCORE";
-				boardID_HighLevel1 = "LEADERBOARD_ID_HIGH_LEVEL";
+				boardID_HighScore = "LEADERBOARD_ID_HIGH_SCORE";
+				boardID_HighLevel = "LEADERBOARD_ID_HIGH_LEVEL";
 
 				if (Application.platform == RuntimePlatform.LinuxPlayer || Application.platform == RuntimePlatform.WindowsPlayer)
 				{

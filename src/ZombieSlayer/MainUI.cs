@@ -128,7 +128,7 @@ namespace ZombieSlayer
             Button btnRanking = transform.Find("BtnRanking").GetComponent<Button>();
             btnRanking.onClick.AddListener(delegate () {
                 long i_score = PersistentData.score;
-                string i_boardID = MainManager1.boardID_HighScore1;
+                string i_boardID = MainManager1.boardID_HighScore;
 
                 if (Social.localUser.authenticated == false)
                 {

@@ -308,7 +308,7 @@ namespace ZombieSlayer
 		/// </summary>
 		public static void ReportScores()
 		{
-			if (MainManager1.boardID_HighScore1 == string.Empty)
+			if (MainManager1.boardID_HighScore == string.Empty)
 				return;
 
 			if (Social.localUser.authenticated)
@@ -317,7 +317,7 @@ namespace ZombieSlayer
 				string boardID;
 
 				score = PersistentData.score;
-				boardID = MainManager1.boardID_HighScore1;
+				boardID = MainManager1.boardID_HighScore;
 				if (score > 0)
 				{
 					Social.ReportScore(score, boardID, null);
@@ -338,7 +338,7 @@ namespace ZombieSlayer
 				}
 
 				score = PersistentData.level;
-				boardID = MainManager1.boardID_HighLevel1;
+				boardID = MainManager1.boardID_HighLevel;
 				if (score > 0)
 				{
 					Social.ReportScore(score, boardID, null);

@@ -313,7 +313,7 @@ namespace ZombieSlayer.Tests
 				Assert.Equal(4200, PersistentData.endlessBestScore1);
 				Assert.Contains(2L, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighWaveEndless]);
 				Assert.Contains(4200L, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighScoreEndless]);
-				Assert.Equal(PersistentData.score, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighScore1].Last());
+				Assert.Equal(PersistentData.score, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighScore].Last());
 
 				EngineHost.Run(160);
 				Assert.Equal(new[] { "TxtEndlessScore" }, Labels());

@@ -86,7 +86,7 @@ namespace ZombieSlayer.Tests
 				Game.Tap(UI + "BarUI/BtnHUDOptions");
 				Game.Tap(UI + "OptionUI/BtnGPGS");
 				Assert.Equal("Connected", Game.Text(UI + "OptionUI/BtnGPGS/TxtLabel"));
-				Assert.Equal(new long[] { 2 }, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighLevel1]);
+				Assert.Equal(new long[] { 2 }, PlayGamesPlatform.StandInScores[MainManager1.boardID_HighLevel]);
 				Game.Tap(UI + "OptionUI/BtnGPGS");
 				Assert.Equal("Disconnected", Game.Text(UI + "OptionUI/BtnGPGS/TxtLabel"));
 				Assert.Equal(0, PersistentData.login1);
@@ -95,7 +95,7 @@ namespace ZombieSlayer.Tests
 				Game.Tap(UI + "MainUI1/BtnRanking");			// signed out: the sign-in popup first
 				string said = Game.Output(() => Game.Tap(UI + "PopupUI(Clone)/BtnConfirm"));
 				Assert.True(Social.localUser.authenticated);
-				Assert.Contains("leaderboard " + MainManager1.boardID_HighLevel1 + ": LocalPlayer 2", said);
+				Assert.Contains("leaderboard " + MainManager1.boardID_HighLevel + ": LocalPlayer 2", said);
 
 				Game.Tap(UI + "MainUI1/BtnEndless");
 				Assert.Equal("Connected", Game.Text(UI + "EndlessUI/BtnGPGS/TxtLabel"));
