@@ -138,7 +138,7 @@ namespace ZombieSlayer
                             // not fail. A failed login just closes the prompt.
                             if (result != GPGSManager.LoginResultEnum.loginFailed)
                             {
-                                NonPlayManager.ReportScores1();
+                                NonPlayManager.ReportScores();
                                 Social.ShowLeaderboardUI();
                             }
                         });
@@ -146,7 +146,7 @@ namespace ZombieSlayer
                 }
                 else
                 {
-                    NonPlayManager.ReportScores1();
+                    NonPlayManager.ReportScores();
                     Social.ShowLeaderboardUI();
                 }
             });

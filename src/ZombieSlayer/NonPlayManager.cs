@@ -193,7 +193,7 @@ namespace ZombieSlayer
 					if (!isDate)
 					{
 						dtPreTime = DateTime.Now;
-						PersistentData.lastChargePlayDate = dtPreTime.ToString(("yyyy-MM-dd HH:mm:ss"));
+						PersistentData.lastChargePlayDate = dtPreTime.ToString("yyyy-MM-dd HH:mm:ss");
 					}
 
 					TimeSpan timeDiff = DateTime.Now - dtPreTime;
@@ -205,7 +205,7 @@ namespace ZombieSlayer
 						PersistentData.remainPlayCount = Mathf.Min(PersistentData.remainPlayCount + addCount, PersistentData.maxRemainPlayCount);
 						// The clock restarts from now, so leftover time past a whole cycle is
 						// dropped.
-						PersistentData.lastChargePlayDate = DateTime.Now.ToString(("yyyy-MM-dd HH:mm:ss"));
+						PersistentData.lastChargePlayDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
 						PersistentData.SaveBasicData();
 
@@ -251,7 +251,7 @@ namespace ZombieSlayer
 						if (MainManager1.isMobileTestPC)
 							return;
 
-						ReportScores1();
+						ReportScores();
 					}
 				});
 		}
@@ -293,7 +293,7 @@ namespace ZombieSlayer
 							PersistentData.SaveBasicData();
 							break;
 						default:
-							PopupUI popupUI = MessageManager.ShowPopup("label_sign_in_failed", MessageManager.ButtonEnum.close, 30);
+							MessageManager.ShowPopup("label_sign_in_failed", MessageManager.ButtonEnum.close, 30);
 							break;
 					}
 
@@ -306,9 +306,9 @@ namespace ZombieSlayer
 		/// Sends score, endless best score, endless best wave and level, skipping values of 0 or
 		/// below; nothing is sent unless signed in.
 		/// </summary>
-		public static void ReportScores1()
+		public static void ReportScores()
 		{
-			if (MainManager1.boardID_HighScore1 == string.Empty)
+			if (MainManager1.boardID_HighScore == string.Empty)
 				return;
 
 			if (Social.localUser.authenticated)
@@ -317,7 +317,7 @@ namespace ZombieSlayer
 				string boardID;
 
 				score = PersistentData.score;
-				boardID = MainManager1.boardID_HighScore1;
+				boardID = MainManager1.boardID_HighScore;
 				if (score > 0)
 				{
 					Social.ReportScore(score, boardID, null);
@@ -338,7 +338,7 @@ namespace ZombieSlayer
 				}
 
 				score = PersistentData.level;
-				boardID = MainManager1.boardID_HighLevel1;
+				boardID = MainManager1.boardID_HighLevel;
 				if (score > 0)
 				{
 					Social.ReportScore(score, boardID, null);
