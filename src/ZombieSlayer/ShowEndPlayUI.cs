@@ -43,8 +43,8 @@ public class ShowEndPlayUI : MonoBehaviour
     int m_multiply{get{return _multiply.val;}set{_multiply.val = value;}}
 
 
-	PlayPoints1 tPoints1;
-	PlayPoints1 pPoints1;
+	PlayPoints1 totalPoints;
+	PlayPoints1 phasePoints;
 
 
     int m_initEarnedGold = 0;
@@ -52,8 +52,8 @@ public class ShowEndPlayUI : MonoBehaviour
 
     void Awake()
     {
-	    tPoints1 = GamePlayManager.totalPoints;
-	    pPoints1 = GamePlayManager.phasePoints;
+	    totalPoints = GamePlayManager.totalPoints;
+	    phasePoints = GamePlayManager.phasePoints;
 
         imgEndBack = transform.Find("imgEndBack").GetComponent<Image>();
         txtScoreVal = m_score.Find("txtVal").GetComponent<Text>();
@@ -129,13 +129,13 @@ public class ShowEndPlayUI : MonoBehaviour
         if(!GamePlayManager.m_isEndless) {
             // Multiplies from the stored starting amounts, not the current ones, so one reward
             // cannot stack. Example: 150 cash with multiply 3 gives 450.
-            pPoints1.m_earnedCash = m_initEarnedCash*m_multiply;
-            pPoints1.m_earnedGold = m_initEarnedGold*m_multiply;
+            phasePoints.m_earnedCash = m_initEarnedCash*m_multiply;
+            phasePoints.m_earnedGold = m_initEarnedGold*m_multiply;
 
             // Total points take the phase values, so the reward shown and the one saved are the
             // multiplied amounts.
-            tPoints1.m_earnedCash = pPoints1.m_earnedCash;
-            tPoints1.m_earnedGold = pPoints1.m_earnedGold;
+            totalPoints.m_earnedCash = phasePoints.m_earnedCash;
+            totalPoints.m_earnedGold = phasePoints.m_earnedGold;
         }
 
         SetPlayResult(true);
@@ -157,8 +157,8 @@ public class ShowEndPlayUI : MonoBehaviour
     {
         txtKillsVal.text = string.Format("{0:#,##0}", val);
         txtKillsCash.text = string.Format("{0:#,##0}", cash);
-        var txt = m_kills.Find("ImageMoney").GetComponent<Image>();
-        txt.gameObject.SetActive(cash > 0); 
+        var imgMoney = m_kills.Find("ImageMoney").GetComponent<Image>();
+        imgMoney.gameObject.SetActive(cash > 0); 
         txtKillsCash.gameObject.SetActive(cash > 0); 
     }
 
@@ -167,8 +167,8 @@ public class ShowEndPlayUI : MonoBehaviour
     {
         txtHeadshotsVal.text = string.Format("{0:#,##0}", count);
         txtHeadshotsCash.text = string.Format("{0:#,##0}", cash);
-        var txt = m_headshots.Find("ImageMoney").GetComponent<Image>();
-        txt.gameObject.SetActive(cash > 0); 
+        var imgMoney = m_headshots.Find("ImageMoney").GetComponent<Image>();
+        imgMoney.gameObject.SetActive(cash > 0); 
         txtHeadshotsCash.gameObject.SetActive(cash > 0); 
 
     }
@@ -222,8 +222,8 @@ public class ShowEndPlayUI : MonoBehaviour
         if(m_initEarnedCash < 1 && m_initEarnedGold < 1) {
             _isFirst = true;
             {
-                m_initEarnedGold = tPoints1.m_earnedGold;
-                m_initEarnedCash = tPoints1.m_earnedCash;
+                m_initEarnedGold = totalPoints.m_earnedGold;
+                m_initEarnedCash = totalPoints.m_earnedCash;
                 m_multiply = 2;
                 // Range(0, 3) returns 0, 1 or 2, so the multiplier is 3 one time in three and 2
                 // otherwise.
@@ -234,9 +234,9 @@ public class ShowEndPlayUI : MonoBehaviour
             }
         }
 
-        var txt1 = btnWatchingAD.transform.Find("TxtLabel").GetComponent<SetLanguage1>();
+        var label = btnWatchingAD.transform.Find("TxtLabel").GetComponent<SetLanguage1>();
         // The button label receives the multiplier as its format value.
-        txt1.m_vals = new string[]{m_multiply.ToString()};
+        label.m_vals = new string[]{m_multiply.ToString()};
 
         AimMove.point.gameObject.SetActive(false);
         gameObject.SetActive(true);
@@ -297,7 +297,7 @@ public class ShowEndPlayUI : MonoBehaviour
         if(GamePlayManager.m_isEndless)
         {
             msg = "Wave "+GamePlayManager.m_endlessWave;
-            SetScore(tPoints1.m_endlessScore1);
+            SetScore(totalPoints.m_endlessScore1);
         }
         else if(m_playRsult > 0)
         {
@@ -335,11 +335,11 @@ public class ShowEndPlayUI : MonoBehaviour
         }
 
         SetTitle(msg);
-        SetKills(tPoints1.m_KillsCount, tPoints1.m_killsCash);
-        SetHeadshots(tPoints1.m_headshotCount, tPoints1.m_headShotCash);
-        SetCombo(tPoints1.m_sumComboCount1, tPoints1.m_comboCash, tPoints1.m_comboGold);
-        SetEarnedXP(tPoints1.m_earnedXP);
-        SetReward(tPoints1.m_earnedCash, tPoints1.m_earnedGold, isDouble);
+        SetKills(totalPoints.m_KillsCount, totalPoints.m_killsCash);
+        SetHeadshots(totalPoints.m_headshotCount, totalPoints.m_headShotCash);
+        SetCombo(totalPoints.m_sumComboCount1, totalPoints.m_comboCash, totalPoints.m_comboGold);
+        SetEarnedXP(totalPoints.m_earnedXP);
+        SetReward(totalPoints.m_earnedCash, totalPoints.m_earnedGold, isDouble);
     }
 
 

@@ -35,7 +35,7 @@ public class ShowMobileUI : MonoBehaviour
     /// </summary>
     private int preRemainTime;
 
-    private PlayPoints1 pPoints1;
+    private PlayPoints1 phasePoints;
 
 	public static ShowMobileUI instance; 
     public static bool isWorkingFlickerAmmoOut;
@@ -67,7 +67,7 @@ public class ShowMobileUI : MonoBehaviour
 	void Awake ()
 	{
 		instance = this;
-        pPoints1 = GamePlayManager.phasePoints;
+        phasePoints = GamePlayManager.phasePoints;
         m_txtBomb = transform.Find("BtnBomb").Find("Text").GetComponent<Text>();
         m_addBomb = transform.Find("BtnBomb").Find("ImageAdd").GetComponent<Image>(); 
 
@@ -335,9 +335,9 @@ public class ShowMobileUI : MonoBehaviour
         }
         if (GamePlayManager.m_playType == PhaseInfo.playTypeEnum.elimination)
         {
-            if (m_remainEnemy1 != instance.pPoints1.m_remainEnemy)
+            if (m_remainEnemy1 != instance.phasePoints.m_remainEnemy)
             {
-                SetRemainEnemy(instance.pPoints1.m_remainEnemy);
+                SetRemainEnemy(instance.phasePoints.m_remainEnemy);
             }
         }
         if (m_bombRemain1 != equipment.m_bombRemain)
@@ -362,7 +362,7 @@ public class ShowMobileUI : MonoBehaviour
 
         m_currentHealth1 = playerHealth.m_currentHealth;
         m_currentArmor1 = playerHealth.m_currentArmor;
-        m_remainEnemy1 = instance.pPoints1.m_remainEnemy;
+        m_remainEnemy1 = instance.phasePoints.m_remainEnemy;
         m_bombRemain1 = equipment.m_bombRemain;
         m_ammoRemain1 = equipedWeapon.play.ammoRemain;
         m_ammo1 = equipedWeapon.oWeapon.ammo;

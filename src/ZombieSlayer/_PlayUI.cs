@@ -23,8 +23,8 @@ namespace ZombieSlayer
         private Text m_txtMain;
 
         private GamePlayManager m_gpm;
-        private PlayPoints1 tPoints1;
-        private PlayPoints1 pPoints1;
+        private PlayPoints1 totalPoints;
+        private PlayPoints1 phasePoints;
 
         /// <summary>
         /// Needs GamePlayManager's point objects to be ready when this runs, plus children named
@@ -32,8 +32,8 @@ namespace ZombieSlayer
         /// </summary>
         void Start () 
         {
-            pPoints1 = GamePlayManager.phasePoints;
-            tPoints1 = GamePlayManager.totalPoints;
+            phasePoints = GamePlayManager.phasePoints;
+            totalPoints = GamePlayManager.totalPoints;
 
             m_endPlayUI = transform.Find ("EndPlayUI").gameObject;
 
@@ -68,7 +68,7 @@ namespace ZombieSlayer
             m_sliderHealth.value = m_gpm.m_playerHealth.m_currentHealth;
 
             // Shown as remaining / total, taking the total from the selected phase's enemy count.
-            m_inputRemainEnemy.text = pPoints1.m_remainEnemy + " / " + Phases.m_selectedPhase.enemyCount;
+            m_inputRemainEnemy.text = phasePoints.m_remainEnemy + " / " + Phases.m_selectedPhase.enemyCount;
             EquipedWeapons.Item eweapon = m_gpm.m_playerWeaponShooting.m_equipedWeapon;
             m_inputBullet.text = "" + eweapon.play.ammoRemain + " / " + eweapon.oWeapon.ammo;
 
@@ -90,11 +90,11 @@ namespace ZombieSlayer
             Text txtEarnedMoneyVal = m_endPlayUI.transform.Find("txtEarnedMoneyVal").GetComponent<Text>();
             Text txtEarnedGoldVal = m_endPlayUI.transform.Find("txtEarnedGoldVal").GetComponent<Text>();
 
-            txtKillsVal.text = tPoints1.m_KillsCount.ToString();
-            txtHeadshotsVal.text = tPoints1.m_headshotCount.ToString();
-            txtEarnedXPVal.text = tPoints1.m_earnedXP.ToString();
-            txtEarnedMoneyVal.text = tPoints1.m_earnedCash.ToString();
-            txtEarnedGoldVal.text = tPoints1.m_earnedGold.ToString();
+            txtKillsVal.text = totalPoints.m_KillsCount.ToString();
+            txtHeadshotsVal.text = totalPoints.m_headshotCount.ToString();
+            txtEarnedXPVal.text = totalPoints.m_earnedXP.ToString();
+            txtEarnedMoneyVal.text = totalPoints.m_earnedCash.ToString();
+            txtEarnedGoldVal.text = totalPoints.m_earnedGold.ToString();
 
             Image imgEndBack = m_endPlayUI.transform.Find("imgEndBack").GetComponent<Image>();
             Image img = imgEndBack;
@@ -141,9 +141,9 @@ namespace ZombieSlayer
         /// </summary>
         public static void SetMainText(string msg)
         {
-            Text Canvas2 =
+            Text txtMain =
                 GameObject.Find("txtMain").GetComponent<Text>();
-            Canvas2.text = msg;
+            txtMain.text = msg;
         }
     }
 }
