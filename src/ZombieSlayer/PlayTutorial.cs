@@ -7,7 +7,7 @@ public class PlayTutorial : MonoBehaviour {
 	public	TutorialUI[] m_tutorialUIs;
 
 	OwnedWeapons.Item 	ow;
-	float				waitTime1;
+	float				waitTime;
 	float 				startTime;
 	int					currAmmo;
 	int					currBomb;
@@ -48,13 +48,13 @@ public class PlayTutorial : MonoBehaviour {
 			if(GamePlayManager.instance.m_aimMove.m_isAimMoving)
 			{
 				m_step++;
-				waitTime1 = 0.5f;
+				waitTime = 0.5f;
 				startTime = Time.time;
 				Time.timeScale = 1;
 			}
 			break;
 		case 1:
-			if((Time.time - startTime) > waitTime1)
+			if((Time.time - startTime) > waitTime)
 			{
 				Play(1);
 				m_step++;
@@ -68,7 +68,7 @@ public class PlayTutorial : MonoBehaviour {
 				{
 					Time.timeScale = 1;
 					Close(1);
-					waitTime1 = 10;
+					waitTime = 10;
 					startTime = Time.time;
 					m_step++;
 				}
@@ -76,7 +76,7 @@ public class PlayTutorial : MonoBehaviour {
 			break;
 		case 3:
 			
-			if((Time.time - startTime) > waitTime1)
+			if((Time.time - startTime) > waitTime)
 			{
 				Play(2);
 				m_step++;
@@ -103,14 +103,14 @@ public class PlayTutorial : MonoBehaviour {
 			{
 				Close(4);
 				m_step++;
-				waitTime1 = 8;
+				waitTime = 8;
 				startTime = Time.time;
 			}
 			break;
 		case 7:
 			// No prompt while reloading; the timer keeps running meanwhile.
 			if(GamePlayManager.instance.m_playerWeaponShooting.isReloading) return;
-			if((Time.time - startTime) > waitTime1)
+			if((Time.time - startTime) > waitTime)
 			{
 				currGun = GamePlayManager.instance.m_playerWeaponShooting.m_equipedWeapon.oWeapon.modelKey;
 				Play(5);
@@ -122,12 +122,12 @@ public class PlayTutorial : MonoBehaviour {
 			{
 				Close(5);
 				m_step++;
-				waitTime1 = 15;
+				waitTime = 15;
 				startTime = Time.time;
 			}
 			break;
 		case 9:
-			if((Time.time - startTime) > waitTime1)
+			if((Time.time - startTime) > waitTime)
 			{
 				// Too few bombs skips the bomb prompt; step 10 then advances as soon as the count
 				// differs from currBomb.

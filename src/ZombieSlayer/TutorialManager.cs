@@ -39,22 +39,22 @@ public class TutorialManager : MonoBehaviour {
 			// prompt.
 			PersistentData.ownedBombCount = 5;
 			PersistentData.remainPlayCount = 10;
-			OwnedWeapons.Item ow1 = ItemManager.ownedWeapons.GetItemByModelKey("arms@smg");
-			if(ow1 == null)
+			OwnedWeapons.Item ow = ItemManager.ownedWeapons.GetItemByModelKey("arms@smg");
+			if(ow == null)
 			{
 				ItemManager.ownedWeapons.DeleteAll();
-				WeaponInfo wInfo0 = ItemManager.sellWeapons["arms@smg"];
-				ItemManager.ownedWeapons.Add(wInfo0, wInfo0.m_basicAmmo);	// smg
+				WeaponInfo wInfo = ItemManager.sellWeapons["arms@smg"];
+				ItemManager.ownedWeapons.Add(wInfo, wInfo.m_basicAmmo);	// smg
 			}
 			else
 			{
 				// Extra smg copies are cut to one; the refund is a single m_money however many
 				// were removed.
-				if(ow1.count > 1)
+				if(ow.count > 1)
 				{
-					ow1.count = 1;
-					ItemManager.ownedWeapons.Modify(ow1);
-					PersistentData.money += ow1.wInfo.m_money;
+					ow.count = 1;
+					ItemManager.ownedWeapons.Modify(ow);
+					PersistentData.money += ow.wInfo.m_money;
 				}
 			}
 
@@ -62,8 +62,8 @@ public class TutorialManager : MonoBehaviour {
 			if(ItemManager.ownedSoldiers.list.Count > 0)
 			{
 				ItemManager.ownedSoldiers.DeleteAll();
-				SoldierInfo sInfo0 = ItemManager.sellSoldiers["Rebel1"];
-				PersistentData.money += sInfo0.m_money;
+				SoldierInfo sInfo = ItemManager.sellSoldiers["Rebel1"];
+				PersistentData.money += sInfo.m_money;
 			}
 
 			if(PersistentData.itemManager.equipedWeapons.list.Count > 0)
@@ -83,18 +83,18 @@ public class TutorialManager : MonoBehaviour {
 	public	static void StartPlayTutorial()
 	{
 		isTutorial = true;
-		PhaseInfo pInfo1;
+		PhaseInfo pInfo;
 		CateItem1 tutorialCateItem = new CateItem1("Tutorial", string.Empty, 1, true);
-        pInfo1 = Phases.AddPhase(ref tutorialCateItem, "Warehouse1_a_day", "Tutorial", 0, string.Empty, -2, PhaseInfo.PointTypeEnum.basics);
-		pInfo1.SetInfoSub1(0, 0, -1);
-		pInfo1.SetLevels(1, 3);
-		pInfo1.m_waveDelay = 5.0f;
-		pInfo1.m_spawnTimes.SetVal(new float[]{3, 3, 3});
+        pInfo = Phases.AddPhase(ref tutorialCateItem, "Warehouse1_a_day", "Tutorial", 0, string.Empty, -2, PhaseInfo.PointTypeEnum.basics);
+		pInfo.SetInfoSub1(0, 0, -1);
+		pInfo.SetLevels(1, 3);
+		pInfo.m_waveDelay = 5.0f;
+		pInfo.m_spawnTimes.SetVal(new float[]{3, 3, 3});
 		// Model keys and numbers are paired by index.
-		pInfo1.m_bonusEquipedWeapons = ItemManager.GetExtraEquipedWeapons(new string[]{"arms@SCrifle", "arms@shotgun2"},
+		pInfo.m_bonusEquipedWeapons = ItemManager.GetExtraEquipedWeapons(new string[]{"arms@SCrifle", "arms@shotgun2"},
 			new int[]{210, 100});
-		Phases.SetPhaseInfo(ref pInfo1, false);
-		MainManager1.StartPlay(pInfo1);
+		Phases.SetPhaseInfo(ref pInfo, false);
+		MainManager1.StartPlay(pInfo);
 	}
 
 	public	static void EndTutorial()
@@ -109,11 +109,11 @@ public class TutorialManager : MonoBehaviour {
 	public	static void ClearUIs()
 	{
 		TutorialUI[] uIs = GameObject.FindObjectsOfType(typeof(TutorialUI)) as TutorialUI[];
-		foreach (TutorialUI item1 in uIs)
+		foreach (TutorialUI ui in uIs)
 		{
-			if(item1.gameObject.activeInHierarchy)
+			if(ui.gameObject.activeInHierarchy)
 			{
-				item1.gameObject.SetActive(false);
+				ui.gameObject.SetActive(false);
 			}
 		}
 	}

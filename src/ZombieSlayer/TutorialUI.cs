@@ -31,7 +31,7 @@ public class TutorialUI : MonoBehaviour {
 	Rect initCavityRect;
 	Vector2	initCavityPosition;
 	float					m_cavityVal = 1000;
-	float					preTime1;
+	float					preTime;
 	float					m_arrowPosition;
 	int						max = 25;
 	float					m_operator = 1;
@@ -61,12 +61,12 @@ public class TutorialUI : MonoBehaviour {
 
 		// Only one prompt shows at a time; every other TutorialUI under the same root is hidden.
 		TutorialUI[] uIs = transform.root.GetComponentsInChildren<TutorialUI>();
-		foreach (TutorialUI item1 in uIs)
+		foreach (TutorialUI ui in uIs)
 		{
-			if(item1 == this) continue;
-			if(item1.gameObject.activeInHierarchy)
+			if(ui == this) continue;
+			if(ui.gameObject.activeInHierarchy)
 			{
-				item1.gameObject.SetActive(false);
+				ui.gameObject.SetActive(false);
 			}
 		}
 
@@ -79,7 +79,7 @@ public class TutorialUI : MonoBehaviour {
 
 		isInit = true;
 		// Real time is used because the tutorial can run with timeScale 0.
-		preTime1 = Time.realtimeSinceStartup;
+		preTime = Time.realtimeSinceStartup;
 	}
 
 	void Update()
@@ -88,9 +88,9 @@ public class TutorialUI : MonoBehaviour {
 		if(!m_isTutorial) return;
 
 		float	deltaTime;
-		float	time1 = Time.realtimeSinceStartup;
-		deltaTime = time1 - preTime1;
-		preTime1 = time1;
+		float	time = Time.realtimeSinceStartup;
+		deltaTime = time - preTime;
+		preTime = time;
 		// At 60 fps this is about 0.83; the floor of 0.2 keeps very fast frames from stalling the
 		// animation.
 		deltaTime = deltaTime * 50;	// 초당 50 이 나오게 한다.
@@ -127,70 +127,70 @@ public class TutorialUI : MonoBehaviour {
 		rectArrow.anchoredPosition = initPositionArrow + new Vector2(m_arrowPosition, 0);
 	}
 
-	void SetCavitySize(RectTransform rect1, float v)
+	void SetCavitySize(RectTransform rect, float v)
 	{
 		// Whole pixels only. Size grows by v on both axes and position moves by half of it so
 		// growth stays centred; the vertical sign follows the anchor (bottom, middle or top).
 		v = Mathf.Floor(v);
-		rect1.sizeDelta = initCavityRect.size + new Vector2(v, v);
-		float vSub1 = v * 0.5f;
+		rect.sizeDelta = initCavityRect.size + new Vector2(v, v);
+		float halfV = v * 0.5f;
 		
-		if(rect1.anchorMin.y == 0)
+		if(rect.anchorMin.y == 0)
 		{
-			rect1.anchoredPosition = initCavityPosition + new Vector2(-vSub1, -vSub1);
+			rect.anchoredPosition = initCavityPosition + new Vector2(-halfV, -halfV);
 		}
-		else if(rect1.anchorMin.y == 0.5f)
+		else if(rect.anchorMin.y == 0.5f)
 		{
-			rect1.anchoredPosition = initCavityPosition + new Vector2(-vSub1, 0);
+			rect.anchoredPosition = initCavityPosition + new Vector2(-halfV, 0);
 		}
 		else
 		{
-			rect1.anchoredPosition = initCavityPosition + new Vector2(-vSub1, vSub1);
+			rect.anchoredPosition = initCavityPosition + new Vector2(-halfV, halfV);
 		}
 
-		AlignMembrane(rect1);
+		AlignMembrane(rect);
 	}
 
-	void AlignMembrane(RectTransform rect1)
+	void AlignMembrane(RectTransform rect)
 	{
 	
-		if(rect1.anchorMin.y == 0)
+		if(rect.anchorMin.y == 0)
 		{
-			float y1 = rect1.anchoredPosition.y + rect1.sizeDelta.y;
+			float y1 = rect.anchoredPosition.y + rect.sizeDelta.y;
 			rectUP.anchoredPosition = new Vector2(0, y1);
 			rectUP.sizeDelta = new Vector2(0, 0);
 
 			rectDown.anchoredPosition = new Vector2(0, 0);
-			rectDown.sizeDelta = new Vector2(0, rect1.anchoredPosition.y);
+			rectDown.sizeDelta = new Vector2(0, rect.anchoredPosition.y);
 		}
-		else if(rect1.anchorMin.y == 0.5f)
+		else if(rect.anchorMin.y == 0.5f)
 		{
-			float y1 = rect1.anchoredPosition.y + rect1.sizeDelta.y * 0.5f;
-			float	width = 2000;
+			float y1 = rect.anchoredPosition.y + rect.sizeDelta.y * 0.5f;
+			float	height = 2000;
 			// Strips 2000 tall so the masks cover the screen above and below a centred hole.
-			rectUP.sizeDelta = new Vector2(0, width);
-			rectUP.anchoredPosition = new Vector2(0, width * 0.5f + y1);
+			rectUP.sizeDelta = new Vector2(0, height);
+			rectUP.anchoredPosition = new Vector2(0, height * 0.5f + y1);
 
-			rectDown.sizeDelta = new Vector2(0, width);
-			rectDown.anchoredPosition = new Vector2(0, -width * 0.5f + (y1 - rect1.sizeDelta.y));
+			rectDown.sizeDelta = new Vector2(0, height);
+			rectDown.anchoredPosition = new Vector2(0, -height * 0.5f + (y1 - rect.sizeDelta.y));
 		}
 		else
 		{	
 			rectUP.anchoredPosition = new Vector2(0, 0);
-			rectUP.sizeDelta = new Vector2(0, - rect1.anchoredPosition.y);
+			rectUP.sizeDelta = new Vector2(0, - rect.anchoredPosition.y);
 
-			float y1 = -rect1.anchoredPosition.y + rect1.sizeDelta.y;
+			float y1 = -rect.anchoredPosition.y + rect.sizeDelta.y;
 			rectDown.anchoredPosition = new Vector2(0, -y1);
 			rectDown.sizeDelta = new Vector2(0, 0);
 		}
 		
-		rectLeft.anchoredPosition = new Vector2(0, rect1.anchoredPosition.y);
-		rectLeft.sizeDelta = new Vector2(rect1.anchoredPosition.x, rect1.sizeDelta.y);
+		rectLeft.anchoredPosition = new Vector2(0, rect.anchoredPosition.y);
+		rectLeft.sizeDelta = new Vector2(rect.anchoredPosition.x, rect.sizeDelta.y);
 
-		float x1 = rect1.anchoredPosition.x + rect1.sizeDelta.x;
-		rectRight.anchoredPosition = new Vector2(x1, rect1.anchoredPosition.y);
+		float x1 = rect.anchoredPosition.x + rect.sizeDelta.x;
+		rectRight.anchoredPosition = new Vector2(x1, rect.anchoredPosition.y);
 		// 10000 wide so the right panel reaches past any screen edge.
-		rectRight.sizeDelta = new Vector2(10000, rect1.sizeDelta.y);
+		rectRight.sizeDelta = new Vector2(10000, rect.sizeDelta.y);
 	}
 }
 
