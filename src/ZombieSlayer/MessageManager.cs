@@ -55,32 +55,32 @@ namespace ZombieSlayer
 
 			int val = (int)buttonEnum;
 
-			// Example: confirm_close = 103 gives th = 1 and uh = 3, so the buttons are confirm and
+			// Example: confirm_close = 103 gives hundreds = 1 and units = 3, so the buttons are confirm and
 			// close.
-			int th = Mathf.FloorToInt(val * 0.01f);
-			int uh = val % 10;
+			int hundreds = Mathf.FloorToInt(val * 0.01f);
+			int units = val % 10;
 
-			if (th == 1)
+			if (hundreds == 1)
 			{
 				keyConfirm = "button_confirm";
 			}
 
-			if (th == 2)
+			if (hundreds == 2)
 			{
 				keyConfirm = "button_yes";
 			}
 
-			if (uh == 1)
+			if (units == 1)
 			{
 				keyCancel = "button_cancel";
 			}
 
-			if (uh == 2)
+			if (units == 2)
 			{
 				keyCancel = "button_no";
 			}
 
-			if (uh == 3)
+			if (units == 3)
 			{
 				keyCancel = "button_close";
 			}
