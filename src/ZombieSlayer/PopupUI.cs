@@ -166,11 +166,11 @@ namespace ZombieSlayer
             {
                 Destroy(m_confirmPopup.gameObject);
             }
-            GameObject obj = Instantiate(ConfirmPopupPrefab, gameObject.transform.parent);
+            GameObject confirmPopupObj = Instantiate(ConfirmPopupPrefab, gameObject.transform.parent);
             // The second popup is created hidden, next to this one under the same parent, and
             // stays hidden until the first confirm.
-            obj.gameObject.SetActive(false);
-            m_confirmPopup = obj.GetComponent<PopupUI>();
+            confirmPopupObj.gameObject.SetActive(false);
+            m_confirmPopup = confirmPopupObj.GetComponent<PopupUI>();
 
             m_confirmPopup.onConfirm(delegate ()
             {
@@ -376,32 +376,27 @@ namespace ZombieSlayer
 
         public void onConfirm(UnityAction call)
         {
-            OnConfirm _onConfirm = new OnConfirm(call.Invoke);
-            this._onConfirm = _onConfirm;
+            _onConfirm = new OnConfirm(call.Invoke);
         }
 
         public void onCancel(UnityAction call)
         {
-            OnCancel _onCancel = new OnCancel(call.Invoke);
-            this._onCancel = _onCancel;
+            _onCancel = new OnCancel(call.Invoke);
         }
 
         public void onClose(UnityAction call)
         {
-            OnClose _onClose = new OnClose(call.Invoke);
-            this._onClose = _onClose;
+            _onClose = new OnClose(call.Invoke);
         }
 
         public void onReaffirmConfirm(UnityAction call)
         {
-            OnReaffirmConfirm _onReaffirmConfirm = new OnReaffirmConfirm(call.Invoke);
-            this._onReaffirmConfirm = _onReaffirmConfirm;
+            _onReaffirmConfirm = new OnReaffirmConfirm(call.Invoke);
         }
 
         public void onReaffirmCancel(UnityAction call)
         {
-            OnReaffirmCancel _onReaffirmCancel = new OnReaffirmCancel(call.Invoke);
-            this._onReaffirmCancel = _onReaffirmCancel;
+            _onReaffirmCancel = new OnReaffirmCancel(call.Invoke);
         }
     }
 }
