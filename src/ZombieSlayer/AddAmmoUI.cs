@@ -70,7 +70,7 @@ namespace ZombieSlayer
                 int money = wi.m_AmmoMoney * wi.clip;
 
                 // 必要なお金を表示
-                sBtnAmmo.SetCost1((decimal)money);
+                sBtnAmmo.SetCost1(money);
 
                 // ラベル名を設定
                 sBtnAmmo.SetLable("button_ammo");

@@ -63,7 +63,7 @@ namespace ZombieSlayer
                 const int money = 5;
 
                 // 必要なお金を表示
-                sBtnBuy.SetCost1((decimal)money);
+                sBtnBuy.SetCost1(money);
 
                 // ラベル名を設定
                 sBtnBuy.SetLable("button_grenade");

@@ -48,7 +48,7 @@ namespace ZombieSlayer
                 if (Social.localUser.authenticated)
                 {
                     // Report the player progress to Google Play Games / Apple Game Center.
-                    long i_score = (long)PersistentData.level;
+                    long i_score = PersistentData.level;
                     string i_boardID = MainManager1.boardID_HighLevel1;
 
                     Social.ReportScore(i_score, i_boardID, null);
