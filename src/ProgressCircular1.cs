@@ -87,15 +87,14 @@ public class ProgressCircular1 : MonoBehaviour
         {
             // mFill grows by 0.7 × m_speed per second. At m_speed 1, one full turn takes about
             // 1.43 s.
-            float temp = Time.deltaTime * 0.7f * m_speed;
-            mFill += temp;
+            mFill += Time.deltaTime * 0.7f * m_speed;
             Progress(mFill);
         }
     }
 
     /// <summary>
     /// Only the fractional part of fill matters. Each quarter turn moves both fill origins back one
-    /// step, wrapping 4 to 0. Example: fill 1.3 gives origin 3, temp 0.05 and temp1 0.7, which add
+    /// step, wrapping 4 to 0. Example: fill 1.3 gives origin 3, fill1 0.05 and fill2 0.7, which add
     /// up to m_length 0.75.
     /// </summary>
     public void Progress(float fill)
@@ -112,11 +111,11 @@ public class ProgressCircular1 : MonoBehaviour
         m_imageProgress1.fillOrigin = origin;
         m_imageProgress2.fillOrigin = origin;
 
-        float val = 1f / 4f;
-        float temp = digits - (count * val);
-        float temp1 = (val - temp) + (m_length - val);
-        m_imageProgress1.fillAmount = temp;
-        m_imageProgress2.fillAmount = temp1;
+        float quarter = 1f / 4f;
+        float fill1 = digits - (count * quarter);
+        float fill2 = (quarter - fill1) + (m_length - quarter);
+        m_imageProgress1.fillAmount = fill1;
+        m_imageProgress2.fillAmount = fill2;
     }
 
     private void _Update()

@@ -45,8 +45,7 @@ namespace ZombieSlayer
         IEnumerator ProcLoadScene(string name = "", LoadSceneMode mode = LoadSceneMode.Single)
         {
             if (name == string.Empty) name = m_LoadindScene;
-            AsyncOperation async = SceneManager.LoadSceneAsync(name, mode);
-            yield return async;
+            yield return SceneManager.LoadSceneAsync(name, mode);
         }
 
         public static void SwitchScene(string scene, string option = "", bool isNoLodingScene = false)
