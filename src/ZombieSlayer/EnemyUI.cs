@@ -79,25 +79,25 @@ namespace ZombieSlayer
 		// ヘッドショットＵＩを表示
 		public static Image ShowHeadShotUI()
 		{
-			Image rect;
+			Image image;
 			// ＵＩを巡回して非表示状態ならＵＩを返す
 			int length = instance.m_headShotUIList.Count;
 			for (int i = 0; i < length; i++)
 			{
-				rect = instance.m_headShotUIList[i] as Image;
+				image = instance.m_headShotUIList[i] as Image;
 				// A marker is free when it is inactive. Callers hand one back by deactivating it,
 				// for example through Deactivate.
-				if (rect != null && !rect.gameObject.activeSelf)
+				if (image != null && !image.gameObject.activeSelf)
 				{
-					rect.gameObject.SetActive(true);
-					return rect;
+					image.gameObject.SetActive(true);
+					return image;
 				}
 			}
 
 			//UIが残っていない＝足りていないなら、UIを追加してそれを使う
-			rect = instance.AddHeadShotUIList();
-			rect.gameObject.SetActive(true);
-			return rect;
+			image = instance.AddHeadShotUIList();
+			image.gameObject.SetActive(true);
+			return image;
 		}
 
 		// 非表示
@@ -127,26 +127,26 @@ namespace ZombieSlayer
 		// クリティカルＵＩを表示
 		public static Image ShowCriticalUI()
 		{
-			Image rect;
+			Image image;
 			// ＵＩを巡回して非表示状態ならＵＩを返す
 			int length = instance.m_criticalUIList.Count;
 			for (int i = 0; i < length; i++)
 			{
-				rect = instance.m_criticalUIList[i] as Image;
-				if (rect)
+				image = instance.m_criticalUIList[i] as Image;
+				if (image)
 				{
-					if (!rect.gameObject.activeSelf)
+					if (!image.gameObject.activeSelf)
 					{
-						rect.gameObject.SetActive(true);
-						return rect;
+						image.gameObject.SetActive(true);
+						return image;
 					}
 				}
 			}
 
 			//UIが残っていない＝足りていないなら、UIを追加してそれを使う
-			rect = instance.AddCriticalUIList();
-			rect.gameObject.SetActive(true);
-			return rect;
+			image = instance.AddCriticalUIList();
+			image.gameObject.SetActive(true);
+			return image;
 		}
 
 		// コンボ表示
