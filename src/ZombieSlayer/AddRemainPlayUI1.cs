@@ -23,7 +23,7 @@ namespace ZombieSlayer
 	    /// <summary>
 	    /// Cached so each ad reward does not allocate a new wait object.
 	    /// </summary>
-	    WaitForSeconds wait1 = new WaitForSeconds(0.1f);
+	    WaitForSeconds waitAdDelay = new WaitForSeconds(0.1f);
 	
 	    // Start is called before the first frame update
 	    void Start () {
@@ -149,7 +149,7 @@ namespace ZombieSlayer
 		    Time.timeScale = 1;
 		    // Granting waits 0.1 s so it does not run in the same step as the ad's own finishing
 		    // work.
-		    yield return wait1;
+		    yield return waitAdDelay;
 		    AddRemainPlay(1);
 		    popupUI.CloseUI(false);
 	    }

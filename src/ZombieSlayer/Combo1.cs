@@ -22,7 +22,7 @@ namespace ZombieSlayer
 
         private WaitForSeconds wait0002 = new WaitForSeconds(0.02f);
         private float m_startTime;
-        private float m_startTime1;
+        private float m_endStartTime;
         private float m_ascendSpeed = 0.2f;
 
         void Start()
@@ -155,9 +155,9 @@ namespace ZombieSlayer
             txtGold.color = new Color(txtGold.color.r, txtGold.color.g, txtGold.color.b, a);
 
             // 処理を開始した時間
-            m_startTime1 = Time.time;
+            m_endStartTime = Time.time;
             // この処理が始まった時間
-            float startTime = m_startTime1;
+            float startTime = m_endStartTime;
 
             // The rise speeds up because each tick moves i × 0.2 units. Going from -150 to -50
             // takes about 32 ticks (0.64 s at 50 fps). The alpha loses 0.02 per tick, so it is
@@ -167,7 +167,7 @@ namespace ZombieSlayer
                 // A combo shown again meanwhile keeps the panel: this end stops without hiding it.
                 if (isShow) yield break;
                 // 処理の開始時間が異なる場合は中断
-                if (startTime != m_startTime1) break;
+                if (startTime != m_endStartTime) break;
 
                 // 差分時間を算出
                 deltaTime = Time.time - preTime;

@@ -12,7 +12,7 @@ namespace ZombieSlayer
         public ProgressCircular1 m_progress1;
 
         public static bool _isLoading;
-        WaitForSeconds wait1 = new WaitForSeconds(0.05f);
+        WaitForSeconds waitBeforeInit = new WaitForSeconds(0.05f);
         WaitForSeconds wait02 = new WaitForSeconds(0.02f);
 
         void Start()
@@ -25,7 +25,7 @@ namespace ZombieSlayer
 
         IEnumerator ProcInit()
         {
-            yield return wait1;
+            yield return waitBeforeInit;
             // On the first run, start data loads additively and the main manager is awaited before
             // going on.
             if (!MainManager1.isInit)
@@ -71,7 +71,7 @@ namespace ZombieSlayer
 
         IEnumerator _Init()
         {
-            yield return wait1;
+            yield return waitBeforeInit;
             if (!MainManager1.isInit)
             {
                 StartCoroutine(ProcLoadScene("_MainStartData"));

@@ -43,7 +43,7 @@ public class ShowMobileUI : MonoBehaviour
     /// <summary>
     /// One wait object shared by every flicker step: 0.05 s per step.
     /// </summary>
-    WaitForSeconds wait1 = new WaitForSeconds(0.05f);
+    WaitForSeconds waitFlicker = new WaitForSeconds(0.05f);
     /// <summary>
     /// Number of flicker steps; alpha is scaled by transparency / 6.
     /// </summary>
@@ -283,7 +283,7 @@ public class ShowMobileUI : MonoBehaviour
             }
             m_transparency += m_operator;
             SetBulletTransparent(m_transparency);
-            yield return wait1;
+            yield return waitFlicker;
         }
         SetBulletTransparent(m_maxTransparency);
     }
