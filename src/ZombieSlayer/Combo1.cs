@@ -20,7 +20,7 @@ namespace ZombieSlayer
 		[HideInInspector]
         public bool isShow;
 
-        private WaitForSeconds wait0002 = new WaitForSeconds(0.02f);
+        private WaitForSeconds wait002 = new WaitForSeconds(0.02f);
         private float m_startTime;
         private float m_endStartTime;
         private float m_ascendSpeed = 0.2f;
@@ -115,7 +115,7 @@ namespace ZombieSlayer
                 a = Mathf.Min(1, a);
 
                 size -= 0.1f  * delta;
-                yield return wait0002;
+                yield return wait002;
             }
 
             // Snaps to full size and opacity, so the final state is the same even when the loop
@@ -188,7 +188,7 @@ namespace ZombieSlayer
                 a -= 0.02f  * delta;
 
                 i++;
-                yield return wait0002;
+                yield return wait002;
             }
 
             // The panel is also hidden when a newer ProcEndCombo made this loop break.

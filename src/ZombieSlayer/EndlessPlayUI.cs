@@ -15,9 +15,9 @@ namespace ZombieSlayer
 
         public static EndlessPlayUI instance;
 
-		private WaitForSeconds wait01 = new WaitForSeconds(1f);
-		private WaitForSeconds wait02 = new WaitForSeconds(2f);
-		private WaitForSeconds wait0002 = new WaitForSeconds(0.02f);
+		private WaitForSeconds wait1 = new WaitForSeconds(1f);
+		private WaitForSeconds wait2 = new WaitForSeconds(2f);
+		private WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 		private float m_ascendSpeed = 0.1f;
 
 		void Start()
@@ -55,7 +55,7 @@ namespace ZombieSlayer
 
 		private IEnumerator ProcSuccesSore(int score, int gold, bool isNewBest)
 		{
-			yield return wait01;
+			yield return wait1;
 
 			float y = 100;
 			float a = 1f;
@@ -98,7 +98,7 @@ namespace ZombieSlayer
                 m_txtGold.color = new Color(m_txtGold.color.r, m_txtGold.color.g, m_txtGold.color.b, a);
             }
 
-            yield return wait01;
+            yield return wait1;
 
             // 前回の時間を取得
             float preTime = Time.time;
@@ -133,7 +133,7 @@ namespace ZombieSlayer
                 y += i * m_ascendSpeed * delta;
 				a -= 0.02f  * delta;
 				i++;
-				yield return wait0002;
+				yield return wait002;
 			}
 
 			// Shows the score again once the popup has finished, which picks up points added

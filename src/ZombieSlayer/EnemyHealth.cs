@@ -88,8 +88,8 @@ namespace ZombieSlayer
 
             // These waits are created in Start. A coroutine that uses them before Start has run
             // would yield null and wait only one frame.
-            wait0002 = new WaitForSeconds(0.02f);
-            wait0005 = new WaitForSeconds(0.05f);
+            wait002 = new WaitForSeconds(0.02f);
+            wait005 = new WaitForSeconds(0.05f);
             wait01 = new WaitForSeconds(0.1f);
         }
 
@@ -365,7 +365,7 @@ namespace ZombieSlayer
                 {
                     break;
                 }
-                yield return wait0002;
+                yield return wait002;
             }
 
             isShowHealthUI = false;
@@ -389,8 +389,8 @@ namespace ZombieSlayer
             m_healthUI.transform.position = localPos;
             m_healthUI.gameObject.SetActive(true);
         }
-        private WaitForSeconds wait0002;
-        private WaitForSeconds wait0005;
+        private WaitForSeconds wait002;
+        private WaitForSeconds wait005;
         private WaitForSeconds wait01;
 
         private float m_ascendSpeed = 1;
@@ -447,7 +447,7 @@ namespace ZombieSlayer
 
                 rect.sizeDelta = rectSize * sizeScale;
                 sizeScale += 0.1f * deltaTime * 50;
-                yield return wait0002;
+                yield return wait002;
             }
 
             yield return wait01;
@@ -466,7 +466,7 @@ namespace ZombieSlayer
                 offsetHeight += vTime * m_ascendSpeed * delta;
                 alpha -= 0.05f * delta;
                 vTime += 1;
-                yield return wait0002;
+                yield return wait002;
             }
 
             EnemyUI.Deactivate(rect);
@@ -480,7 +480,7 @@ namespace ZombieSlayer
         {
             var obj = EnemyUI.ShowCriticalUI();
             var rect = obj.GetComponent<RectTransform>();
-            yield return wait0002;
+            yield return wait002;
             rect.SetParent(m_healthUI);
 
             float offsetHeight = 30;
@@ -504,7 +504,7 @@ namespace ZombieSlayer
 
                 rect.sizeDelta = rectSize * sizeScale;
                 sizeScale += 0.1f * deltaTime * 50;
-                yield return wait0002;
+                yield return wait002;
             }
 
             yield return wait01;
@@ -523,7 +523,7 @@ namespace ZombieSlayer
                 offsetHeight += vTime * m_ascendSpeed * delta;
                 alpha -= 0.05f * delta;
                 vTime += 1;
-                yield return wait0002;
+                yield return wait002;
             }
             EnemyUI.Deactivate(rect);
         }

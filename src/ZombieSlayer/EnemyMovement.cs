@@ -51,7 +51,7 @@ namespace ZombieSlayer
         /// Waits are cached once so each coroutine yield does not allocate a new object.
         /// </summary>
         WaitForSeconds wait1 = new WaitForSeconds(1.0f);
-        WaitForSeconds wait0002 = new WaitForSeconds(0.02f);
+        WaitForSeconds wait002 = new WaitForSeconds(0.02f);
         WaitForSeconds waitDelta = new WaitForSeconds(0.2f);
         /// <summary>
         /// Stays null when m_hitPauseWlakTime &lt;= 0, and then ProcPauseMovement returns at once
@@ -102,7 +102,7 @@ namespace ZombieSlayer
         {
             // The first step waits 0.02 s, so a route assigned right after spawning is still
             // picked up.
-            yield return wait0002;
+            yield return wait002;
             // With no route assigned, the scene's EnemyPoints0 route is used and the speed rate
             // drops to 0.55.
             if (m_wayPointsPrefab == null)

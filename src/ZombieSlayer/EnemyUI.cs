@@ -26,7 +26,7 @@ namespace ZombieSlayer
 		public static EnemyUI instance;
 
 		private ArrayList _m_comboRewardUIList;
-		private WaitForSeconds wait0002 = new WaitForSeconds(0.02f);
+		private WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 		private GameObject m_empty;
 
 		private int m_sumCash;

@@ -55,7 +55,7 @@ namespace ZombieSlayer {
     /// <summary>
     /// Cached once and reused for every yield instead of allocating a new WaitForSeconds each time.
     /// </summary>
-    private WaitForSeconds wait01 = new WaitForSeconds(0.01f);
+    private WaitForSeconds wait001 = new WaitForSeconds(0.01f);
 
     /// <summary>
     /// Coroutine form of _Init that yields about 0.01 s between stages so loading is spread over
@@ -74,7 +74,7 @@ namespace ZombieSlayer {
         sellWeapons.Add(n, wInfo);
       }
 
-      yield return wait01;
+      yield return wait001;
       TrackTime("ItemManager sellWeapons.Add: ");
       
       string[] soldierNames = new string[] {"Rebel1", "Soldier1_1", "Soldier2_1", "Rebel2", "Soldier1_2", "Soldier2_2"};
@@ -84,7 +84,7 @@ namespace ZombieSlayer {
         sellSoldiers.Add(n, sInfo);
       }
       
-      yield return wait01;
+      yield return wait001;
       // basic, weaponA
       WeaponInfo wi = sellWeapons["arms@smg"];
       // Clears any earlier rows so the five calls below give exactly five levels. The call order
@@ -219,7 +219,7 @@ namespace ZombieSlayer {
       wi.AddLevelInfo(14,4,0,3,30,2500, 1750000);
       wi.AddLevelInfo(20,4,0,3,40,4000, 2800000);
 
-      yield return wait01;
+      yield return wait001;
       
       // basic rank
       SoldierInfo si = sellSoldiers["Rebel1"];
@@ -268,25 +268,25 @@ namespace ZombieSlayer {
       si.AddLevelInfo(0, 6, 1500, 1050000);
       si.AddLevelInfo(0, 8, 2000, 1400000);
      
-      yield return wait01;
+      yield return wait001;
       TrackTime("ItemManager AddLevelInfo: ");
       // The owned, equipped and deployed lists are created only after all level tables are set.
       // Created earlier, the sellWeapons/sellSoldiers getters would start copying upgrade levels
       // onto entries whose rows are not yet filled.
       ownedWeapons = new OwnedWeapons(true);
-      yield return wait01;
+      yield return wait001;
       TrackTime("ItemManager ownedWeapons: ");
       equipedWeapons = new EquipedWeapons(true);
-      yield return wait01;
+      yield return wait001;
       TrackTime("ItemManager equipedWeapons: ");
       ownedSoldiers = new OwnedSoldiers(true);
-      yield return wait01;
+      yield return wait001;
       TrackTime("ItemManager ownedSoldiers: ");
       deployedSoldiers = new DeployedSoldiers();
-      yield return wait01;
+      yield return wait001;
       TrackTime("ItemManager deployedSoldiers: ");
       purchasedItems = new PurchasedItems();
-      yield return wait01;
+      yield return wait001;
       TrackTime("ItemManager purchasedItems: ");
     }
 

@@ -13,7 +13,7 @@ namespace ZombieSlayer
 
         public static bool _isLoading;
         WaitForSeconds waitBeforeInit = new WaitForSeconds(0.05f);
-        WaitForSeconds wait02 = new WaitForSeconds(0.02f);
+        WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 
         void Start()
         {
@@ -34,7 +34,7 @@ namespace ZombieSlayer
                 yield return StartCoroutine(ProcLoadScene("_MainStartData", LoadSceneMode.Additive));
                 while (!MainManager1.isLoaded)
                 {
-                    yield return wait02;
+                    yield return wait002;
                 }
                 // Returns before loading the target scene when TutorialManager.Check() is below 1.
                 if (TutorialManager.Check() < 1) yield break;

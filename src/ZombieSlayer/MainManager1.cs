@@ -15,8 +15,8 @@ namespace ZombieSlayer
 		public static bool isMobile;
 
 		public static bool isMobileTestPC;
-		private WaitForSeconds wait05 = new WaitForSeconds(0.05f);
-		private WaitForSeconds wait02 = new WaitForSeconds(0.02f);
+		private WaitForSeconds wait005 = new WaitForSeconds(0.05f);
+		private WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 
 		public static bool isPlaying;
 		public static MapInfos mapInfos;
@@ -97,7 +97,7 @@ namespace ZombieSlayer
 				ProcError(ex);
 				throw ex;
 			}
-			yield return wait02;
+			yield return wait002;
 			#region debug
 			TrackTime("ProcSetData 1: ");
 			#endregion

@@ -29,7 +29,7 @@ namespace ZombieSlayer
         /// Cached so the coroutine does not allocate a new wait on every run.
         /// </summary>
         WaitForSeconds wait = new WaitForSeconds(0.5f);
-        WaitForSeconds wait1 = new WaitForSeconds(9);
+        WaitForSeconds wait9 = new WaitForSeconds(9);
 
         void Start()
         {

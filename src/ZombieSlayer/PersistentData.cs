@@ -359,7 +359,7 @@ namespace ZombieSlayer
 			// and write files through it.
 			PersistentData.serialData = GetComponent<SerialData1>();
 
-            yield return this.wait02;
+            yield return this.wait002;
 
             TrackTime("SetData ResetBasicVariable: ");
 
@@ -372,12 +372,12 @@ namespace ZombieSlayer
 			// to ItemManager.ownedWeapons.
 			PersistentData.SetBasicData();	// 기본 개발 데이터.
 
-            yield return this.wait02;
+            yield return this.wait002;
 
             TrackTime("SetData SetBasicData: ");
 		} // end function
 
-        WaitForSeconds wait02 = new WaitForSeconds(0.02f);
+        WaitForSeconds wait002 = new WaitForSeconds(0.02f);
         float m_time;
         float m_preTime;
 

@@ -39,15 +39,15 @@ namespace ZombieSlayer
 		static readonly string[] m_bonusSoldierNames = new string[] { "Soldier1_1", "Soldier2_1", "Rebel2", "Soldier1_2" };
 		static readonly string[] m_bonusSoldierWeapons = new string[] { "arms@carbine", "arms@QK", "arms@PDR", "arms@Vector" };
 
-		WaitForSeconds wait02 = new WaitForSeconds(0.02f);
+		WaitForSeconds wait002 = new WaitForSeconds(0.02f);
 
 		public IEnumerator ProcSetPhases()
 		{
 			LoadBestDone();
-			yield return wait02;
+			yield return wait002;
 
 			SetPhases();
-			yield return wait02;
+			yield return wait002;
 
 			SetLocks();
 		}

@@ -34,7 +34,7 @@ public class PlayUIManager : MonoBehaviour
    /// <summary>
    /// Cached so the text animation does not allocate a new wait object every frame step.
    /// </summary>
-   WaitForSeconds wait0002 = new WaitForSeconds(0.02f);
+   WaitForSeconds wait002 = new WaitForSeconds(0.02f);
    WaitForSeconds waitMainText = new WaitForSeconds(0.8f);
    public void Awake() 
    {
@@ -141,7 +141,7 @@ public class PlayUIManager : MonoBehaviour
             alpha = Mathf.Min(1, alpha);
 
             x -= 0.05f*delta;
-            yield return wait0002;
+            yield return wait002;
          } 
 
          alpha = 1f;

@@ -7,7 +7,7 @@ namespace ZombieSlayer
 	public class ShopGoldUI1 : MonoBehaviour
 	{
 		public Sprite[]			images;
-		private WaitForSeconds wait1 = new WaitForSeconds(0.1f);
+		private WaitForSeconds wait01 = new WaitForSeconds(0.1f);
 
 		private GripSlide1		gripSlide1;
 		private int				m_selectedSlideIndex;
@@ -155,7 +155,7 @@ namespace ZombieSlayer
 			var pItem = item.m_obj as PurchaseItems.Item;
 
 			Audio1.PlayMenuSelected1();
-			yield return wait1;
+			yield return wait01;
 
 			if (pItem.productID == "ad1")
 			{
@@ -189,7 +189,7 @@ namespace ZombieSlayer
 
 			NonPlayManager.CheckOfferWallReward();
 
-			yield return wait1;
+			yield return wait01;
 
 			switch (kind)
 			{
@@ -259,13 +259,13 @@ namespace ZombieSlayer
 
 		IEnumerator procBuyDelay()
 		{
-			yield return wait1;
+			yield return wait01;
 			procBuy();
 		}
 
 		private IEnumerator procBuyProductDelay(string productId)
 		{
-			yield return wait1;
+			yield return wait01;
 
 			foreach (PurchaseItems.Item gold in PurchaseItems.golds)
 			{

@@ -10,7 +10,7 @@ namespace ZombieSlayer
 
         private GripSlide1 gripSlide1;
 
-        private WaitForSeconds wait1 = new WaitForSeconds(0.1f);
+        private WaitForSeconds wait01 = new WaitForSeconds(0.1f);
         private int m_selectedSlideIndex;
         private ProgressCircular1 mProgress1;
         private ProgressCircular1 mProgress2;
@@ -120,7 +120,7 @@ namespace ZombieSlayer
 
             var pItem = item.m_obj as PurchaseItems.Item;
             Audio1.PlayMenuSelected1();
-            yield return wait1;
+            yield return wait01;
             if (pItem.productID == "ad1")
             {
                 AdManager1.onShowResult(HandleShowResult);
@@ -145,7 +145,7 @@ namespace ZombieSlayer
             }
 
             Audio1.PlayMenuSelected1();
-            yield return wait1;
+            yield return wait01;
             switch (kind)
             {
                 case "WatchingAds":
@@ -196,13 +196,13 @@ namespace ZombieSlayer
 
         private IEnumerator procBuyDelay()
         {
-            yield return wait1;
+            yield return wait01;
             procBuy();
         }
 
         private IEnumerator procBuyDelay(string productId)
         {
-            yield return wait1;
+            yield return wait01;
             PurchaseItems.Item pItem = null;
             foreach (var product in PurchaseItems.moneys)
             {
