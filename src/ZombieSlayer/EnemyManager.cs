@@ -26,8 +26,8 @@ namespace ZombieSlayer
         public void Awake()
         {
             instance = this;
-            pPoints1 = GamePlayManager.phasePoints;
-            tPoints1 = GamePlayManager.totalPoints;
+            phasePoints = GamePlayManager.phasePoints;
+            totalPoints = GamePlayManager.totalPoints;
             m_wayPointsList = GamePlayManager.m_wayPointsList;
             // The list is static, so it survives scene reloads and must be emptied at every Awake.
             m_enemys.Clear();
@@ -57,7 +57,7 @@ namespace ZombieSlayer
 
             // Remaining enemies are set from the phase total. EnemyDeath ends the phase when this
             // count reaches 0.
-            instance.pPoints1.m_remainEnemy = m_phaseInfo.enemyCount; //剩的敌人
+            instance.phasePoints.m_remainEnemy = m_phaseInfo.enemyCount; //剩的敌人
             if (Phases.m_selectedPhase.m_playType == PhaseInfo.playTypeEnum.elimination)
             {
                 ShowMobileUI.ResetRemainEnemy(Phases.m_selectedPhase.enemyCount);
@@ -99,8 +99,8 @@ namespace ZombieSlayer
         }
 
         bool isStop;
-        PlayPoints1 pPoints1;
-        PlayPoints1 tPoints1;
+        PlayPoints1 phasePoints;
+        PlayPoints1 totalPoints;
         IEnumerator ProcWaveSpawn(EnemyWave eWave, bool isLast)
         {
             foreach (var ePointInfo in eWave.m_pointInfos)
@@ -264,11 +264,11 @@ namespace ZombieSlayer
         {
             // A kill pays cash at twice its score value.
             int cash = pointValue * 2;
-            instance.pPoints1.KillEnemy(pointValue, cash);
+            instance.phasePoints.KillEnemy(pointValue, cash);
             AddEndlessScore(pointValue);
             ShowMobileUI.ShowPlayData();
 
-            if (instance.pPoints1.m_remainEnemy < 1)
+            if (instance.phasePoints.m_remainEnemy < 1)
             {
                 GamePlayManager.instance.EndPhase(1, true);
             }
@@ -276,7 +276,7 @@ namespace ZombieSlayer
 
         public static void AddHeadShotPoint(int pointValue, int cash)
         {
-            instance.pPoints1.AddHeadShotPoint(pointValue, cash);
+            instance.phasePoints.AddHeadShotPoint(pointValue, cash);
         }
 
         public static void AddEndlessScore(int pointValue)
@@ -286,8 +286,8 @@ namespace ZombieSlayer
                 // Endless score is doubled before it is added.
                 int doublePoint = 2;
                 pointValue *= doublePoint;
-                instance.tPoints1.m_endlessScore += pointValue;
-                EndlessPlayUI.SetEndlessScore(instance.tPoints1.m_endlessScore);
+                instance.totalPoints.m_endlessScore += pointValue;
+                EndlessPlayUI.SetEndlessScore(instance.totalPoints.m_endlessScore);
             }
         }
 
@@ -300,16 +300,16 @@ namespace ZombieSlayer
 
             int showValue = 0;
             int showCash = 0;
-            instance.pPoints1.AddComboPoint(pointValue, ref showValue, ref showCash);
+            instance.phasePoints.AddComboPoint(pointValue, ref showValue, ref showCash);
 
-            EnemyUI.ShowCombo(instance.pPoints1.m_comboCount, showValue, showCash);
+            EnemyUI.ShowCombo(instance.phasePoints.m_comboCount, showValue, showCash);
         }
 
         public static void ResetComboPoint()
         {
             // -1 marks no combo in progress.
-            instance.pPoints1.m_comboCount = -1;
-            EnemyUI.ShowCombo(instance.pPoints1.m_comboCount, 0, 0);
+            instance.phasePoints.m_comboCount = -1;
+            EnemyUI.ShowCombo(instance.phasePoints.m_comboCount, 0, 0);
         }
 
         public static void StopAllAnim()
