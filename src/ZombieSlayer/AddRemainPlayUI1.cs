@@ -58,7 +58,7 @@ namespace ZombieSlayer
 	    void OnEnable () {
 		    // Disabled above 6 remaining plays, where 10 more would mostly be cut off by the cap
 		    // in AddRemainPlay.
-		    buttonPayGold15.interactable = (PersistentData.remainPlayCount > 6) ? false : true;
+		    buttonPayGold15.interactable = PersistentData.remainPlayCount <= 6;
 	    }
 
 	    /// <summary>
