@@ -100,7 +100,7 @@ namespace ZombieSlayer
 				{
 					string location = phaseInfo.location;
 					// Stages with no known location are skipped, and each location is listed once.
-					if (!(location == string.Empty))
+					if (location != string.Empty)
 					{
 						if (!list.Contains(location))
 						{
@@ -1267,15 +1267,15 @@ namespace ZombieSlayer
 							string kind = item.m_name;
 							if (kind != null)
 							{
-								if (!(kind == "fast"))
+								if (kind != "fast")
 								{
-									if (!(kind == "small"))
+									if (kind != "small")
 									{
-										if (!(kind == "big"))
+										if (kind != "big")
 										{
-											if (!(kind == "giant"))
+											if (kind != "giant")
 											{
-												if (!(kind == "dog"))
+												if (kind != "dog")
 												{
 													if (kind == "crawl")
 													{
